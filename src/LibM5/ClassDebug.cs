@@ -1,0 +1,133 @@
+using LibM5.My;
+using LibPaths;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
+
+namespace LibM5
+{
+    /// <summary>
+    /// Times spans with one Stopwatch; Stop restarts it, so consecutive Stop calls measure
+    /// back-to-back intervals.
+    /// </summary>
+    public class ClassDebug
+    {
+        public class classdatadebug
+        {
+            public string desc;
+            public string dtms;
+
+            public classdatadebug()
+            {
+                desc = "";
+                dtms = "";
+            }
+        }
+        private Stopwatch _sw;
+        private object lockObj;
+
+        public void Start()
+        {
+            try
+            {
+                // Reset before Start so each interval counts from zero instead of accumulating.
+                _sw.Reset();
+                _sw.Start();
+            }
+            catch (Exception ex)
+            {
+                ProjectData.SetProjectError(ex);
+                Exception ex2 = ex;
+                ProjectData.ClearProjectError();
+            }
+        }
+
+        public void Stop(string desc)
+        {
+            try
+            {
+                _sw.Stop();
+                classdatadebug classdatadebug = new classdatadebug();
+                classdatadebug.desc = desc;
+                TimeSpan elapsed = _sw.Elapsed;
+                // Whole milliseconds with no decimals, e.g. 1234.6 ms becomes "1235".
+                classdatadebug.dtms = Strings.Format(elapsed.TotalMilliseconds, "0");
+                // Restarting here makes the next Stop measure from this point.
+                Start();
+            }
+            catch (Exception ex)
+            {
+                ProjectData.SetProjectError(ex);
+                Exception ex2 = ex;
+                ProjectData.ClearProjectError();
+            }
+        }
+
+        /// <summary>
+        /// Appends one record to TimeClose.txt; takes a classdatadebug as object so it can serve as
+        /// a thread-start callback.
+        /// </summary>
+        private void _saveTh(object o)
+        {
+            try
+            {
+                object obj;
+                // Serialises writers so the delete-then-append below cannot interleave between
+                // threads.
+                Monitor.Enter(obj = lockObj);
+                try
+                {
+                    classdatadebug classdatadebug = (classdatadebug)o;
+                    string value = MyProject.Computer.FileSystem.CombinePath(ClassPATH.CreaDirAppdataRenrorix(), "TimeClose.txt");
+                    if (MyProject.Computer.FileSystem.FileExists(value))
+                    {
+                        FileInfo fileInfo = new FileInfo(value);
+                        // Keeps only today's entries: a file created on another calendar day is
+                        // deleted and started fresh.
+                        if (fileInfo.CreationTime.Day != DateAndTime.Now.Day || fileInfo.CreationTime.Month != DateAndTime.Now.Month || fileInfo.CreationTime.Year != DateAndTime.Now.Year)
+                        {
+                            // A failed delete is ignored and the line is appended to the old file.
+                            try
+                            {
+                                MyProject.Computer.FileSystem.DeleteFile(value);
+                            }
+                            catch (Exception ex)
+                            {
+                                ProjectData.SetProjectError(ex);
+                                Exception ex2 = ex;
+                                ProjectData.ClearProjectError();
+                            }
+                        }
+                    }
+                    string text = Strings.Format(DateAndTime.Now, "dd-MM-yyyy") + " " + Strings.Format(DateAndTime.Now, "HH:mm:ss");
+                    // Tab-separated line, e.g. "05-03-2024 14:02:11\t1235 ms.\tdesc".
+                    MyProject.Computer.FileSystem.WriteAllText(value, text + "\t" + classdatadebug.dtms + " ms.\t" + classdatadebug.desc + "\r\n", append: true);
+                }
+                finally
+                {
+                    Monitor.Exit(obj);
+                }
+            }
+            catch (Exception ex3)
+            {
+                ProjectData.SetProjectError(ex3);
+                Exception ex4 = ex3;
+                ProjectData.ClearProjectError();
+            }
+        }
+
+        public ClassDebug(bool Autostart)
+        {
+            lockObj = RuntimeHelpers.GetObjectValue(new object());
+            _sw = new Stopwatch();
+            if (Autostart)
+            {
+                Start();
+            }
+        }
+    }
+}

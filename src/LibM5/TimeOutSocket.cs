@@ -1,0 +1,97 @@
+using LibM5.My;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+
+namespace LibM5
+{
+    public class TimeOutSocket
+    {
+        //Timing Process Timeout  
+        private bool IsConnectionSuccessful;
+        private Exception socketexception;
+        private ManualResetEvent TimeoutObject;
+
+        //Class Constructor  
+        public TimeOutSocket()
+        {
+            IsConnectionSuccessful = false;
+            TimeoutObject = new ManualResetEvent(false);
+        }
+
+        /// <summary>
+        /// Blocks the caller for at most timeoutMSec while the connect runs on the callback; a
+        /// reset event left set by an earlier call is cleared first so it cannot end this wait
+        /// early.
+        /// </summary>
+        public Socket SocketConnect(ref Socket socketTcp, IPEndPoint remoteEndPoint, int timeoutMSec)
+        {
+            //Reset the timeout for connect  
+            if (TimeoutObject != null)
+            {
+                TimeoutObject.Reset();
+            }
+
+            socketexception = null;
+
+            //Start Connect  
+            socketTcp.BeginConnect(remoteEndPoint, new AsyncCallback(CallBackMethodSocket), socketTcp);
+
+            Socket socket = null;
+
+            //Check for timeout  
+            if (TimeoutObject.WaitOne(timeoutMSec, false))
+            {
+                if (IsConnectionSuccessful)
+                {
+                    // The connected socket is the one passed in as socketTcp; the value returned
+                    // here is always null.
+                    return socket;
+                }
+                // Failure reported by the callback ends up here as a fresh SocketException; the
+                // original error is kept only in socketexception.
+                throw new SocketException();
+            }
+            // On timeout the pending connect is not cancelled, so its callback can still run later
+            // and set the shared event.
+            throw new TimeoutException("Timeout connection Exception: " + timeoutMSec.ToString() + " ms");
+        }
+
+        //Async method when Connect is Called.  
+        private void CallBackMethodSocket(IAsyncResult asyncresult)
+        {
+            try
+            {
+                // Cleared before EndConnect so a throw leaves the flag false.
+                IsConnectionSuccessful = false;
+
+                var CallBackClient = asyncresult.AsyncState as Socket;
+
+                if (CallBackClient != null)
+                {
+                    CallBackClient.EndConnect(asyncresult);
+                    IsConnectionSuccessful = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                ProjectData.SetProjectError(ex);
+                Exception ex2 = ex;
+                IsConnectionSuccessful = false;
+                socketexception = ex2;
+                ProjectData.ClearProjectError();
+            }
+            finally
+            {
+                // Always signalled, success or failure, so SocketConnect wakes as soon as the
+                // attempt ends instead of waiting out the full timeout.
+                _ = TimeoutObject.Set();
+            }
+        }
+    }
+}

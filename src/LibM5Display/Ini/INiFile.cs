@@ -1,0 +1,30 @@
+namespace LibM5Display.Ini {
+    using System.Text;
+    using System.Runtime.InteropServices;
+
+    public class IniFile {
+        public string path;
+        [DllImport("kernel32")]
+        private static extern long WritePrivateProfileString(string section, string key, string val, string filePath);
+        
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath);
+        
+        public IniFile(string INIPath) {
+            this.path = INIPath;
+        }
+        
+        public void IniWriteValue(string Section, string Key, string Value) {
+            WritePrivateProfileString(Section, Key, Value, this.path);
+        }
+        
+        public string IniReadValue(string Section, string Key) {
+            // GetPrivateProfileString copies at most 254 characters plus a terminating null into
+            // this buffer, so longer values come back cut. A missing key or file returns the empty
+            // default.
+            StringBuilder temp = new StringBuilder(255);
+            int i = GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
+            return temp.ToString();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+#pragma warning disable 1591
+
+namespace LibM5DriverInstall.My
+{
+    
+    
+    /// <summary>
+    /// MyApplication class extends ApplicationBase class
+    /// </summary>
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MyTemplate", "8.0.0.0")]
+    internal class MyApplication : global::Microsoft.VisualBasic.ApplicationServices.ApplicationBase
+    {
+        public MyApplication()
+        {
+        }
+    }
+}
