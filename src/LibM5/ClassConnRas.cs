@@ -10,6 +10,7 @@ using System.Text;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft;
+using Microsoft.VisualBasic.CompilerServices;
 using System.IO;
 using DotRas;
 using System.Net.Sockets;

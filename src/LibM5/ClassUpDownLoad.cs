@@ -945,7 +945,7 @@ namespace LibM5
 				// the shell's default handler.
 				if (Path.GetExtension(nomefile).ToUpper() == ".TXT") {
 					F = new Libm5Pad.FormRenrorixPad();
-					F.UsrM5pad1.RootFolder = LibM5.LibPaths.ClassPATH.CreaDirAppdataRenrorix();
+					F.UsrM5pad1.RootFolder = LibPaths.ClassPATH.CreaDirAppdataRenrorix();
 					F.UsrM5pad1.nomefile = nomefile;
 					F.Mostra(_formMain);
 				} else {

@@ -115,7 +115,7 @@ namespace LibRenrorix
         {
             if (M5Dut != null)
             {
-                M5Dut.ConnM5.StopTh("", true);
+                M5Dut.ConnM5.StopTh("", true, 2000);
                 M5Dut.RasDut[""] = false;
                 M5Dut.RasDut._waitDisconnectFunc(4000, false);
             }
