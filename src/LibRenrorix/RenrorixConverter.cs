@@ -7,6 +7,8 @@ using LibM5;
 using LibRasBook;
 using LibM5DriverInstall;
 using LibM5.USB;
+using LibM5Display;
+using LibConnectionType;
 
 namespace LibRenrorix
 {
@@ -28,6 +30,11 @@ namespace LibRenrorix
         private Label lblNumBytesRx;
         private Form formMain;
         public bool LogRasToConsole = false;
+        /// <summary>
+        /// The device's display, started when the link connects; set it before Start. Without one
+        /// the link runs an unseen display of its own.
+        /// </summary>
+        public usrM5Display DisplayM5;
 
 
         #region Events
@@ -343,20 +350,13 @@ namespace LibRenrorix
         {
             try
             {
-                if (M5Dut.CreateObjects(entryName, null))
+                if (M5Dut.CreateOjects(entryName, LedStatusRas, lblRasStat, null, listboxConnRas, txtPhoneBook, lblErrorRas, null, DisplayM5 ?? new usrM5Display(), "", null, txtLogRas, null, lblDeviceIp, null, lblNumBytesRx, null, new ClassConnection(), formMain))
                 {
                     M5Dut.RasDut.LogRasToConsole = this.LogRasToConsole;
 
                     M5Dut.RasDut.AbilitaConnessione = true;
                     M5Dut.RasDut.CambiaStato(ClassConnRas.Stati.Start, "_thSTart", true);
 
-                    // Dialer and watcher events are raised on formMain's UI thread. Without a form
-                    // they arrive on other threads.
-                    if (formMain != null)
-                    {
-                        M5Dut.RasDut.dialer.SynchronizingObject = formMain;
-                        M5Dut.RasDut.watcher.SynchronizingObject = formMain;
-                    }
                     // Connected is hooked only when CreateObjects succeeds. Otherwise this class
                     // never raises Connected.
                     M5Dut.RasDut.Connected += RasConnected;

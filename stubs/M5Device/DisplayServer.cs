@@ -48,6 +48,7 @@ namespace M5Device
                 }
                 catch (ObjectDisposedException) { return; }
                 catch (SocketException e) when (e.SocketErrorCode == SocketError.Interrupted || e.SocketErrorCode == SocketError.OperationAborted) { return; }
+                catch (SocketException) { }
                 catch (Exception e) { Console.WriteLine("display: " + e.Message); }
             }
         }

@@ -1,0 +1,69 @@
+using System.Linq;
+using System.Windows.Forms;
+using LibCtrl;
+using LibM5;
+using LibM5Display;
+using LibRenrorix;
+using Xunit;
+
+namespace Renrorix.Tests
+{
+    [Collection("device")]
+    public class LinkRulesTests
+    {
+        private static byte[] Bytes(string s) { return s.Select(c => (byte)c).ToArray(); }
+
+        [Fact]
+        public void RepliesAreCutAtThePromptTheGreetingDroppedAndARemainderKept()
+        {
+            ClassBuffTcp b = new ClassBuffTcp();
+            string rx = "";
+            b.AddRx(Bytes("M5\r\n\r\nMCPI>FIRST\r\n\r\nMC"));
+            Assert.False(b.GetRx(ref rx) && rx.StartsWith("M5"));
+            b.AddRx(Bytes("PI>1,0:OK\r\n\r\nMCPI>"));
+            Assert.True(b.GetRx(ref rx));
+            Assert.Equal("FIRST\r", rx);
+            Assert.True(b.GetRx(ref rx));
+            Assert.Equal("1,0:OK\r", rx);
+            Assert.False(b.GetRx(ref rx));
+        }
+
+        [Fact]
+        public void FailedDialsRetryAndALostLinkIsRedialled()
+        {
+            ClassLedCircle led = new ClassLedCircle();
+            RenrorixConverter conv = new RenrorixConverter(led, new Label(), new ListBox(), new TextBox(), new Label(), new TextBox(), new Label(), new Label(), null);
+            conv.DisplayM5 = new usrM5Display();
+            using (new MessageBoxCloser())
+            {
+                Device device = null;
+                try
+                {
+                    // The device is not there yet: every dial fails and the machine keeps trying.
+                    using (new Device()) { }
+                    System.IO.File.WriteAllText(LibRasBook.ClassRasBook.CreaPathPhonebook(), "[M5_COM3]\r\nPort=COM3\r\n");
+                    conv.SetEntryName("M5_COM3");
+                    conv.Start();
+                    Assert.True(Ui.WaitUntil(() => conv.M5Dut.RasDut != null && conv.M5Dut.RasDut.Status == ClassConnRas.Stati.Connecting, 5000));
+                    Ui.WaitUntil(() => false, 1500);
+                    Assert.False(conv.IsConnected);
+                    Assert.NotEqual(ClassConnRas.Stati.CLOSED, conv.M5Dut.RasDut.Status);
+
+                    device = new Device("[M5_COM3]\r\nPort=COM3\r\n");
+                    Assert.True(Ui.WaitUntil(() => conv.M5Dut.RasDut.Status == ClassConnRas.Stati.CONNECTED, 15000), "no redial after the device came");
+
+                    // The device ends the link: the watcher says so and the machine dials again.
+                    device.Commands.EndLink();
+                    Assert.True(Ui.WaitUntil(() => !conv.IsConnected, 5000));
+                    Assert.True(Ui.WaitUntil(() => conv.M5Dut.RasDut.Status == ClassConnRas.Stati.CONNECTED, 15000), "no redial after link loss");
+                }
+                finally
+                {
+                    conv.DisconnectRas();
+                    Ui.WaitUntil(() => !conv.IsConnected, 8000);
+                    device?.Dispose();
+                }
+            }
+        }
+    }
+}
