@@ -263,10 +263,7 @@ namespace LibM5
             public classCmdInfo(DataRENRORIX data)
             {
                 this.LivelloAccessoHex = data.LivelloAccessoHex;
-                // Takes the level from LivelloAccessoStr rather than from the hex field. A string
-                // such as "3" parses as hex 3, whose lowest set bit gives level 1, and "All" gives
-                // 0.
-                this.LivelloAccessoInt = DataRENRORIX.HexToIntLevel(data.LivelloAccessoStr);
+                this.LivelloAccessoInt = DataRENRORIX.HexToIntLevel(data.LivelloAccessoHex);
                 this.modi = data.modiOperativiSupportati;
                 this.codememon = data.CodiceMnemonicoConPar;
                 IsRange = IsModeOperative(data.modiOperativiSupportati, ClassFlist.classCmdInfo.enumModeOperative.RANGE);
@@ -1117,8 +1114,8 @@ namespace LibM5
 
         /// <summary>
         /// Keeps shallow clones of the cached entries whose mnemonic appears in the list, then
-        /// replaces the caller's list with them. The caller's list is consumed by the removals in
-        /// _cmdInList.
+        /// replaces the caller's list with them. The removals of _cmdInList work on a copy of the
+        /// names.
         /// </summary>
         private void ToglieComandiInpiù(ref List<ClassFlist.DataRENRORIX> sortList_countMax, List<string> fliscLista_countMin)
         {
@@ -1128,9 +1125,10 @@ namespace LibM5
                 sTotalComandi__.Reset();
                 sTotalComandi__.Start();
                 List<ClassFlist.DataRENRORIX> compareCmdMan = new List<ClassFlist.DataRENRORIX>();
+                List<string> fliscLista_copy = new List<string>(fliscLista_countMin);
                 for (int i = 0; i <= sortList_countMax.Count - 1; i++)
                 {
-                    if (_cmdInList(sortList_countMax[i].CodiceMnemonicoSenzaPar.ToUpper(), ref fliscLista_countMin))
+                    if (_cmdInList(sortList_countMax[i].CodiceMnemonicoSenzaPar.ToUpper(), ref fliscLista_copy))
                     {
                         compareCmdMan.Add((DataRENRORIX)sortList_countMax[i].Clone());
                     }
@@ -1161,8 +1159,10 @@ namespace LibM5
                 sTotalComandi__.Reset();
                 sTotalComandi__.Start();
                 fliscLista_copy.AddRange(fliscLista.ToArray());
+                if (sortList.Count != fliscLista.Count)
+                    return false;
 
-                for (int i = 0; i <= fliscLista.Count - 1; i++)
+                for (int i = 0; i <= sortList.Count - 1; i++)
                 {
                     if (_cmdInList(sortList[i].CodiceMnemonicoSenzaPar, ref fliscLista_copy) == false)
                         return false;
@@ -1332,8 +1332,9 @@ namespace LibM5
                             {
                                 sFLIST.Stop();
                                 // The raw reply is saved as the new cache file before it is
-                                // parsed.
-                                StartSaveFlist(modsv, rxAsync);
+                                // parsed; without the device's MODSV there is no file of its own.
+                                if (modsv != "")
+                                    StartSaveFlist(modsv, rxAsync);
                                 break;
                             }
                             else
@@ -1626,7 +1627,10 @@ namespace LibM5
                 if (_alreadyReaden == false)
                 {
                     if (_readFlistRenrorixAndRedraw(ref drflst, ref this.sortList, ref menuStrList, deleteFileBefore))
+                    {
                         _alreadyReaden = true;
+                        lastFlist = this;
+                    }
                     else
                     {
                         StatusVisible("thRefreshFlist", false);
@@ -1686,7 +1690,10 @@ namespace LibM5
                     ClearTabs();
                     PrintStatus("Loading file FLIST");
                     if (_loadFlistRenrorix(ref drflst, ref sortList, ref menuStrList, ""))
+                    {
                         _alreadyReaden = true;
+                        lastFlist = this;
+                    }
                     PrintStatus("Redrawing FLIST ...");
                     int num_cmds = sortList.Count;
                     Safe.Control.Text(num_cmds.ToString() + " cmds", DataRefreshFlist.lblNumCmd);

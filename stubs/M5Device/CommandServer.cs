@@ -43,9 +43,9 @@ namespace M5Device
 
         /// <summary>
         /// Extra handlers (file transfer, buffer) get the mnemonic, the text after it and the
-        /// session's level; a non-null answer ends the lookup.
+        /// command's place in the line; a non-null answer ends the lookup.
         /// </summary>
-        public Func<string, string, int, string> Extra;
+        public readonly List<Func<string, string, int, string>> Extra = new List<Func<string, string, int, string>>();
 
         public CommandServer(string commandsFile)
         {
@@ -211,9 +211,9 @@ namespace M5Device
             {
                 if (!Commands.TryGetValue(mnemo, out c)) return place + "," + ERR_MNEMONIC;
                 if (c.Level > level) return place + "," + ERR_ACCESS;
-                if (Extra != null)
+                foreach (Func<string, string, int, string> extra in Extra)
                 {
-                    string x = Extra(mnemo, rest, level);
+                    string x = extra(mnemo, rest, place);
                     if (x != null) return x;
                 }
                 switch (mnemo)

@@ -13,6 +13,8 @@ namespace Renrorix.Tests
     {
         public readonly CommandServer Commands;
         public readonly DisplayServer Display = new DisplayServer();
+        public readonly FileServer Files;
+        public readonly string FilesRoot = Path.Combine(Path.GetTempPath(), "m5device_files");
         private readonly string pbk = ClassRasBook.CreaPathPhonebook();
         private readonly string pbkBackup;
 
@@ -25,6 +27,12 @@ namespace Renrorix.Tests
             }
             File.WriteAllText(pbk, phonebook);
             Commands = new CommandServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "commands.txt"));
+            if (Directory.Exists(FilesRoot))
+                Directory.Delete(FilesRoot, true);
+            Files = new FileServer(FilesRoot);
+            Files.Start(IPAddress.Loopback);
+            Commands.Extra.Add(Files.Command);
+            Commands.Extra.Add(new BufferSamples().Command);
             Commands.Start(IPAddress.Loopback, 23);
             Display.Start(IPAddress.Loopback);
         }
@@ -33,6 +41,7 @@ namespace Renrorix.Tests
         {
             Commands.Stop();
             Display.Stop();
+            Files.Stop();
             if (pbkBackup != null)
                 File.Copy(pbkBackup, pbk, true);
             else
