@@ -532,6 +532,8 @@ namespace LibM5
                 // The command is rebuilt on every poll from numSeq, so the request and the CSV
                 // header always list the same commands in the same order.
                 cmd                     = CreaCmdTx(numSeq);
+                // SendReceive appends to the text it is given, so each poll starts empty.
+                rispsosta               = "";
                 if (_clientM5.SendReceive(cmd, timeoutms, ref rispsosta, ref rx))
                 {
 
