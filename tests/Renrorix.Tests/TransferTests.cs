@@ -127,7 +127,7 @@ namespace Renrorix.Tests
             string csv = buff.SaveBuff(ClassBuffM5.EnumImp.Libra, "report.txt", "VSP1", new Label());
             Assert.DoesNotContain("Error", csv);
             string[] rows = File.ReadAllLines(csv);
-            Directory.Delete(Path.GetDirectoryName(csv), true);
+            Directory.Delete(Path.GetDirectoryName(csv.Replace('\\', '/')), true);
             Assert.Equal("n Tx;dt [ms];FRVTU?;SEQNB=1;MBUFF?;SEQNB=2;MBUFF?;SEQNB=3;MBUFF?;FRVBX?;MBRMD=0:'1'", rows[0]);
             Assert.True(rows.Length >= 3);
             string[] fields = rows[1].Split(';');
