@@ -205,9 +205,7 @@ namespace LibDownloadRenrorix
                 double perc = 0;
                 Safe.Control.Text("Copying..\r\n", stato);
                 progbar.Value = 0;
-                // This reads Count before the null check below, so a null Renrorix list throws here and
-                // the catch reports the failure and returns false.
-                progbar.Maximum = ListaFileSourceManifestRenrorix.Count;
+                progbar.Maximum = ListaFileSourceManifestRenrorix != null ? ListaFileSourceManifestRenrorix.Count : 0;
                 progbar.Step = 1;
                 Safe.Control.Visible(true, progbar);
 
@@ -235,7 +233,7 @@ namespace LibDownloadRenrorix
                         src = My.MyProject.Computer.FileSystem.CombinePath(ClassPATH.GetPathDownload(), src);
 
                         Safe.Control.Text(Strings.Format(perc, "0.0") + "% (" + cc + "/" + ListaFileSourceManifestRenrorix.Count + ")  coping ... " + src, stato);
-                        Safe.Textbox.AppendText("Copy : (" + Strings.Format(perc, "0.0") + "% : " + cc + "/" + ListaFileSourceManifestRenrorix.Count + ") " + src + " \"" + My.MyProject.Computer.FileSystem.GetFileInfo(ListaFileSourceManifestRenrorix[i].nomefile).LastWriteTime.ToString() + "\" ... ", log);
+                        Safe.Textbox.AppendText("Copy : (" + Strings.Format(perc, "0.0") + "% : " + cc + "/" + ListaFileSourceManifestRenrorix.Count + ") " + src + " \"" + My.MyProject.Computer.FileSystem.GetFileInfo(src).LastWriteTime.ToString() + "\" ... ", log);
                         // Existing files in the install folder are overwritten.
                         My.MyProject.Computer.FileSystem.CopyFile(src, dst, true);
                         Safe.Textbox.AppendText("ok \r\n", log);

@@ -303,6 +303,7 @@ namespace LibDownloadRenrorix
                 _logOgniRigaPath = logOgniRigaPath;
                 if (_logOgniRigaOnOff)
                 {
+                    string nomefileOggi = NomeFileLogOggi();
                     // The backup renames the old file in its own folder. Example: name.ext becomes
                     // name[dd-MM-yyyy_HH.mm.ss].ext. If the rename fails, a warning is shown and
                     // the file is still emptied below.
@@ -311,17 +312,17 @@ namespace LibDownloadRenrorix
                         nomenew = "";
                         try
                         {
-                            if (My.MyProject.Computer.FileSystem.FileExists(_logOgniRigaPath))
+                            if (My.MyProject.Computer.FileSystem.FileExists(nomefileOggi))
                             {
                                 // impone un nome al file come backup
                                 DateTime dataoggi = Microsoft.VisualBasic.DateAndTime.Now;
                                 string datastr = "[" + Microsoft.VisualBasic.Strings.Format(dataoggi, "dd") + "-" + Microsoft.VisualBasic.Strings.Format(dataoggi, "MM") + "-" + Microsoft.VisualBasic.Strings.Format(dataoggi, "yyyy") + "_" + Microsoft.VisualBasic.Strings.Format(dataoggi, "HH") + "." + Microsoft.VisualBasic.Strings.Format(dataoggi, "mm") + "." + Microsoft.VisualBasic.Strings.Format(dataoggi, "ss") + "]";
 
                                 // prende il nome del file come predefinito senza estensione
-                                var v = My.MyProject.Computer.FileSystem.GetFileInfo(_logOgniRigaPath);
+                                var v = My.MyProject.Computer.FileSystem.GetFileInfo(nomefileOggi);
                                 nomenew = v.Name.Substring(0, v.Name.Length - v.Extension.Length);
                                 nomenew = nomenew + datastr + v.Extension;
-                                My.MyProject.Computer.FileSystem.RenameFile(_logOgniRigaPath, nomenew);
+                                My.MyProject.Computer.FileSystem.RenameFile(nomefileOggi, nomenew);
                             }
                         }
                         catch (Exception exx)
@@ -333,9 +334,8 @@ namespace LibDownloadRenrorix
                         }
                     }
 
-                    // Empties the configured path itself. _writeLogOgniRiga writes to a dated name
-                    // derived from it.
-                    My.MyProject.Computer.FileSystem.WriteAllText(_logOgniRigaPath, "", false);      // "clean"
+                    // Empties today's file, the dated name _writeLogOgniRiga writes to.
+                    My.MyProject.Computer.FileSystem.WriteAllText(nomefileOggi, "", false);      // "clean"
                 }
                 // Success clears ex and returns true. This also happens when logging is switched
                 // off and no file is touched.
@@ -354,15 +354,22 @@ namespace LibDownloadRenrorix
             return functionReturnValue;
         }
 
+        /// <summary>
+        /// Puts the day before the extension, e.g. c:\logs\run.txt becomes
+        /// c:\logs\run[dd-MM-yy].txt, so each day writes its own file.
+        /// </summary>
+        private string NomeFileLogOggi()
+        {
+            return My.MyProject.Computer.FileSystem.CombinePath(My.MyProject.Computer.FileSystem.GetParentPath(_logOgniRigaPath), System.IO.Path.GetFileNameWithoutExtension(_logOgniRigaPath) + GetDateStrFile() + System.IO.Path.GetExtension(_logOgniRigaPath));
+        }
+
         private void _writeLogOgniRiga(string r)
         {
             try
             {
                 string nomefile = "";
-                // Puts the day before the extension, e.g. c:\logs\run.txt becomes
-                // c:\logs\run[dd-MM-yy].txt, so each day writes its own file. The name is built
-                // even when logging is off.
-                nomefile = My.MyProject.Computer.FileSystem.CombinePath(My.MyProject.Computer.FileSystem.GetParentPath(_logOgniRigaPath), System.IO.Path.GetFileNameWithoutExtension(_logOgniRigaPath) + GetDateStrFile() + System.IO.Path.GetExtension(_logOgniRigaPath));
+                // The name is built even when logging is off.
+                nomefile = NomeFileLogOggi();
 
                 if (_logOgniRigaOnOff)
                     My.MyProject.Computer.FileSystem.WriteAllText(nomefile, r, true);

@@ -94,9 +94,9 @@ namespace LibDownloadRenrorix
 					while (enumerator.MoveNext())
 					{
 						string current = enumerator.Current;
-						// Any file whose path contains "ManifestRenrorix.ini" is left out, so a
-						// manifest already in the folder is never listed in the next one.
-						if (current.IndexOf("ManifestRenrorix.ini") < 0)
+						// Any file whose path contains a manifest name is left out, so a manifest
+						// already in the folder is never listed in the next one.
+						if (current.IndexOf("ManifestRenrorix.ini") < 0 && current.IndexOf("ManifestFtdi.ini") < 0)
 						{
 							list.Add(current);
 						}

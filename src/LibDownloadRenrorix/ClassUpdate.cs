@@ -502,8 +502,11 @@ namespace LibDownloadRenrorix
 				// crea lista directory di download
 				nFiles = listDataManifest.Count;
 				//ProgressBar
-				pbar.Maximum = 100;
-				pbar.Minimum = 0;
+				if (pbar != null)
+				{
+					pbar.Maximum = 100;
+					pbar.Minimum = 0;
+				}
 
 				//label
 				Safe.Control.Text(Strings.Format(0, "0.0") + " %", lblPerc);
@@ -543,9 +546,10 @@ namespace LibDownloadRenrorix
 
                     // progress message
                     if (nFiles != 0)
-                        perc = 100.0 * i / nFiles;
+                        perc = 100.0 * (i + 1) / nFiles;
                     Safe.Control.Text(Strings.Format(perc, "0.0") + " %", lblPerc);
-                    pbar.Value = (int)(Math.Round(perc));
+                    if (pbar != null)
+                        pbar.Value = (int)(Math.Round(perc));
 
                     if (_exitCiclo == true)
                         break;
@@ -554,7 +558,8 @@ namespace LibDownloadRenrorix
                 }
 
 				Safe.Control.Text(Strings.Format(100, "0.0") + " %", lblPerc);
-				pbar.Value = 100;
+				if (pbar != null)
+					pbar.Value = 100;
 				Safe.Control.Text("Downloaded " + n.ToString() + " of " + nFiles.ToString() + " files.", lblDesc);
 				if (statuslog != null)
 					statuslog.print("ClassUpdate._downLoadFilesList: Downloaded " + n.ToString() + " of " + nFiles.ToString() + " files.");
