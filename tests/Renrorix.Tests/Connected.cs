@@ -30,8 +30,7 @@ namespace Renrorix.Tests
 
         public void Dispose()
         {
-            Conv.DisconnectRas();
-            Ui.WaitUntil(() => !Conv.IsConnected, 8000);
+            Links.Stop(Conv);
             Device.Dispose();
             Boxes.Dispose();
             Form.Dispose();

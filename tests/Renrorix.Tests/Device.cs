@@ -6,6 +6,22 @@ using M5Device;
 
 namespace Renrorix.Tests
 {
+    internal static class Links
+    {
+        /// <summary>
+        /// Takes a test's link down for good: autorestart off, hung up, no more dialling, and its
+        /// watcher deaf to the links of later tests (a program has only one).
+        /// </summary>
+        public static void Stop(LibRenrorix.RenrorixConverter conv)
+        {
+            if (conv.M5Dut == null || conv.M5Dut.RasDut == null) return;
+            conv.DisconnectRas();
+            Ui.WaitUntil(() => !conv.IsConnected, 8000);
+            conv.M5Dut.RasDut.AbilitaConnessione = false;
+            conv.M5Dut.RasDut.watcher?.Dispose();
+        }
+    }
+
     /// <summary>
     /// The device stand-in on 127.0.0.1 and a phonebook whose entries name it.
     /// </summary>
@@ -20,6 +36,8 @@ namespace Renrorix.Tests
 
         public Device(string phonebook = "[M5_COM3]\r\nMEDIA=serial\r\nPort=COM3\r\n\r\n[M5_COM7]\r\nMEDIA=serial\r\nPort=COM7\r\n")
         {
+            // Every link a test starts keeps a few pool threads for good; a program has one link.
+            System.Threading.ThreadPool.SetMinThreads(64, 64);
             if (File.Exists(pbk))
             {
                 pbkBackup = pbk + ".testbackup";

@@ -59,8 +59,7 @@ namespace Renrorix.Tests
                 }
                 finally
                 {
-                    conv.DisconnectRas();
-                    Ui.WaitUntil(() => !conv.IsConnected, 8000);
+                    Links.Stop(conv);
                     device?.Dispose();
                 }
             }

@@ -25,11 +25,7 @@ namespace Renrorix.Tests
 
         public void Dispose()
         {
-            if (conv.M5Dut != null && conv.M5Dut.RasDut != null)
-            {
-                conv.DisconnectRas();
-                Ui.WaitUntil(() => !conv.IsConnected, 8000);
-            }
+            Links.Stop(conv);
             device.Dispose();
             boxes.Dispose();
         }
@@ -149,6 +145,7 @@ namespace Renrorix.Tests
             Assert.Contains("LTERM", device.Commands.Lines);
             Assert.False(withForm.IsConnected);
             Assert.Empty(DotRas.RasConnection.GetActiveConnections());
+            Links.Stop(withForm);
         }
     }
 }

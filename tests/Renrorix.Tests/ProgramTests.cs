@@ -32,8 +32,7 @@ namespace Renrorix.Tests
                 Assert.True(Ui.WaitUntil(() => form.txtRxRenrorix.Text.StartsWith("M5-TEST;12345678")), form.txtRxRenrorix.Text);
                 Assert.True(Ui.WaitUntil(() => form.lblNumCmd.Text == device.Commands.Order.Count + " cmds", 20000), form.lblNumCmd.Text);
                 Assert.Contains("MODSV;SRNUM?", device.Commands.Lines);
-                form.Renrorix.DisconnectRas();
-                Assert.True(Ui.WaitUntil(() => !form.Renrorix.IsConnected, 8000));
+                Links.Stop(form.Renrorix);
             }
         }
 
@@ -49,6 +48,7 @@ namespace Renrorix.Tests
             Assert.True(Ui.WaitUntil(() => form.IsDisposed, 30000), "window not closed");
             Assert.Contains("LTERM", device.Commands.Lines);
             Assert.False(form.Renrorix.IsConnected);
+            Links.Stop(form.Renrorix);
 
             using (FormRenrorix again = new FormRenrorix("M5_COM3"))
             {
