@@ -49,6 +49,8 @@ namespace Renrorix
             entryArg = entryName;
             InitializeComponent();
             statusLog = new ClassLogStatusLabel(lblStatus);
+            Exception ex = null;
+            statusLog.LogOgniRigaInitFile(true, System.IO.Path.Combine(LibPaths.ClassPATH.CreaDirAppdataRenrorix(), "StatusLog.txt"), true, ref ex);
             Renrorix = new RenrorixConverter(LedStatusRas, lblRasStat, listboxConnRas, lblPhoneBook, lblErrorRas, txtLogRas, lblDeviceIp, lblNumBytesRx, this);
             Renrorix.DisplayM5 = UsrM5Display1;
             UsrTouchPad1.disp = UsrM5Display1;

@@ -34,7 +34,7 @@ namespace Renrorix.Tests
         private readonly string pbk = ClassRasBook.CreaPathPhonebook();
         private readonly string pbkBackup;
 
-        public Device(string phonebook = "[M5_COM3]\r\nMEDIA=serial\r\nPort=COM3\r\n\r\n[M5_COM7]\r\nMEDIA=serial\r\nPort=COM7\r\n")
+        public Device(string phonebook = "[M5_COM3]\r\nMEDIA=serial\r\nPort=COM3\r\n\r\n[M5_COM7]\r\nMEDIA=serial\r\nPort=COM7\r\n", bool serve = true)
         {
             // Every link a test starts keeps a few pool threads for good; a program has one link.
             System.Threading.ThreadPool.SetMinThreads(64, 64);
@@ -48,9 +48,18 @@ namespace Renrorix.Tests
             if (Directory.Exists(FilesRoot))
                 Directory.Delete(FilesRoot, true);
             Files = new FileServer(FilesRoot);
-            Files.Start(IPAddress.Loopback);
             Commands.Extra.Add(Files.Command);
             Commands.Extra.Add(new BufferSamples().Command);
+            if (serve)
+                Serve();
+        }
+
+        /// <summary>
+        /// The device answers from now on.
+        /// </summary>
+        public void Serve()
+        {
+            Files.Start(IPAddress.Loopback);
             Commands.Start(IPAddress.Loopback, 23);
             Display.Start(IPAddress.Loopback);
         }
@@ -61,7 +70,10 @@ namespace Renrorix.Tests
             Display.Stop();
             Files.Stop();
             if (pbkBackup != null)
+            {
                 File.Copy(pbkBackup, pbk, true);
+                File.Delete(pbkBackup);
+            }
             else
                 File.Delete(pbk);
         }

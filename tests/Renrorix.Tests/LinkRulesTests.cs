@@ -40,8 +40,7 @@ namespace Renrorix.Tests
                 try
                 {
                     // The device is not there yet: every dial fails and the machine keeps trying.
-                    using (new Device()) { }
-                    System.IO.File.WriteAllText(LibRasBook.ClassRasBook.CreaPathPhonebook(), "[M5_COM3]\r\nPort=COM3\r\n");
+                    device = new Device("[M5_COM3]\r\nPort=COM3\r\n", false);
                     conv.SetEntryName("M5_COM3");
                     conv.Start();
                     Assert.True(Ui.WaitUntil(() => conv.M5Dut.RasDut != null && conv.M5Dut.RasDut.Status == ClassConnRas.Stati.Connecting, 5000));
@@ -49,7 +48,7 @@ namespace Renrorix.Tests
                     Assert.False(conv.IsConnected);
                     Assert.NotEqual(ClassConnRas.Stati.CLOSED, conv.M5Dut.RasDut.Status);
 
-                    device = new Device("[M5_COM3]\r\nPort=COM3\r\n");
+                    device.Serve();
                     Assert.True(Ui.WaitUntil(() => conv.M5Dut.RasDut.Status == ClassConnRas.Stati.CONNECTED, 15000), "no redial after the device came");
 
                     // The device ends the link: the watcher says so and the machine dials again.
