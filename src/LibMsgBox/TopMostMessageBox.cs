@@ -26,11 +26,12 @@ namespace LibMsgBox
         }
 
         /// <summary>
-        /// Shows the box on a pool thread and returns at once.
+        /// Returns at once. The box is shown on the UI thread of the application's first window,
+        /// so that all drawing stays on one thread; without a window it is shown on a pool thread.
         /// </summary>
         public static void ShowNoBlock(string text, string caption = "", MessageBoxButtons buttons = MessageBoxButtons.OK, MessageBoxIcon icon = MessageBoxIcon.None)
         {
-            ThreadPool.QueueUserWorkItem(o =>
+            WaitCallback show = o =>
             {
                 try
                 {
@@ -39,7 +40,20 @@ namespace LibMsgBox
                 catch (Exception)
                 {
                 }
-            });
+            };
+            try
+            {
+                Form main = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+                if (main != null && main.IsHandleCreated)
+                {
+                    main.BeginInvoke(show, (object)null);
+                    return;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            ThreadPool.QueueUserWorkItem(show);
         }
     }
 }
