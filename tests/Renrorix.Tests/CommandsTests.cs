@@ -68,7 +68,7 @@ namespace Renrorix.Tests
             TreeNode n = Node(mnemonic);
             n.Expand();
             TreeNode child = null;
-            Assert.True(Ui.WaitUntil(() => (child = n.Nodes.Cast<TreeNode>().FirstOrDefault(c => (c.Tag as string) == query)) != null && child.ForeColor != Color.Empty));
+            Assert.True(Ui.WaitUntil(() => (child = n.Nodes.Cast<TreeNode>().FirstOrDefault(c => (c.Tag as string) == query)) != null && (child.ForeColor == Color.DarkGreen || child.ForeColor == Color.Red)));
             return child;
         }
 
