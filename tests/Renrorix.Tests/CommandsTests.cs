@@ -77,8 +77,7 @@ namespace Renrorix.Tests
         {
             Run(flist.thRefreshFlist);
             string cache = Path.Combine(LibPaths.ClassPATH.CreaDirAppdataRenrorix(), "Flist", "Flist_M5RNX_2.14.txt");
-            Assert.True(Ui.WaitUntil(() => File.Exists(cache)));
-            Assert.Contains("KFACT,02", File.ReadAllText(cache));
+            Assert.True(Ui.WaitUntil(() => File.Exists(cache) && File.ReadAllText(cache).Contains("KFACT,02")));
             Assert.Equal(link.Device.Commands.Order.Count + " cmds", lblNumCmd.Text);
             Assert.Equal("Calibration factor", Node("KFACT").Text);
             Assert.Contains("MODSV;SRNUM?", link.Device.Commands.Lines);
