@@ -19,11 +19,11 @@ namespace LibM5DriverInstall
             public bool Plugged;
         }
 
-        private object owner;
-
+        /// <summary>
+        /// owner is the window the installer works for; reading the ports needs none.
+        /// </summary>
         public ClassMdmInstall(object owner)
         {
-            this.owner = owner;
         }
 
         /// <summary>
