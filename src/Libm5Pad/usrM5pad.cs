@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -34,8 +35,18 @@ namespace Libm5Pad
             set
             {
                 _nomefile = value ?? "";
-                string path = Path.IsPathRooted(_nomefile) || RootFolder == "" ? _nomefile : Path.Combine(RootFolder, _nomefile);
-                txtFile.Text = File.Exists(path) ? File.ReadAllText(path) : "";
+                // A name with a drive, like c:\M5data\..., is rooted too, also where the system has no drives.
+                bool rooted = Path.IsPathRooted(_nomefile) || _nomefile.IndexOf(':') == 1;
+                string path = rooted || RootFolder == "" ? _nomefile : Path.Combine(RootFolder, _nomefile);
+                // Read straight away: under Mono, File.Exists does not map a path with backslashes.
+                try
+                {
+                    txtFile.Text = File.ReadAllText(path);
+                }
+                catch (Exception)
+                {
+                    txtFile.Text = "";
+                }
             }
         }
     }

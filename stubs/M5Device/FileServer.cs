@@ -1,7 +1,7 @@
 // Part of the M5 device stand-in (see Program.cs): the file transfer. FSEND=<path> and the
 // RL*/RA* commands make a file of the device's folder ready ("FT DOWNLOAD READY [n]"), FRCVE=<name>
-// gets ready to store one ("FT UPLOAD READY"); the data then flows on TCP 10021, and FTSTA tells
-// the state: 150/151 busy, 226 done, 206 aborted.
+// gets ready to store one ("FT UPLOAD READY", a missing name is a parameter error); the data then
+// flows on TCP 10021, and FTSTA tells the state: 150/151 busy, 226 done, 206 aborted.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,6 +70,7 @@ namespace M5Device
                         return Offer(TodayFile(mnemo), false);
                     case "FRCVE":
                         if (!rest.StartsWith("=")) return null;
+                        if (rest.Substring(1).Trim() == "") return place + "," + CommandServer.ERR_PARAMETER;
                         _upload = Path.Combine(_root, Path.GetFileName(rest.Substring(1).Trim()));
                         _download = null;
                         _status = "151:FT UPLOADING";
