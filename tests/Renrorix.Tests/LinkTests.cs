@@ -115,7 +115,7 @@ namespace Renrorix.Tests
             Connect();
             conv.ButtonRestartRas();
             Assert.True(Ui.WaitUntil(() => !conv.IsConnected, 8000), "restart did not hang up");
-            Assert.True(Ui.WaitUntil(() => conv.IsConnected, 15000), "restart did not redial");
+            Assert.True(Ui.WaitUntil(() => conv.M5Dut.RasDut.Status == LibM5.ClassConnRas.Stati.CONNECTED, 15000), "restart did not redial");
 
             conv.DisconnectRas();
             Assert.True(Ui.WaitUntil(() => !conv.IsConnected, 8000));
