@@ -161,6 +161,11 @@ namespace Renrorix
         private void Rapporto(ClassImpostazioniRenrorix.classAspect.enumDisplayAspectRatio ratio)
         {
             UsrM5Display1.PictureBoxDisplay1.SizeMode = ratio == ClassImpostazioniRenrorix.classAspect.enumDisplayAspectRatio.Zoom ? PictureBoxSizeMode.Zoom : PictureBoxSizeMode.StretchImage;
+        }
+
+        private void ScegliRapporto(ClassImpostazioniRenrorix.classAspect.enumDisplayAspectRatio ratio)
+        {
+            Rapporto(ratio);
             imp.Aspect.SaveAspectRatio(ratio);
         }
 
@@ -347,8 +352,8 @@ namespace Renrorix
             view.DropDownItems.Add("Display only", null, (s, e) => Vista(ClassFormAspect.enumType.SoloDisplay));
             view.DropDownItems.Add("Display and console", null, (s, e) => Vista(ClassFormAspect.enumType.DisplayEConsolRenrorix));
             view.DropDownItems.Add("All", null, (s, e) => Vista(ClassFormAspect.enumType.All));
-            view.DropDownItems.Add("Zoom", null, (s, e) => Rapporto(ClassImpostazioniRenrorix.classAspect.enumDisplayAspectRatio.Zoom));
-            view.DropDownItems.Add("Stretch", null, (s, e) => Rapporto(ClassImpostazioniRenrorix.classAspect.enumDisplayAspectRatio.Strech));
+            view.DropDownItems.Add("Zoom", null, (s, e) => ScegliRapporto(ClassImpostazioniRenrorix.classAspect.enumDisplayAspectRatio.Zoom));
+            view.DropDownItems.Add("Stretch", null, (s, e) => ScegliRapporto(ClassImpostazioniRenrorix.classAspect.enumDisplayAspectRatio.Strech));
             ToolStripMenuItem tools = new ToolStripMenuItem("Tools");
             tools.DropDownItems.Add("Display colours...", null, (s, e) => MostraColori());
             tools.DropDownItems.Add("Search commands...", null, (s, e) => MostraRicerca());
