@@ -442,9 +442,11 @@ namespace LibDownloadRenrorix
                 List<int> Manifest = new List<int>();
                 List<int> Dest = new List<int>();
 
-                Manifest = GetArrayVersion(ProductVersionManifestFile.Trim());
-                Dest = GetArrayVersion(ProductVersionDestFile.Trim());
-                // Only a pair of parsed four-part versions is compared; any other shape, including
+                // A file without a version resource has a null ProductVersion, read as no version.
+                Manifest = GetArrayVersion((ProductVersionManifestFile ?? "").Trim());
+                Dest = GetArrayVersion((ProductVersionDestFile ?? "").Trim());
+                // Only a pair of parsed four-part versions is compared; a four-part manifest
+                // version is newer than a destination file without one. Any other shape, including
                 // a null list from a bad token, counts as not newer, so the file is left alone.
                 if (Manifest.Count == 4 && Dest.Count == 4)
                 {
@@ -475,7 +477,7 @@ namespace LibDownloadRenrorix
                 }
                 else
                 {
-                    return false;
+                    return Manifest.Count == 4 && Dest.Count == 0;
                 }
             }
             catch (Exception)

@@ -83,13 +83,15 @@ namespace LibDownloadRenrorix
 				{
 					return "";
 				}
-				var client = new WebClient();
-				string StringReceived = "";
-				StringReceived = client.DownloadString("http://ipinfo.io/ip");
-				StringReceived = StringReceived.Replace("\r\n", "");
-				StringReceived = StringReceived.Replace("\r", "");
-				StringReceived = StringReceived.Replace("\n", "");
-				return StringReceived;
+				using (var client = new WebClient())
+				{
+					string StringReceived = "";
+					StringReceived = client.DownloadString("http://ipinfo.io/ip");
+					StringReceived = StringReceived.Replace("\r\n", "");
+					StringReceived = StringReceived.Replace("\r", "");
+					StringReceived = StringReceived.Replace("\n", "");
+					return StringReceived;
+				}
 			}
 			catch (Exception ex)
 			{
@@ -107,10 +109,13 @@ namespace LibDownloadRenrorix
 					return "";
 				}
 
-				var client = new WebClient();
-				var country = client.DownloadString("http://api.hostip.info/get_html.php?ip=12.215.42.19&position=true");
+				// Without an ip argument the service looks up the address the request comes from.
+				using (var client = new WebClient())
+				{
+					var country = client.DownloadString("http://api.hostip.info/get_html.php?position=true");
 
-				return country;
+					return country;
+				}
 			}
 			catch (Exception ex)
 			{

@@ -79,10 +79,9 @@ namespace LibDownloadRenrorix
         private static PerformanceCounter pcBytesInAllHeaps = new PerformanceCounter(".NET CLR Memory", "# bytes in all heaps", Process.GetCurrentProcess().ProcessName, true);
         private static PerformanceCounter pcWorkingSet = new PerformanceCounter("Process", "Working Set", Process.GetCurrentProcess().ProcessName, true);
         /// <summary>
-        /// Static, yet each constructor assigns a new object. Every instance then locks on
-        /// whichever object the last constructor created.
+        /// Guards _list and _listAll of this instance.
         /// </summary>
-        public static object lockObj;
+        public object lockObj;
 
         public string MemoriaAllocataTotaleMB()
         {
@@ -368,11 +367,14 @@ namespace LibDownloadRenrorix
             try
             {
                 string nomefile = "";
-                // The name is built even when logging is off.
-                nomefile = NomeFileLogOggi();
 
-                if (_logOgniRigaOnOff)
+                // A line is written only when logging is on and a path is set; an unset path has
+                // no file name.
+                if (_logOgniRigaOnOff && !string.IsNullOrEmpty(_logOgniRigaPath))
+                {
+                    nomefile = NomeFileLogOggi();
                     My.MyProject.Computer.FileSystem.WriteAllText(nomefile, r, true);
+                }
             }
             catch (Exception exx)
             {
@@ -450,14 +452,18 @@ namespace LibDownloadRenrorix
                 // in the next save.
                 print("n° righe log=" + _listAll.Count.ToString());
                 int i;
-                var loopTo = _listAll.Count - 1;
-                for (i = 0; i <= loopTo; i++)
-                    v.AppendLine(_listAll[i]);
+                // The copy and the clear share the lock, so no line added in between is lost.
+                lock (lockObj)
+                {
+                    var loopTo = _listAll.Count - 1;
+                    for (i = 0; i <= loopTo; i++)
+                        v.AppendLine(_listAll[i]);
+                    // Clearing after the copy keeps the next save from appending the same lines
+                    // again.
+                    clearMem();
+                }
                 My.MyProject.Computer.FileSystem.WriteAllText(_NomeFileData, v.ToString(), true);
                 v = null;
-                // Clearing after the write keeps the next save from appending the same lines
-                // again.
-                clearMem();
             }
             catch (Exception exx)
             {
@@ -532,13 +538,17 @@ namespace LibDownloadRenrorix
                     using (System.IO.StreamWriter sfi = new System.IO.StreamWriter(fs))
                     {
                         int i;
-                        var loopTo = _listAll.Count - 1;
-                        for (i = 0; i <= loopTo; i++)
-                            sfi.WriteLine(_listAll[i]);
+                        // The lines written and the clear share the lock, so no line added in
+                        // between is lost.
+                        lock (lockObj)
+                        {
+                            var loopTo = _listAll.Count - 1;
+                            for (i = 0; i <= loopTo; i++)
+                                sfi.WriteLine(_listAll[i]);
+                            clearMem();
+                        }
                     }
                 }
-
-                clearMem();
             }
             catch (Exception exx)
             {
@@ -872,15 +882,16 @@ namespace LibDownloadRenrorix
             string s = "";
             try
             {
+                // The history is kept with or without a label, for the saves.
+                if (_listAll != null)
+                {
+                    if (PrintAvailablePhysicalMemory == true)
+                        AddAll(timeStr + "(" + MemoriaAllocataTotaleMB() + "; " + BytesInAllHeapsMB() + "; " + WorkingSetMB() + " MB) " + text);
+                    else
+                        AddAll(timeStr + text);
+                }
                 if (_label != null)
                 {
-                    if (_listAll != null)
-                    {
-                        if (PrintAvailablePhysicalMemory == true)
-                            AddAll(timeStr + "(" + MemoriaAllocataTotaleMB() + "; " + BytesInAllHeapsMB() + "; " + WorkingSetMB() + " MB) " + text);
-                        else
-                            AddAll(timeStr + text);
-                    }
                     if (_list != null)
                     {
                         Add(timeStr + text);
@@ -934,14 +945,18 @@ namespace LibDownloadRenrorix
                 {
                     if (_list != null)
                     {
-                        if (_list.Count == 0)
+                        // The count and the change share the lock with the consumer thread.
+                        lock (lockObj)
                         {
-                            Add(text);
-                        }
-                        else
-                        {
-                            RemoveAt(_list.Count - 1);
-                            Add(text);
+                            if (_list.Count == 0)
+                            {
+                                Add(text);
+                            }
+                            else
+                            {
+                                RemoveAt(_list.Count - 1);
+                                Add(text);
+                            }
                         }
                         s = "";
                         int i;

@@ -415,8 +415,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception ex)
             {
-
-
+				ClassLog.Addtext("\r\nError: " + ex.Message + "\r\n");
+				MessageBox.Show(ex.Message, "ScaricalistaFilesManifest", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
         }
@@ -675,9 +675,10 @@ namespace LibDownloadRenrorix
 					{
 						while ((!sr.EndOfStream))
 						{
-							stemp = sr.ReadLine().Trim();
-							sver = sr.ReadLine().Trim();
-							sr.ReadLine().Trim();
+							// A file that ends inside a group of three lines reads the missing ones as empty.
+							stemp = (sr.ReadLine() ?? "").Trim();
+							sver = (sr.ReadLine() ?? "").Trim();
+							sr.ReadLine();
 							if (stemp != null && stemp != "" && !char.IsDigit(stemp[0]) && stemp[0].ToString() != "-" )
 							{ //non commento!!
 								ListNomeFile.Add(stemp);

@@ -125,12 +125,13 @@ namespace Renrorix.Tests
         public void ApplyCopiesMissingAndOlderFilesOnly()
         {
             string install = ClassPATH.GetLastPathRenrorix();
-            string[] names = { "UpdTestA.dll", "UpdTestB.dll", "UpdTestC.dll", "UpdTestD.txt", "UpdateRenrorix.exe" };
+            string[] names = { "UpdTestA.dll", "UpdTestB.dll", "UpdTestC.dll", "UpdTestD.txt", "UpdTestE.dll", "UpdateRenrorix.exe" };
             try
             {
                 Assembly(Path.Combine(download, "UpdTestA.dll"), "2.0.0.0");
                 Assembly(Path.Combine(download, "UpdTestB.dll"), "2.0.0.0");
                 Assembly(Path.Combine(download, "UpdTestC.dll"), "2.0.0.0");
+                Assembly(Path.Combine(download, "UpdTestE.dll"), "2.0.0.0");
                 File.WriteAllText(Path.Combine(download, "UpdTestD.txt"), "new");
                 File.WriteAllText(Path.Combine(download, "UpdateRenrorix.exe"), "updater");
                 Assert.True(ClassManifest.CreaManifestRenrorixFtdi(download, ClassManifest.enumTipo.Renrorix, null));
@@ -138,6 +139,7 @@ namespace Renrorix.Tests
                 Assembly(Path.Combine(install, "UpdTestA.dll"), "1.0.0.0");
                 Assembly(Path.Combine(install, "UpdTestB.dll"), "2.0.0.0", "public int installed;");
                 Assembly(Path.Combine(install, "UpdTestC.dll"), "3.0.0.0");
+                File.WriteAllText(Path.Combine(install, "UpdTestE.dll"), "no version resource");
                 byte[] b = File.ReadAllBytes(Path.Combine(install, "UpdTestB.dll"));
                 byte[] c = File.ReadAllBytes(Path.Combine(install, "UpdTestC.dll"));
 
@@ -145,7 +147,7 @@ namespace Renrorix.Tests
                 TextBox log = new TextBox();
                 string version = "";
                 Assert.True(apply.IsAlmenoUnFileDaAggiornare(log, ref version));
-                Assert.Equal(new[] { "UpdTestA.dll", "UpdTestD.txt" }, apply.ListaFileSourceManifestRenrorix.Select(f => f.nomefile).OrderBy(n => n));
+                Assert.Equal(new[] { "UpdTestA.dll", "UpdTestD.txt", "UpdTestE.dll" }, apply.ListaFileSourceManifestRenrorix.Select(f => f.nomefile).OrderBy(n => n));
                 Assert.True(apply.CopyFilesFromListManifest(log, new SPB.SmoothProgressBar(), new Label()));
 
                 Assert.Equal("2.0.0.0", FileVersionInfo.GetVersionInfo(Path.Combine(install, "UpdTestA.dll")).ProductVersion);
@@ -199,6 +201,15 @@ namespace Renrorix.Tests
             Assert.Contains(Directory.GetFiles(dir), f => f != today && File.ReadAllText(f).Contains("three"));
             Assert.False(File.Exists(path));
             Directory.Delete(dir, true);
+
+            // A logger whose per-line file was never set up still shows its lines, with no error.
+            using (MessageBoxCloser boxes = new MessageBoxCloser())
+            {
+                ClassLabelMulti other = new ClassLabelMulti();
+                new ClassLogStatusLabel(other).print("no file");
+                Assert.True(Ui.WaitUntil(() => other.Text.Contains("no file")));
+                Assert.False(boxes.Saw("ClassLogStatusLabel", 2000));
+            }
         }
 
         [Fact]
