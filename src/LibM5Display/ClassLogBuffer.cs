@@ -343,29 +343,19 @@ namespace LibM5Display
 
                 // quadri video, kbd, interfaceTiming
                 var lRiscrivi = new List<int>();
-                // Finds the lowest slot present, emits one empty column per lower slot, then
-                // writes all frame cells in list order and stops. Example: frames at slots 3 and
-                // 16 give ";;;" then both cells, with lRiscrivi holding 0,1,2,3,3.
+                // Each slot column holds the cell of its frame, or stays empty. Example: frames at
+                // slots 3 and 16 give ";;;" then the slot 3 cell, twelve ";" and the slot 16 cell.
                 for (int j = 0; j <= 17; j++)
                 {
                     int i = ExistIndex(l, j);
                     if (i >= 0)
-                    {
-                        int loopTo1 = listsb.Count - 1;
-                        for (int jj = 0; jj <= loopTo1; jj++)
-                        {
-                            fsb.Append(listsb[jj]);
-                            lRiscrivi.Add(j);
-                        }
-                        break;
-                    }
-
-                    fsb.Append(";");
+                        fsb.Append(listsb[i]);
+                    else
+                        fsb.Append(";");
                     lRiscrivi.Add(j);
                 }
 
-                // Pads up to 18 slot columns. lRiscrivi gains one entry per appended cell, so the
-                // padding is computed from cells written, not from slot positions reached.
+                // Pads up to 18 slot columns; every slot has been written above.
                 int nes = 18 - lRiscrivi.Count;
                 for (int i = 1; i <= nes; i++)
                     fsb.Append(";");

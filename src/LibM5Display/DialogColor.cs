@@ -43,6 +43,9 @@ namespace LibM5Display {
             }
             catch (Exception ex)
             {
+                // The colours were not saved, so the dialog stays open.
+                MessageBox.Show(ex.Message, "DialogColor: save", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
 
             DialogResult = DialogResult.OK;
@@ -204,7 +207,7 @@ namespace LibM5Display {
 		  }
 		  catch( Exception ex )
 		  {
-
+			MessageBox.Show( ex.Message, "AssegnaColori", MessageBoxButtons.OK, MessageBoxIcon.Error );
 		  }
 	    }
 
@@ -261,7 +264,7 @@ namespace LibM5Display {
 		  }
 		  catch( Exception ex )
 		  {
-
+			MessageBox.Show( ex.Message, "LoadDefaultColors", MessageBoxButtons.OK, MessageBoxIcon.Error );
 		  }
           finally
           {
