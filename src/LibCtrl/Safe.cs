@@ -132,6 +132,8 @@ namespace LibCtrl
                 added = r;
             }
 
+            public static void NodeForeColor(TreeNode node, System.Drawing.Color color) { RunNode(node, () => node.ForeColor = color); }
+
             public static void NodesClear(WinForms.TreeView tree) { Run(tree, () => tree.Nodes.Clear()); }
 
             public static void ExpandAll(WinForms.TreeView tree) { Run(tree, () => tree.ExpandAll()); }

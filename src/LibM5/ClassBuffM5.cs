@@ -112,10 +112,13 @@ namespace LibM5
                 dateStart       = Microsoft.VisualBasic.DateAndTime.Now;
 
                 // The old samples are removed here, so save a run before starting the next one.
-                listCamp.Clear();
+                lock (listCamp)
+                    listCamp.Clear();
                 this.FaseAb     = FaseAb;
                 if (log != null) log.Print("ClassBuffM5.StartNewBuff: FaseAb:" + FaseAb.ToString());
 
+                // Set before the loop is queued, so a second call at once does not start another.
+                _running        = true;
                 System.Threading.ThreadPool.QueueUserWorkItem(cicloBuff);
             }
             catch (Exception )
@@ -186,12 +189,12 @@ namespace LibM5
                 using (System.IO.StreamWriter SW = new System.IO.StreamWriter(risp, false))
                 {
                     SW.WriteLine(CreaHeader(ref headerfile));
-                    // listCamp is read here while the polling thread may still be adding to it;
-                    // save after the loop has stopped.
-                    for (int c = 0; c <= listCamp.Count - 1; c++)
-                    {
-                        SW.WriteLine(listCamp[c]);
-                    }
+                    // The polling thread may still be adding samples; the lock keeps the rows whole.
+                    lock (listCamp)
+                        for (int c = 0; c <= listCamp.Count - 1; c++)
+                        {
+                            SW.WriteLine(listCamp[c]);
+                        }
                 }
 
                 Safe.Control.Text(Vsp + "_" + System.IO.Path.GetFileName(NomefileReport), ctrSave);
@@ -281,8 +284,15 @@ namespace LibM5
                 Safe.Control.Text("Saving ...", thparam.btnSave);
 
                 // File name: <folder>SN_conv_dd-MM-yyyy_HH.mm.ss_Buffer.csv, taken from dateStart.
-                // A second save of the same run overwrites the first.
-                salvataggioTxt          = CreaCartella(thparam.impianto) + thparam.SN + "_" + thparam.conv + "_" + Microsoft.VisualBasic.Strings.Format(dateStart, "dd-MM-yyyy") + "_" + Microsoft.VisualBasic.Strings.Format(dateStart, "HH.mm.ss") + "_Buffer.csv";
+                // A second save of the same run overwrites the first. Without the folder, which
+                // CreaCartella has reported, nothing is saved.
+                string cartella         = CreaCartella(thparam.impianto);
+                if (cartella == null)
+                {
+                    Safe.Control.Text("Error", thparam.lblsave);
+                    return;
+                }
+                salvataggioTxt          = cartella + thparam.SN + "_" + thparam.conv + "_" + Microsoft.VisualBasic.Strings.Format(dateStart, "dd-MM-yyyy") + "_" + Microsoft.VisualBasic.Strings.Format(dateStart, "HH.mm.ss") + "_Buffer.csv";
                 if (log != null) log.Print("ClassBuffM5.threadSaveBuff: file: " + salvataggioTxt);
 
                 using (System.IO.StreamWriter SW = new System.IO.StreamWriter(salvataggioTxt, false))
@@ -290,8 +300,9 @@ namespace LibM5
                  
                     SW.WriteLine(CreaHeader(ref headerfile));
 
-                    for (int c = 0; c <= listCamp.Count - 1; c++)
-                        SW.WriteLine(listCamp[c]);
+                    lock (listCamp)
+                        for (int c = 0; c <= listCamp.Count - 1; c++)
+                            SW.WriteLine(listCamp[c]);
 
                 }
 
@@ -400,8 +411,7 @@ namespace LibM5
             {
                 if (log != null) log.Print("ClassBuffM5.cicloBuff: started");
                    
-                // _running is set here on the worker, not in StartNewBuff, so a second
-                // StartNewBuff called before this line runs can still queue another loop.
+                // StartNewBuff has set _running already, before it queued this loop.
                 _running                    = true;
 
                 Safe.Control.Enabled(false, btnStart);
@@ -546,7 +556,8 @@ namespace LibM5
                     if (primoCmdDaScartare)
                         primoCmdDaScartare          = false;
                     else
-                        listCamp.Add(numSeq.ToString() + ";" + rx + ";" + rispsosta);
+                        lock (listCamp)
+                            listCamp.Add(numSeq.ToString() + ";" + rx + ";" + rispsosta);
 
                 }
                 else
@@ -669,8 +680,9 @@ namespace LibM5
                                     string[]   ar ={ elencoRx[cs], ",", rx, ",", lenBuff.ToString(), ",", numTabelle.ToString(), ",", (tab + 1).ToString(), ",", valori };
                                     s                           = string.Concat(ar);
 
-                                    if (listCamp.Count >= nmaxbuff)
-                                        listCamp.RemoveAt(0);
+                                    lock (listCamp)
+                                        if (listCamp.Count >= nmaxbuff)
+                                            listCamp.RemoveAt(0);
                                     ptr = ptr + lenBuff * 2;
 
                                 }

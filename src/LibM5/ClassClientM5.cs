@@ -170,11 +170,12 @@ namespace LibM5
                 TcpSocket.Connect(serverIp);
                 sw.Stop();
 
-                // The receive thread is queued before the flag is set. It reads into bufftcp for
-                // as long as the socket lives, and it closes the socket itself when it ends.
-                ThreadPool.QueueUserWorkItem(thReceive);
-
+                // The flag is set before the receive thread is queued, so a thread that ends at
+                // once clears it. The thread reads into bufftcp for as long as the socket lives,
+                // and it closes the socket itself when it ends.
                 _IsSocketConnected = true;
+
+                ThreadPool.QueueUserWorkItem(thReceive);
 
                 result = true;
             }
@@ -346,7 +347,7 @@ namespace LibM5
 
         /// <summary>
         /// Closes and nulls the command socket under lockobj and reports its timing through RasDut.
-        /// It can be reached from the receive thread, from the RAS event and from CmdRENRORIX. The flag
+        /// It can be reached from the receive thread and from the RAS event. The flag
         /// is cleared first, so a later CreaSocketEConnetti opens a new socket even if shutdown
         /// throws.
         /// </summary>
@@ -370,7 +371,7 @@ namespace LibM5
                     _IsSocketConnected = false;
                     if (TcpSocket != null)
                     {
-
+                        // Closed and released below in the catch too, when shutting down throws.
                         TcpSocket.Shutdown(SocketShutdown.Send);
                         TcpSocket.Shutdown(SocketShutdown.Receive);
                         TcpSocket.Disconnect(true);
@@ -392,6 +393,14 @@ namespace LibM5
                 MsgErr(ex);
                 try
                 {
+                    lock (lockobj)
+                    {
+                        if (TcpSocket != null)
+                        {
+                            TcpSocket.Close();
+                            TcpSocket = null;
+                        }
+                    }
                     if (RasDut != null)
                     {
                         RasDut.PrintLog("Error in close socket Tcp: " + ex.Message);
@@ -433,6 +442,7 @@ namespace LibM5
                 DownloadSocket.Shutdown(SocketShutdown.Send);
                 DownloadSocket.Shutdown(SocketShutdown.Receive);
                 DownloadSocket.Disconnect(true);
+                DownloadSocket.Close();
 
             }
             catch (Exception ex)
@@ -474,7 +484,8 @@ namespace LibM5
                             // 1503 the test 1502 >= 1023 holds, so the third part starts a new
                             // line and the count restarts at 501. The result is "A;B\rC".
                             numbch += cms[k].Length + 1;
-                            if ((numbch - 1) >= 1024 - 1)
+                            // A first part that is too long on its own starts no new line.
+                            if ((numbch - 1) >= 1024 - 1 && newcmd != "")
                             {
                                 numbch = cms[k].Length + 1;
                                 // The trailing ';' of the finished line is dropped before the
@@ -569,6 +580,12 @@ namespace LibM5
         		// command already split by Max1024 gives one more per embedded "\r".
         		buffTx = StringToByte(cmd + "\r");
 
+        		// A reply that came after an earlier exchange timed out is dropped, so it is not
+        		// taken as the answer to this command.
+        		string stale = "";
+        		if (bufftcp != null)
+        			while (bufftcp.GetRx(ref stale)) { }
+
         		//invio il dato
         		TcpSocket.Send(buffTx);
         		numCmd = ContaNumCr(ref buffTx);
@@ -625,9 +642,9 @@ namespace LibM5
 						Thread.Sleep(30);
 						
                     }
-					//controllo di timeout: se supero i 10 secondi
+					//controllo di timeout: se supero timeoutms
         			//blocco il tutto
-        			if (sw1.Elapsed.TotalMilliseconds >=  10000)
+        			if (sw1.Elapsed.TotalMilliseconds >= timeoutms)
                     {
 						if (log != null)
                         {
@@ -848,7 +865,7 @@ namespace LibM5
         /// accumulated bytes end with the prompt. risposta holds only the data after the first
         /// reply.
         /// </summary>
-        private bool _sendrx(ref Stopwatch _swConnect, byte[] buffTx, int timeoutms, ref string rx, ref string risposta)
+        private bool _sendrx(Socket CmdSocket, ref Stopwatch _swConnect, byte[] buffTx, int timeoutms, ref string rx, ref string risposta)
         {
 	        bool result = false;
 
@@ -868,11 +885,14 @@ namespace LibM5
             	risposta = "";
             	rx = "";
 				
+            	// A device that stops sending ends each Receive after timeoutms with an error.
+            	CmdSocket.ReceiveTimeout = timeoutms;
+
             	//invio il dato
-            	TcpSocket.Send(buffTx);
+            	CmdSocket.Send(buffTx);
 
             	//leggo il primo pacchetto e se ha terminatore di packetto termino
-            	byteRicevuti = TcpSocket.Receive(buffRx);
+            	byteRicevuti = CmdSocket.Receive(buffRx);
 
                 if (byteRicevuti > 0)
                 {
@@ -898,13 +918,13 @@ namespace LibM5
             	totbuff = (byte[])Utils.CopyArray(totbuff, new byte[byteRicevuti - 1 + 1]);
             	Array.Copy(buffRx, totbuff, byteRicevuti);
 
-            	TcpSocket.Send(buffTx);
+            	CmdSocket.Send(buffTx);
 
             	while(true)
                 {
             		//clear buffer
             		buffRx = new byte[bytesRxmax];
-            		countbytes = TcpSocket.Receive(buffRx);
+            		countbytes = CmdSocket.Receive(buffRx);
 		        
             		bytesTotalRx = bytesTotalRx + countbytes;
 		        
@@ -954,12 +974,14 @@ namespace LibM5
 
 
         /// <summary>
-        /// One-shot exchange on a fresh socket with a 1000 ms connect limit. The socket is closed
-        /// afterwards. The result is true whenever no exception occurs, whatever _sendrx reported.
+        /// One-shot exchange on a fresh socket of its own with a 1000 ms connect limit, beside the
+        /// command socket and its receive thread. The socket is closed afterwards. The result is
+        /// true whenever no exception occurs, whatever _sendrx reported.
         /// </summary>
         public bool CmdRENRORIX(string cmd, int timeoutms, ref string rx, ref string risposta)
         {
 	        bool result = default;
+            Socket CmdSocket = null;
 
             try
             {
@@ -980,15 +1002,14 @@ namespace LibM5
         		//creo socket del server.
         		IPAddress serverAddress = IPAddress.Parse(_M5AddressIP);
         		IPEndPoint serverIp = new IPEndPoint(serverAddress, M5MCPIPort);
-        		TcpSocket = new Socket(serverIp.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+        		CmdSocket = new Socket(serverIp.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 
         		//crea connessione
         		TimeOutSocket timOut = new TimeOutSocket();
-                timOut.SocketConnect(ref TcpSocket, serverIp, 1000);
+                timOut.SocketConnect(ref CmdSocket, serverIp, 1000);
 
-				_sendrx(ref sw, buffTx, timeoutms, ref rx, ref risposta);
+				_sendrx(CmdSocket, ref sw, buffTx, timeoutms, ref rx, ref risposta);
 
-                CloseSocket("CmdRENRORIX", "End");
                 result = true;
             }
             catch (Exception ex)
@@ -1000,9 +1021,9 @@ namespace LibM5
         		//esegui la chiusura della la cennessione del socket
         		try
                 {
-        			if (TcpSocket != null)
-						TcpSocket.Close();
-        			TcpSocket = null;
+        			if (CmdSocket != null)
+						CmdSocket.Close();
+        			CmdSocket = null;
         		}
                 catch (Exception ex)
                 {

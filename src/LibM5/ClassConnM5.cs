@@ -77,13 +77,15 @@ namespace LibM5
                 }
                 _exit = false;
                 PrintLog("", "StartTh");
+                // Set before the loop is queued, so a second call at once does not start another.
+                _running = true;
                 System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(cicloComm), null);
+                return true;
             }
             catch (Exception ex)
             {
                 MsgErr(ex);
             }
-            // StartTh returns false on every path, even when the loop has been queued.
             return false;
         }
 
@@ -323,8 +325,7 @@ namespace LibM5
 		{
 			try
 			{
-				// _running is set here on the pool thread and not in StartTh, so two StartTh calls
-				// made close together can both pass the _running check and start two loops.
+				// StartTh has set _running already, before it queued this loop.
 				_running = true;
 
 				int timeout = timeoutMsSendAsyncWait;
@@ -356,12 +357,10 @@ namespace LibM5
                                 if (p != null)
                                 {
                                     // Split(';') gives at least two items here because a ';' was
-                                    // found, but p[2] needs a second ';'. A reply like "A;B"
-                                    // throws IndexOutOfRangeException, which ends the loop through
-                                    // the catch and finally.
+                                    // found; a reply like "A;B" has no serial number.
                                     this.modsv = p[0].Trim();
                                     this.alarm = p[1];
-                                    this.srnum = p[2];
+                                    this.srnum = p.Length > 2 ? p[2] : "";
 
                                     // When the machine rejects SRNUM? for access level, the
                                     // caption shows only the mode and hides the serial-number

@@ -1276,8 +1276,9 @@ namespace LibM5
         /// <summary>
         /// Worker loop that owns the connection state. Each pass reads Status once per case and
         /// acts on it; other threads only move the state through CambiaStato, and this loop carries
-        /// out the work. It runs until an exception leaves the loop; the finally block then sets
-        /// CLOSED and disposes the dialer, which is what IsClosed and _waitDisposeThread wait for.
+        /// out the work. It runs until DISPOSED or an exception leaves the loop; the finally block
+        /// then sets CLOSED and disposes the dialer, which is what IsClosed and _waitDisposeThread
+        /// wait for.
         /// </summary>
         private void StateMachineThread(object o)
         // Thread loop
@@ -1541,9 +1542,9 @@ namespace LibM5
                             {
                                 descErr = "Wait Dispose ...";
                                 _printLedStatusRas(Color.Yellow, descErr);
-                                // Written directly, not through _printLedStatusRas; this line has
-                                // no null check on _ledStatusRas.
-                                _ledStatusRas.Caption = descErr;
+                                // Written directly, not through _printLedStatusRas.
+                                if (_ledStatusRas != null)
+                                    _ledStatusRas.Caption = descErr;
                                 Application.DoEvents();
 
                                 if (IsConnected == false)
@@ -1567,12 +1568,10 @@ namespace LibM5
                                 break;
                             }
 
-                        // DISPOSED only idles; nothing in the loop leaves it, so the thread stays
-                        // alive until an exception ends the loop.
+                        // DISPOSED ends the loop; the finally block then sets CLOSED.
                         case Stati.DISPOSED:
                             {
-                                Wait(false);
-                                break;
+                                return;
                             }
                     }
 
@@ -1649,9 +1648,7 @@ namespace LibM5
 
                     sbuilder.Append(lst[0].EntryName + "\r\n");
 
-                    // This line prints AlignmentError under the label "Frames Received"; the real
-                    // FramesReceived value appears further down.
-                    sbuilder.Append("Frames Received: " + stats.AlignmentError + "\r\n");
+                    sbuilder.Append("Alignment Error: " + stats.AlignmentError + "\r\n");
 
 
                     sbuilder.Append("Buffer OverrunError: " + stats.BufferOverrunError + "\r\n");
@@ -1734,8 +1731,9 @@ namespace LibM5
 
 
         /// <summary>
-        /// Waits the given number of seconds, checking every 100 ms, then forces the state to
-        /// Connecting whatever the current state is. Example: with AutorestartConnSec = 2 it fires
+        /// Waits the given number of seconds, checking every 100 ms, then moves the state to
+        /// Connecting if the link is still DISCONNECTED with autorestart on; a dispose or a
+        /// disconnect asked for meanwhile stays. Example: with AutorestartConnSec = 2 it fires
         /// after about 2 to 2.1 s.
         /// </summary>
         private void threadRestartAuto(object o)
@@ -1752,7 +1750,9 @@ namespace LibM5
                     if (_sw.Elapsed.TotalSeconds >= sec)
                     {
                         this.PrintLog("threadRestartAuto: Connect");
-                        CambiaStato(Stati.Connecting, "threadRestartAuto", false);
+                        lock (_lockObj)
+                            if (_autorestartConn && Status == Stati.DISCONNECTED)
+                                CambiaStato(Stati.Connecting, "threadRestartAuto", false);
                         break;
                     }
                     Thread.Sleep(100);
@@ -1922,14 +1922,14 @@ namespace LibM5
                 dialer = null;
                 if (watcher is object)
                 {
-                    // The handle is detached before the watcher is disposed. Note the field
-                    // watcher is not set to null, so the next Connetti reuses the disposed
-                    // instance.
+                    // The handle is detached before the watcher is disposed, and the next
+                    // Connetti creates a new watcher.
                     watcher.Handle = null;
                 }
                 if (watcher is object)
                 {
                     watcher.Dispose();
+                    watcher = null;
                 }
 
                 if (handle is object)
@@ -1938,7 +1938,8 @@ namespace LibM5
                     IntPtr p = handle.DangerousGetHandle();
                     Safe.ListBox.AddListboxsafe(p.ToString(), listboxHandles);
                 }
-                _ledStatusRas.ColoreOn = Color.Red;
+                if (_ledStatusRas != null)
+                    _ledStatusRas.ColoreOn = Color.Red;
                 printError(ex, "Connetti ntent: " + _ntentConnect.ToString(), ConnectionName + ". \"" + NomeRasPhoneByPcName() + "\"");
                 if (descErr is object)
                 {
@@ -2100,11 +2101,12 @@ namespace LibM5
                     _ConnM5.StopTh("ClassConnRas.CallDisconnectConn", true, 2000);
                 }
 
-                // _isHangingUp is a plain bool set inside _disconnecThread, so two calls queued at
-                // almost the same time can both pass this check.
+                // _isHangingUp is set here before the hang-up is queued, so a call on the next pass
+                // does not queue a second one.
                 if (_isHangingUp == false)
                 {
                     PrintLog("ClassConnRas.CallDisconnectConn: Me._isHangingUp = False");
+                    _isHangingUp = true;
                     if (otherThread == true)
                     {
                         ThreadPool.QueueUserWorkItem(new WaitCallback(_disconnecThread), desc);
@@ -2246,7 +2248,7 @@ namespace LibM5
                     {
                         // Any dial still in progress is cancelled before the connection is hung
                         // up.
-                        dialer.DialAsyncCancel();
+                        dialer?.DialAsyncCancel();
                         RasConnectionState rasDisSts = c.GetConnectionStatus().ConnectionState;
                         PrintLog("HangUp: status=" + rasDisSts.ToString());
                         Stopwatch _sw = new Stopwatch();

@@ -56,6 +56,7 @@ namespace LibM5
                 TimeSpan elapsed = _sw.Elapsed;
                 // Whole milliseconds with no decimals, e.g. 1234.6 ms becomes "1235".
                 classdatadebug.dtms = Strings.Format(elapsed.TotalMilliseconds, "0");
+                ThreadPool.QueueUserWorkItem(_saveTh, classdatadebug);
                 // Restarting here makes the next Stop measure from this point.
                 Start();
             }

@@ -220,9 +220,8 @@ namespace LibM5
             public bool IsWrite = false;
             public bool IsExec = false;
             /// <summary>
-            /// A mode counts only when the text holds at least one "|". A single mode such as
-            /// "[READ]" with no bar returns false. "[read|write]" is upper-cased and stripped of
-            /// its brackets, then split into READ and WRITE.
+            /// "[read|write]" is upper-cased and stripped of its brackets, then split into READ and
+            /// WRITE; a single mode such as "[READ]" gives READ.
             /// </summary>
             private bool IsModeOperative(string modes, enumModeOperative m)
             {
@@ -232,18 +231,15 @@ namespace LibM5
                     {
                         if (modes.Trim() != "")
                         {
-                            if (modes.IndexOf("|") >= 0)
+                            modes = modes.Trim().ToUpper();
+                            modes = modes.TrimStart('[');
+                            modes = modes.TrimEnd(']');
+                            string[] l = modes.Split('|');
+                            for (int i = 0; i <= l.Length - 1; i++)
                             {
-                                modes = modes.Trim().ToUpper();
-                                modes = modes.TrimStart('[');
-                                modes = modes.TrimEnd(']');
-                                string[] l = modes.Split('|');
-                                for (int i = 0; i <= l.Length - 1; i++)
+                                if (l[i] == m.ToString().ToUpper())
                                 {
-                                    if (l[i] == m.ToString().ToUpper())
-                                    {
-                                        return true;
-                                    }
+                                    return true;
                                 }
                             }
                         }
@@ -575,12 +571,12 @@ namespace LibM5
                     {
                         if (risposta.ToUpper().IndexOf("ACCESS LEVEL NOT VALID") >= 0)
                         {
-                            nx.Nodo.ForeColor = Color.Red;
+                            Safe.TreeView.NodeForeColor(nx.Nodo, Color.Red);
                             return false;
                         }
                         else
                         {
-                            nx.Nodo.ForeColor = Color.DarkGreen;
+                            Safe.TreeView.NodeForeColor(nx.Nodo, Color.DarkGreen);
                             return true;
                         }
                     }
@@ -607,7 +603,7 @@ namespace LibM5
                     {
                         if (level == 0)
                         {
-                            nx.Nodo.ForeColor = Color.DarkGreen;
+                            Safe.TreeView.NodeForeColor(nx.Nodo, Color.DarkGreen);
                         }
                         else
                         {
@@ -617,17 +613,17 @@ namespace LibM5
                                 // C'è la guardia di accesso, verde o rosso dipende dalla guardia di accesso
                                 if (ok)
                                 {
-                                    nx.Nodo.ForeColor = Color.DarkGreen;
+                                    Safe.TreeView.NodeForeColor(nx.Nodo, Color.DarkGreen);
                                 }
                                 else
                                 {
-                                    nx.Nodo.ForeColor = Color.Red;
+                                    Safe.TreeView.NodeForeColor(nx.Nodo, Color.Red);
                                 }
                             }
                             else
                             {
                                 // Non c'è la guardia di accesso
-                                nx.Nodo.ForeColor = Color.DarkBlue;
+                                Safe.TreeView.NodeForeColor(nx.Nodo, Color.DarkBlue);
                             }
                         }
                     }
@@ -1359,7 +1355,9 @@ namespace LibM5
                     case enumFlisc.ReadMancantiAndRedraw:
                         // Lettura grandi chunk di dati
                         string rx2 = "";
-                        _leggeCmdMancanti(ref sortList, lcmdmancanti, ref rx2);
+                        // Without the missing commands the list is incomplete, so it is not drawn.
+                        if (!_leggeCmdMancanti(ref sortList, lcmdmancanti, ref rx2))
+                            return false;
                         List<DataRENRORIX> l_cmdmanc = new List<DataRENRORIX>();
                         l_cmdmanc = this.StringToListRenrorix(ref rx2);
                         for(int i = 0; i <= l_cmdmanc.Count-1; i++)

@@ -45,14 +45,16 @@ namespace LibM5
 
                     // Closing releases the port for other users.
                     sp.Close();
+                    return true;
                 }
-
-                return true;
             }
 
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
+                // A port left open by a failed RTS change would refuse the next call.
+                if (sp.IsOpen)
+                    sp.Close();
                 System.Windows.Forms.MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "ChangeCpu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
 

@@ -117,6 +117,7 @@ namespace LibM5
             {
                 log.Print("ClassM5Dut.CreateOjects");
                 M5TcpSocket = new ClassClientM5(pbarCmd, lblNumBytesRx, log);
+                ConnType = connType;
                 RasDut = new ClassConnRas(ConnectionName, UsrM51.LedStatusRas, lblPhoneBook, lblError, listboxConnections, UsrM51.lblSts, ledEventRas, log, NlineaLibra, txtLogRas, lblDeviceIp, txtLinkStat, connType, DisplayM5.RasLogEnabled, DisplayM5.RasLogPath, FormMain, M5TcpSocket);
                 M5TcpSocket.RasDut = RasDut;
                 ConnM5 = new ClassConnM5(ledConnM5, M5TcpSocket, RasDut, log);
@@ -125,6 +126,7 @@ namespace LibM5
                 RasDut.SetDisplayM5(this.DisplayM5);
                 RasDut.SetClientM5(M5TcpSocket);
                 M5buff = new ClassBuffM5(ledBuff, M5TcpSocket, RasDut, log);
+                return true;
             }
 
             catch (Exception ex)
@@ -260,6 +262,7 @@ namespace LibM5
                 // The buffer is stopped before the RAS connection is restarted or dropped.
                 this.M5buff.StopBuff();
                 RasDut.StartWaitRestartRasThread(timeoutMs);
+                return true;
             }
 
             catch (Exception ex)
@@ -277,6 +280,7 @@ namespace LibM5
             {
                 this.M5buff.StopBuff();
                 this.RasDut.StartDisconnectRas(timeoutMs, from);
+                return true;
             }
 
             catch (Exception ex)

@@ -818,13 +818,18 @@ namespace LibM5
 
 						while (!_exitTh) {
 							Read += 1;
-							// Spins with no sleep until data arrives or a stop is requested; a
-							// stop here falls through to a Receive on an empty socket, which
-							// blocks until the device sends or closes.
+							// Waits up to 100 ms at a time until data arrives, a stop is requested
+							// or the device closes the connection (readable with nothing to read).
 							while (DownloadSocket.Available <= 0) {
 								if (_exitTh) {
 									break;
 								}
+								if (DownloadSocket.Poll(100000, System.Net.Sockets.SelectMode.SelectRead) && DownloadSocket.Available <= 0) {
+									break;
+								}
+							}
+							if (_exitTh) {
+								break;
 							}
 							int nAv = DownloadSocket.Available;
 							strAvailable = "Av.: " + nAv.ToString();
@@ -833,6 +838,10 @@ namespace LibM5
 							// read.
 							recBuffer = new byte[nAv - 1 + 1];
 							bytesRx = DownloadSocket.Receive(recBuffer);
+							// Nothing received means the device closed the connection early.
+							if (bytesRx == 0) {
+								break;
+							}
 							if (bytesRx > 0) {
 								SwWrite.Reset();
 								SwWrite.Start();
@@ -901,6 +910,7 @@ namespace LibM5
 						DownloadSocket.Shutdown(System.Net.Sockets.SocketShutdown.Send);
 						DownloadSocket.Shutdown(System.Net.Sockets.SocketShutdown.Receive);
 						DownloadSocket.Disconnect(true);
+						DownloadSocket.Close();
 					}
 				}
 				// On a stopped or short download the destination is left untouched and nothing is
@@ -1140,7 +1150,7 @@ namespace LibM5
 							nByteRead = w.Read(recBuffer, 0, MaxBufferSize);
 							recBuffer = (byte[])Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(recBuffer, new byte[nByteRead - 1 + 1]);
 
-							UploadSocket.Send(recBuffer, nByteRead, System.Net.Sockets.SocketFlags.ControlDataTruncated | System.Net.Sockets.SocketFlags.MaxIOVectorLength);
+							UploadSocket.Send(recBuffer, nByteRead, System.Net.Sockets.SocketFlags.None);
 							contaBytesTx += nByteRead;
 							percentuale = 100 * contaBytesTx / (double)filelength;
 							TimeSpan ts = default(TimeSpan);
@@ -1178,6 +1188,7 @@ namespace LibM5
 						UploadSocket.Shutdown(System.Net.Sockets.SocketShutdown.Send);
 						UploadSocket.Shutdown(System.Net.Sockets.SocketShutdown.Receive);
 						UploadSocket.Disconnect(true);
+						UploadSocket.Close();
 
 					}
 				}

@@ -249,7 +249,7 @@ namespace LibM5
                     Safe.TreeView.TreeAddImg(d.numeroMenu + "-" + d.nomeMenu, TreeView1, 10, ref nMenu);
                     var n = new Safe.TreeView.ClassTreeData();
                     Safe.TreeView.NodesAddImg(d.CodiceMnemonicoSenzaPar, nMenu.Nodo, 1, ref n);
-                    n.Nodo.ForeColor = Color.DeepSkyBlue;
+                    Safe.TreeView.NodeForeColor(n.Nodo, Color.DeepSkyBlue);
                     var nsub = new Safe.TreeView.ClassTreeData();
                     Safe.TreeView.NodesAddImg("Display name: " + d.nomeFunzioneDisplay, n.Nodo, 3, ref nsub);
                     Safe.TreeView.NodesAddImg(d.descrizioneCodiceMnemonico + " : " + d.Help, n.Nodo, 2, ref nsub);

@@ -49,13 +49,11 @@ namespace LibM5
             {
                 if (IsConnectionSuccessful)
                 {
-                    // The connected socket is the one passed in as socketTcp; the value returned
-                    // here is always null.
-                    return socket;
+                    // The connected socket is the one passed in as socketTcp.
+                    return socketTcp;
                 }
-                // Failure reported by the callback ends up here as a fresh SocketException; the
-                // original error is kept only in socketexception.
-                throw new SocketException();
+                // A failure reported by the callback is thrown as it came, e.g. connection refused.
+                throw socketexception as SocketException ?? new SocketException();
             }
             // On timeout the pending connect is not cancelled, so its callback can still run later
             // and set the shared event.

@@ -120,7 +120,8 @@ namespace LibRenrorix
         /// </summary>
         public void FormClosed(object sender, FormClosedEventArgs e)
         {
-            if (M5Dut != null)
+            // Without the link objects, when creating them failed, there is no link to drop.
+            if (M5Dut != null && M5Dut.ConnM5 != null)
             {
                 M5Dut.ConnM5.StopTh("", true, 2000);
                 M5Dut.RasDut[""] = false;
@@ -172,10 +173,6 @@ namespace LibRenrorix
                 {
                     M5Dut.RasDut.dialer.Dispose();
                 }
-                // This must be set before Close, or FormClosing cancels the close again and starts
-                // another exit.
-                _isRenrorixQuitStarted = true;
-                Safe.Form.Close(formMain);
             }
             catch (Exception ex)
             {
@@ -183,8 +180,10 @@ namespace LibRenrorix
             }
             finally
             {
-                // The flag is reset even after a failure, so StartExitRenrorix can queue the exit
-                // again.
+                // The hidden window closes after a failure too. The flag must be set before
+                // Close, or FormClosing cancels the close again and starts another exit.
+                _isRenrorixQuitStarted = true;
+                Safe.Form.Close(formMain);
                 _isRenrorixExiting = false;
             }
         }
@@ -476,8 +475,9 @@ namespace LibRenrorix
                     return;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Safe.Control.Text("Error! " + ex.Message, data.txtRxRenrorix);
             }
             finally
             {

@@ -104,6 +104,8 @@ namespace Renrorix.Tests
             TreeNode tag = Expand("TAGNM", "TAGNM?");
             Assert.Equal("TAGNM? : M5-TEST", tag.Text);
             Assert.Equal(Color.DarkGreen, tag.ForeColor);
+            // A command with a single mode gets its query too.
+            Assert.Equal("FWVER? : 2.14", Expand("FWVER", "FWVER?").Text);
 
             TreeNode k = Expand("KFACT", "KFACT?");
             Assert.Contains("ACCESS LEVEL NOT VALID", k.Text);

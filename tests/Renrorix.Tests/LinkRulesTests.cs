@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using LibConnectionType;
 using LibCtrl;
 using LibM5;
 using LibM5Display;
@@ -62,6 +63,19 @@ namespace Renrorix.Tests
                     device?.Dispose();
                 }
             }
+        }
+
+        [Fact]
+        public void ObjectsFromTheUsrM5ControlReportSuccessAndACpuPortThatWillNotOpenReportsFailure()
+        {
+            ClassM5Dut dut = new ClassM5Dut(null);
+            ClassConnection connType = new ClassConnection();
+            Assert.True(dut.CreateOjects("M5_COM3", new usrM5(), null, new ListBox(), new Label(), new Label(), null, new usrM5Display(), "", null, new TextBox(), new Label(), null, new Label(), new TextBox(), false, connType, null));
+            Assert.Same(connType, dut.ConnType);
+            dut.RasDut.AbilitaConnessione = false;
+
+            using (new MessageBoxCloser())
+                Assert.False(new ClassM5Cpu("COM99").ChangeCpu(ClassM5Cpu.enumCpu.CPU2));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using LibCtrl;
+using LibM5;
 using LibM5Display;
 using LibRenrorix;
 using Xunit;
@@ -92,7 +93,15 @@ namespace Renrorix.Tests
         public void CommandsAndRepliesThroughTheConverter()
         {
             Connect();
-            string rx = "";
+            string rx = "", dt = "";
+            // A reply later than the caller's timeout is not taken as the next command's reply.
+            ClassClientM5 client = (ClassClientM5)typeof(ClassM5Dut).GetField("M5TcpSocket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(conv.M5Dut);
+            Assert.False(client.SendReceive("TAGNM?", 1, ref rx, ref dt));
+            Ui.WaitUntil(() => false, 300);
+            rx = "";
+            Assert.True(client.SendReceive("SRNUM?", 10000, ref rx, ref dt));
+            Assert.Equal("12345678", rx);
+
             Assert.True(conv.SendRenrorixCmd("TAGNM?", ref rx));
             Assert.Equal("M5-TEST", rx);
             Assert.True(conv.SendRenrorixCmd("TAGNM=PUMP1", ref rx));
@@ -126,10 +135,25 @@ namespace Renrorix.Tests
             Assert.False(conv.SendRenrorixCmd("SRNUM?", ref rx));
             Assert.True(boxes.Saw("Converter disconnected"));
         }
+
+        [Fact]
+        public void DisposeRightAfterALinkDropEndsClosedWithoutARedial()
+        {
+            Connect();
+            conv.ButtonRestartRas();
+            Assert.True(Ui.WaitUntil(() => conv.M5Dut.RasDut.Status == ClassConnRas.Stati.DISCONNECTED, 8000));
+            conv.M5Dut.RasDut.disposeTh(new ClassConnRas.dataDispose { timeoutms = 8000 });
+            Assert.True(Ui.WaitUntil(() => conv.M5Dut.RasDut.Status == ClassConnRas.Stati.CLOSED, 8000), conv.M5Dut.RasDut.Status.ToString());
+            Ui.WaitUntil(() => false, 3000);
+            Assert.Equal(ClassConnRas.Stati.CLOSED, conv.M5Dut.RasDut.Status);
+            Assert.False(conv.IsConnected);
+        }
     
         [Fact]
         public void ClosingTheFormSendsLtermDropsTheLinkAndCloses()
         {
+            string timeClose = System.IO.Path.Combine(LibPaths.ClassPATH.CreaDirAppdataRenrorix(), "TimeClose.txt");
+            System.IO.File.Delete(timeClose);
             Form form = new Form();
             RenrorixConverter withForm = new RenrorixConverter(led, lblRasStat, list, txtPhoneBook, lblError, txtLog, lblIp, lblBytes, form);
             form.FormClosing += withForm.FormClosing;
@@ -145,7 +169,18 @@ namespace Renrorix.Tests
             Assert.Contains("LTERM", device.Commands.Lines);
             Assert.False(withForm.IsConnected);
             Assert.Empty(DotRas.RasConnection.GetActiveConnections());
+            Assert.True(Ui.WaitUntil(() => System.IO.File.Exists(timeClose) && System.IO.File.ReadAllText(timeClose).Contains(" ms.\tFormClosing")));
             Links.Stop(withForm);
+
+            // A failed shutdown, here with no link objects at all, still closes the window.
+            Form unstarted = new Form();
+            RenrorixConverter none = new RenrorixConverter(led, lblRasStat, list, txtPhoneBook, lblError, txtLog, lblIp, lblBytes, unstarted);
+            unstarted.FormClosing += none.FormClosing;
+            unstarted.FormClosed += none.FormClosed;
+            unstarted.Show();
+            unstarted.Close();
+            Assert.True(boxes.Saw("exitRenrorixTh"));
+            Assert.True(Ui.WaitUntil(() => unstarted.IsDisposed, 10000), "form not closed");
         }
     }
 }
