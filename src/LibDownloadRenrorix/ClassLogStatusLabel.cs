@@ -990,18 +990,22 @@ namespace LibDownloadRenrorix
                 {
                     if (_list != null)
                     {
-                        if (_list.Count == 0)
+                        // The count and the change share the lock with printLastLine.
+                        lock (lockObj)
                         {
-                            Add(text);
-                        }
-                        else
-                        {
-                            // Only the visible line is extended. The history keeps the earlier
-                            // line unchanged. The file gets a separate entry stamped with the
-                            // current time.
-                            s = _list[_list.Count - 1] + text;
-                            RemoveAt(_list.Count - 1);
-                            Add(s);
+                            if (_list.Count == 0)
+                            {
+                                Add(text);
+                            }
+                            else
+                            {
+                                // Only the visible line is extended. The history keeps the earlier
+                                // line unchanged. The file gets a separate entry stamped with the
+                                // current time.
+                                s = _list[_list.Count - 1] + text;
+                                RemoveAt(_list.Count - 1);
+                                Add(s);
+                            }
                         }
                         s = "";
                         int i;

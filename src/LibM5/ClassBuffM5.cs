@@ -401,8 +401,8 @@ namespace LibM5
       
 
         /// <summary>
-        /// Worker loop run on a thread-pool thread. It sets _running so that StartNewBuff will not
-        /// start a second loop, and the finally block always clears _running, resets the led and
+        /// Worker loop run on a thread-pool thread. StartNewBuff sets _running before queueing it,
+        /// so no second loop starts, and the finally block always clears _running, resets the led and
         /// buttons, and shows the total run time from _swBuff, even after an exception.
         /// </summary>
         private void cicloBuff(Object o)
@@ -412,7 +412,6 @@ namespace LibM5
                 if (log != null) log.Print("ClassBuffM5.cicloBuff: started");
                    
                 // StartNewBuff has set _running already, before it queued this loop.
-                _running                    = true;
 
                 Safe.Control.Enabled(false, btnStart);
                 Safe.Control.Enabled(true, btnStop); 

@@ -326,7 +326,6 @@ namespace LibM5
 			try
 			{
 				// StartTh has set _running already, before it queued this loop.
-				_running = true;
 
 				int timeout = timeoutMsSendAsyncWait;
                 string rispsosta = "";

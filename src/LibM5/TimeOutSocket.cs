@@ -42,8 +42,6 @@ namespace LibM5
             //Start Connect  
             socketTcp.BeginConnect(remoteEndPoint, new AsyncCallback(CallBackMethodSocket), socketTcp);
 
-            Socket socket = null;
-
             //Check for timeout  
             if (TimeoutObject.WaitOne(timeoutMSec, false))
             {

@@ -342,7 +342,6 @@ namespace LibM5Display
                 fsb.Append(";");
 
                 // quadri video, kbd, interfaceTiming
-                var lRiscrivi = new List<int>();
                 // Each slot column holds the cell of its frame, or stays empty. Example: frames at
                 // slots 3 and 16 give ";;;" then the slot 3 cell, twelve ";" and the slot 16 cell.
                 for (int j = 0; j <= 17; j++)
@@ -352,13 +351,8 @@ namespace LibM5Display
                         fsb.Append(listsb[i]);
                     else
                         fsb.Append(";");
-                    lRiscrivi.Add(j);
                 }
 
-                // Pads up to 18 slot columns; every slot has been written above.
-                int nes = 18 - lRiscrivi.Count;
-                for (int i = 1; i <= nes; i++)
-                    fsb.Append(";");
                 if (p.TipoUdp == classDataLog.enumTipoUdp.Tx)
                     fsb.Append(p.checkFrame);
                 if (p.TipoUdp == classDataLog.enumTipoUdp.Rx)
