@@ -423,7 +423,7 @@ namespace LibM5
                 int timeoutms               = 1000;
 
                 Stopwatch _sw               = new Stopwatch();
-                string rispsosta            = "";
+                string risposta            = "";
 
                 if (_ledConn != null)
                     _ledConn.Stato          = true;
@@ -441,7 +441,7 @@ namespace LibM5
                         // Only polls while the remote connection is up; when it is down the loop
                         // still checks the exit flag and sleeps, so StopBuff works even while
                         // disconnected.
-                        tx(_ledConn, timeoutms, ref rispsosta, false, ref _sw, ref primoCmdDaScartare);
+                        tx(_ledConn, timeoutms, ref risposta, false, ref _sw, ref primoCmdDaScartare);
                     }
 
                         
@@ -529,7 +529,7 @@ namespace LibM5
         /// One poll: a good reply turns the led green and stores a sample; a failed one turns it
         /// red and shows the reply on the led.
         /// </summary>
-        private void tx(LibCtrl.ClassLedCircle led, int timeoutms, ref string rispsosta, bool msg, ref Stopwatch _sw, ref bool primoCmdDaScartare)
+        private void tx(LibCtrl.ClassLedCircle led, int timeoutms, ref string risposta, bool msg, ref Stopwatch _sw, ref bool primoCmdDaScartare)
         {
          
             string cmd          = "";
@@ -542,8 +542,8 @@ namespace LibM5
                 // header always list the same commands in the same order.
                 cmd                     = CreaCmdTx(numSeq);
                 // SendReceive appends to the text it is given, so each poll starts empty.
-                rispsosta               = "";
-                if (_clientM5.SendReceive(cmd, timeoutms, ref rispsosta, ref rx))
+                risposta               = "";
+                if (_clientM5.SendReceive(cmd, timeoutms, ref risposta, ref rx))
                 {
 
                     //ok
@@ -556,7 +556,7 @@ namespace LibM5
                         primoCmdDaScartare          = false;
                     else
                         lock (listCamp)
-                            listCamp.Add(numSeq.ToString() + ";" + rx + ";" + rispsosta);
+                            listCamp.Add(numSeq.ToString() + ";" + rx + ";" + risposta);
 
                 }
                 else
@@ -564,11 +564,11 @@ namespace LibM5
                     //errore
                     if (led != null) led.Stato      = true;
                     if (led != null) led.ColoreOn   = Color.Red;
-                    if (led != null) led.Caption    = rispsosta;
+                    if (led != null) led.Caption    = risposta;
                 }
 
                 if (msg)
-                    System.Windows.Forms.MessageBox.Show(cmd + " " + rispsosta);
+                    System.Windows.Forms.MessageBox.Show(cmd + " " + risposta);
 
 
             }
@@ -584,7 +584,7 @@ namespace LibM5
         }
 
         #region old not used
-        private void txold(LibCtrl.ClassLedCircle led, int timeoutms, ref string rispsosta, bool msg, ref Stopwatch _sw)
+        private void txold(LibCtrl.ClassLedCircle led, int timeoutms, ref string risposta, bool msg, ref Stopwatch _sw)
         {
             string cmd  = "";
             string rx   = "";
@@ -618,10 +618,10 @@ namespace LibM5
 
 
                
-                if (_clientM5.SendReceive(cmd, timeoutms, ref rispsosta, ref rx))
+                if (_clientM5.SendReceive(cmd, timeoutms, ref risposta, ref rx))
                 {
 
-                    string[] elencoRx           = rispsosta.Split(';');
+                    string[] elencoRx           = risposta.Split(';');
                     nrx                         = elencoRx.Length;
 
                     if (!((elencoRx == null) | nrx != nsequenze))
@@ -648,7 +648,7 @@ namespace LibM5
 
                                 if (numTabelle == 0)
                                 {
-                                    System.Windows.Forms.MessageBox.Show(rispsosta + "\r\n" + buffX + "\r\n" + elencoRx[cs + 1] + "\r\nmbuff_k.Count=" + foglietti.Count + ", lenBuff * 2 + 1 = " + (lenBuff * 2 + 1) + "\r\n" + System.Convert.ToInt32(System.Math.Round(foglietti.Count / (double)(lenBuff * 2 + 1))));
+                                    System.Windows.Forms.MessageBox.Show(risposta + "\r\n" + buffX + "\r\n" + elencoRx[cs + 1] + "\r\nmbuff_k.Count=" + foglietti.Count + ", lenBuff * 2 + 1 = " + (lenBuff * 2 + 1) + "\r\n" + System.Convert.ToInt32(System.Math.Round(foglietti.Count / (double)(lenBuff * 2 + 1))));
                                 }
 
                                 for (int tab = 0; tab <= numTabelle - 1; tab++) //calcolo delle tabelle ricevute
@@ -703,11 +703,11 @@ namespace LibM5
                     //errore
                     if (led != null) led.Stato      = true;
                     if (led != null) led.ColoreOn   = Color.Red;
-                    if (led != null) led.Caption    = rispsosta;
+                    if (led != null) led.Caption    = risposta;
                 }
 
                 if (msg)
-                    System.Windows.Forms.MessageBox.Show(cmd + " " + rispsosta);
+                    System.Windows.Forms.MessageBox.Show(cmd + " " + risposta);
 
 
             }

@@ -476,7 +476,7 @@ namespace LibM5
                     if (cms.Length > 0)
                     {
                         string newcmd = "";
-                        var loopTo = (int)(cms.Length - 1);
+                        var loopTo = cms.Length - 1;
                         for (int k = 0; k <= loopTo; k++)
                         {
                             // The running count adds each part plus one for its ';'. With three
@@ -606,7 +606,7 @@ namespace LibM5
                 {
         			if (numCmd > 1)
                     {
-        				pbarCmd.Value = (int)Math.Round(((double)((double)(100) * CmdAttivo) / (double)(numCmd)));
+        				pbarCmd.Value = (int)Math.Round(100.0 * CmdAttivo / numCmd);
                     }
         			//se nel buffer è presente un comando disponibile leggilo, oppure
         			//aspetta l'arrivo.
@@ -1074,7 +1074,7 @@ namespace LibM5
         /// other characters as themselves. Each LF is followed by a real line break. "A\n" gives
         /// "A[0A]\r\n". Null or empty input gives "[vuoto]".
         /// </summary>
-        public static string hex_view(string buffer, bool ViewPrintableACII = true)
+        public static string hex_view(string buffer, bool ViewPrintableASCII = true)
         {
 	        string result = "";
 
@@ -1099,7 +1099,7 @@ namespace LibM5
         						hh = "0" + hh;
 							}
 
-        					if (ViewPrintableACII)
+        					if (ViewPrintableASCII)
                             {
         						if ((c <= 31) | (c >= 255))
                                 {
@@ -1133,7 +1133,7 @@ namespace LibM5
         /// Byte version of the same rendering. Every byte value is at most 255, so only 0-31 and
         /// 255 appear as hex.
         /// </summary>
-        public static string hex_view(byte[] buffer, bool ViewPrintableACII = true)
+        public static string hex_view(byte[] buffer, bool ViewPrintableASCII = true)
         {
 	        string result = "";
 
@@ -1155,7 +1155,7 @@ namespace LibM5
         					if (hh.Length == 1) {
         						hh = "0" + hh;
 							}
-        					if (ViewPrintableACII)
+        					if (ViewPrintableASCII)
                             {
         						if ((c <= 31) | (c >= 255))
                                 {

@@ -268,32 +268,32 @@ namespace LibM5
 			}
 		}
 
-		private bool tx(string cmd, LibCtrl.ClassLedCircle led, int timeoutms, ref string rispsosta)
+		private bool tx(string cmd, LibCtrl.ClassLedCircle led, int timeoutms, ref string risposta)
 		{
 			string dtms = "";
 			try
 			{
-                if (_clientM5.SendReceive(cmd, timeoutms, ref rispsosta, ref dtms))
+                if (_clientM5.SendReceive(cmd, timeoutms, ref risposta, ref dtms))
 				{
 					if (led != null)
 					{
 						led.Stato = true;
 						led.ColoreOn = Color.Lime;
 						int n = -1;
-						n = rispsosta.IndexOf("\r\n");
+						n = risposta.IndexOf("\r\n");
 						if (n >= 0) 
 						{
 							// The caption shows at most 40 characters of the first reply line,
 							// followed by the round-trip time from SendReceive.
 							if (n > 40) n = 40;
-						    led.Caption = rispsosta.Substring(0, n) + " ... [" + dtms + "]";
+						    led.Caption = risposta.Substring(0, n) + " ... [" + dtms + "]";
 						}
 						else 
 						{
-							if (rispsosta.Length >= 40)
-							    led.Caption = rispsosta.Substring(0, 40) + " ... [" + dtms + "]";
+							if (risposta.Length >= 40)
+							    led.Caption = risposta.Substring(0, 40) + " ... [" + dtms + "]";
 							else
-							    led.Caption = rispsosta + " [" + dtms + "]";
+							    led.Caption = risposta + " [" + dtms + "]";
 						}
 					}
 					return true;
@@ -304,9 +304,9 @@ namespace LibM5
 					{
 						led.Stato = true;
 						led.ColoreOn = Color.Red;
-						// On failure the caption shows whatever SendReceive left in rispsosta,
+						// On failure the caption shows whatever SendReceive left in risposta,
 						// which is presumably its error text.
-						led.Caption = rispsosta;
+						led.Caption = risposta;
 					}
 					return false;
 				}
@@ -328,7 +328,7 @@ namespace LibM5
 				// StartTh has set _running already, before it queued this loop.
 
 				int timeout = timeoutMsSendAsyncWait;
-                string rispsosta = "";
+                string risposta = "";
 
 				PrintLog("Inizio thread", "cicloComm");
 
@@ -337,7 +337,7 @@ namespace LibM5
                 int cont = 0;
 				while (true)
 				{
-                    rispsosta = "";
+                    risposta = "";
 
                     cont++;
                     _ledConn.Stato = false;
@@ -346,13 +346,13 @@ namespace LibM5
                     {
                         // The led argument is null, so tx leaves the status light alone and the
                         // loop sets its caption and colour itself below.
-                        if (tx(RENRORIX_CicloCmd, null, timeout, ref rispsosta))
+                        if (tx(RENRORIX_CicloCmd, null, timeout, ref risposta))
                         {
                             ponew = true;
 
-                            if ((rispsosta != null) && (rispsosta.IndexOf(';') >= 0))
+                            if ((risposta != null) && (risposta.IndexOf(';') >= 0))
                             {
-                                string[] p = rispsosta.Split(';');
+                                string[] p = risposta.Split(';');
                                 if (p != null)
                                 {
                                     // Split(';') gives at least two items here because a ';' was

@@ -80,7 +80,7 @@ namespace LibM5
         private int cstst;
         private const int waitBigms = 200;
         private const int waitSmallms = 150;
-        private string _lascap;
+        private string _lastCaption;
         private bool _isPrintingSt;
         private List<RasHandle> _listHandles;
         private bool _ISconnecting;
@@ -333,7 +333,7 @@ namespace LibM5
             _status = Stati.IDLE;
             _lockObj = new object();
             cstst = 0;
-            _lascap = "";
+            _lastCaption = "";
             _isPrintingSt = false;
             _listHandles = new List<RasHandle>();
             _ISconnecting = false;
@@ -448,9 +448,9 @@ namespace LibM5
             try
             {
                 StackTrace t = new StackTrace();
-                int femme = 1;
-                StackFrame femmeFrame = t.GetFrame(femme);
-                string function = femmeFrame.GetMethod().Name;
+                int sfi = 1;
+                StackFrame sf = t.GetFrame(sfi);
+                string function = sf.GetMethod().Name;
 
                 DateTime doggi = DateAndTime.Now;
                 string dtms = Strings.Format(doggi, "dd-MM-yyyy") + " " + Strings.Format(doggi, "HH:mm:ss.fff");
@@ -571,7 +571,7 @@ namespace LibM5
         /// Only blocks new dials and makes WaitConnect give up; an existing link is not hung up by
         /// this call.
         /// </summary>
-        public void USB_umplug()
+        public void USB_unplug()
         {
             try
             {
@@ -598,14 +598,14 @@ namespace LibM5
         }
 
         #region "UpdateErrLabel"
-        private void printError(Exception ex, string Functione, string desc)
+        private void printError(Exception ex, string funcName, string desc)
         {
             try
             {
                 DateTime doggi = DateAndTime.Now;
                 string dtms = Strings.Format(doggi, "dd-MM-yyyy") + " " + Strings.Format(doggi, "HH:mm:ss.fff");
-                PrintLog(Functione + ": " + ex.Message + ". " + desc);
-                Safe.Control.Text(dtms + " Function: " + Functione + ": " + ex.Message + ". " + desc, _lblError);
+                PrintLog(funcName + ": " + ex.Message + ". " + desc);
+                Safe.Control.Text(dtms + " Function: " + funcName + ": " + ex.Message + ". " + desc, _lblError);
             }
             catch (Exception ex2)
             {
@@ -1253,10 +1253,10 @@ namespace LibM5
         {
             try
             {
-                if ((caption ?? "") != (_lascap ?? ""))
+                if ((caption ?? "") != (_lastCaption ?? ""))
                 {
                     PrintLog(caption);
-                    _lascap = caption;
+                    _lastCaption = caption;
                 }
 
                 if (_ledStatusRas != null)
@@ -1451,7 +1451,7 @@ namespace LibM5
                                 _printLedStatusRas(Color.Yellow, descErr);
 
                                 // IsConnected is only cleared by the watcher events or by
-                                // _disconnecThread after HangUp, so this state waits for one of
+                                // _disconnectThread after HangUp, so this state waits for one of
                                 // them.
                                 if (IsConnected == false)
                                 {
@@ -2109,11 +2109,11 @@ namespace LibM5
                     _isHangingUp = true;
                     if (otherThread == true)
                     {
-                        ThreadPool.QueueUserWorkItem(new WaitCallback(_disconnecThread), desc);
+                        ThreadPool.QueueUserWorkItem(new WaitCallback(_disconnectThread), desc);
                     }
                     else
                     {
-                        _disconnecThread(desc);
+                        _disconnectThread(desc);
                     }
                 }
                 else
@@ -2133,20 +2133,20 @@ namespace LibM5
         /// Runs the hang-up and then clears IsConnected itself, so WaitDisconnect can progress even
         /// when the watcher raises no Disconnected event.
         /// </summary>
-        private void _disconnecThread(object o)
+        private void _disconnectThread(object o)
         {
             try
             {
                 string s = (string)o;
-                PrintLog("_disconnecThread ... (" + s + ")");
+                PrintLog("_disconnectThread ... (" + s + ")");
                 _isHangingUp = true;
                 string rasDisSts = "";
                 HangUp(ConnectionName, ref rasDisSts);
-                _setRasIsConnected(false, "_disconnecThread");
+                _setRasIsConnected(false, "_disconnectThread");
             }
             catch (Exception ex)
             {
-                printError(ex, "_disconnecThread", ConnectionName);
+                printError(ex, "_disconnectThread", ConnectionName);
             }
             finally
             {
@@ -2586,11 +2586,11 @@ namespace LibM5
         /// A UDP timeout on the display sets autorestart from the flag it receives, then requests a
         /// disconnect with a 1 s wait; with the flag true the state machine reconnects after it.
         /// </summary>
-        private void _displayM5_TimeoutUdpDisplay(double TelspsedSec, bool ReconnectPPPseTimeoutUdp)
+        private void _displayM5_TimeoutUdpDisplay(double elapsedSec, bool ReconnectPPPseTimeoutUdp)
         {
             try
             {
-                this["TimeoutUdpDisplay: " + Strings.Format(TelspsedSec, "0.000") + " sec"] = ReconnectPPPseTimeoutUdp;
+                this["TimeoutUdpDisplay: " + Strings.Format(elapsedSec, "0.000") + " sec"] = ReconnectPPPseTimeoutUdp;
                 StartDisconnectRas(1000, "TimeoutUdpDisplay");
                 if ((Flist is object))
                 {

@@ -1,5 +1,4 @@
 using System;
-using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic;
 using System.Diagnostics;
 
@@ -41,7 +40,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;
@@ -75,7 +73,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;
@@ -91,7 +88,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;
@@ -118,7 +114,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;
@@ -134,7 +129,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;
@@ -150,7 +144,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;
@@ -198,7 +191,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 // A null input fails at Replace and also ends up here as NaN.
                 return double.NaN;
             }
@@ -242,7 +234,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;
@@ -272,7 +263,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;

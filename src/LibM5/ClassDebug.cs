@@ -1,11 +1,9 @@
 using LibM5.My;
 using LibPaths;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Threading;
 
 namespace LibM5
@@ -40,9 +38,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -62,9 +57,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -98,9 +90,6 @@ namespace LibM5
                             }
                             catch (Exception ex)
                             {
-                                ProjectData.SetProjectError(ex);
-                                Exception ex2 = ex;
-                                ProjectData.ClearProjectError();
                             }
                         }
                     }
@@ -115,15 +104,12 @@ namespace LibM5
             }
             catch (Exception ex3)
             {
-                ProjectData.SetProjectError(ex3);
-                Exception ex4 = ex3;
-                ProjectData.ClearProjectError();
             }
         }
 
         public ClassDebug(bool Autostart)
         {
-            lockObj = RuntimeHelpers.GetObjectValue(new object());
+            lockObj = new object();
             _sw = new Stopwatch();
             if (Autostart)
             {

@@ -1,5 +1,4 @@
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System;
 
 namespace LibM5
@@ -76,18 +75,10 @@ namespace LibM5
         {
             try
             {
-                string text = "DIAGF=";
-                checked
-                {
-                    int num = (int)tipo;
-                    return text + num.ToString();
-                }
+                return "DIAGF=" + ((int)tipo).ToString();
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return null;

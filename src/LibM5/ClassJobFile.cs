@@ -78,9 +78,7 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 MessageBox.Show(ex.Message, "ClassJobFile.CreaSavePath", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                ProjectData.ClearProjectError();
             }
 
             return null;
@@ -95,39 +93,36 @@ namespace LibM5
         {
             try
             {
-                string text = "";
+                string nomeFile = "";
                 switch (_tipoSource)
                 {
                     case enumSource.Events:
 
                         if (ISevents2)
                         {
-                            text = CreaNomeCartellaSource(sn, d) + "EVENTS2.TXT";
+                            nomeFile = CreaNomeCartellaSource(sn, d) + "EVENTS2.TXT";
                         }
                         else
                         {
-                            text = CreaNomeCartellaSource(sn, d) + "EVENTS.TXT";
+                            nomeFile = CreaNomeCartellaSource(sn, d) + "EVENTS.TXT";
                         }
 
                         break;
                     case enumSource.Datalogger:
-                        text = CreaNomeCartellaSource(sn, d) + "DATA_LOG.CSV";
+                        nomeFile = CreaNomeCartellaSource(sn, d) + "DATA_LOG.CSV";
                         break;
                     case enumSource.SensorVerify:
-                        text = CreaNomeCartellaSource(sn, d) + "STESTLOG.CSV";
+                        nomeFile = CreaNomeCartellaSource(sn, d) + "STESTLOG.CSV";
                         break;
                     case enumSource.CustomPath:
-                        text = nomeFileCustom;
+                        nomeFile = nomeFileCustom;
                         break;
                 }
 
-                return text;
+                return nomeFile;
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return null;
@@ -170,9 +165,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return false;
@@ -278,10 +270,7 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                MessageBox.Show(ex2.Message + "\r\n" + ex2.StackTrace, "ClassUpDownLoad.CreaCmdNomeFile", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                ProjectData.ClearProjectError();
+                MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "ClassUpDownLoad.CreaCmdNomeFile", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
             return null;
@@ -291,10 +280,10 @@ namespace LibM5
         {
             try
             {
-                string text = "";
+                string nomeFile = "";
                 checked
                 {
-                    string text2 = Sn + "_" + Strings.Format(d.Year, "0000") + "_" + Strings.Format(d.Month, "00") + "_" + Strings.Format(d.Day, "00") + "_";
+                    string prefisso = Sn + "_" + Strings.Format(d.Year, "0000") + "_" + Strings.Format(d.Month, "00") + "_" + Strings.Format(d.Day, "00") + "_";
                     // One trailing backslash is removed so the join below never gives a doubled
                     // separator; an empty pathSave yields a name rooted at "\".
                     pathSave = pathSave.Trim();
@@ -306,33 +295,30 @@ namespace LibM5
                         case enumSource.Events:
                             if (ISevents2)
                             {
-                                text = pathSave + @"\" + text2 + "EVENTS2.TXT";
+                                nomeFile = pathSave + @"\" + prefisso + "EVENTS2.TXT";
                             }
                             else
                             {
-                                text = pathSave + @"\" + text2 + "EVENTS.TXT";
+                                nomeFile = pathSave + @"\" + prefisso + "EVENTS.TXT";
                             }
 
                             break;
                         case enumSource.Datalogger:
-                            text = pathSave + @"\" + text2 + "DATA_LOG.CSV";
+                            nomeFile = pathSave + @"\" + prefisso + "DATA_LOG.CSV";
                             break;
                         case enumSource.SensorVerify:
-                            text = pathSave + @"\" + text2 + "STESTLOG.CSV";
+                            nomeFile = pathSave + @"\" + prefisso + "STESTLOG.CSV";
                             break;
                         case enumSource.CustomPath:
-                            text = (pathSave + @"\" + MyProject.Computer.FileSystem.GetName(nomeFileCustom.Trim()));
+                            nomeFile = (pathSave + @"\" + MyProject.Computer.FileSystem.GetName(nomeFileCustom.Trim()));
                             break;
                     }
 
-                    return text;
+                    return nomeFile;
                 }
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return null;
@@ -357,9 +343,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return null;

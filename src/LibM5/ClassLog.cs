@@ -1,5 +1,4 @@
 using System;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace LibM5
 {
@@ -19,7 +18,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
         }
 
@@ -37,7 +35,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
         }
 
@@ -54,7 +51,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
         }
     }

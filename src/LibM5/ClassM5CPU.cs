@@ -1,7 +1,6 @@
 using System;
 using System.IO.Ports;
 using System.Diagnostics;
-using Microsoft.VisualBasic.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -51,7 +50,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 // A port left open by a failed RTS change would refuse the next call.
                 if (sp.IsOpen)
                     sp.Close();
@@ -71,7 +69,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return default;
@@ -107,7 +104,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return ret;

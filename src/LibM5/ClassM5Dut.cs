@@ -3,7 +3,6 @@ using LibM5Display;
 using LibCtrl;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System.Diagnostics;
 using LibConnectionType;
 
@@ -48,13 +47,11 @@ namespace LibM5
                 }
                 catch (Exception ex1)
                 {
-                    ProjectData.SetProjectError(ex1);
                 }
             }
 
             catch (Exception ex2)
             {
-                ProjectData.SetProjectError(ex2);
                 TopMostMessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "MsgErr", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -67,17 +64,16 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 MsgErr(ex);
             }
         }
 
-        public bool CreateOjects(string ConnectionName, ClassLedCircle LedStatusRas, Label lblSts, LibCtrl.ClassLedCircle ledConnM5, ListBox listboxConnections, Control lblPhoneBook, Control lblError, LibCtrl.ClassLedCircle ledEventRas, usrM5Display DisplayM5, string NlineaLibra, ClassLedCircle ledBuff,  TextBox txtLogRas, ClassUpDownLoad upDownFile, Label lblDeviceIp, SPB.SmoothProgressBar pbarCmd, Label lblNumBytesRx, TextBox txtLinkStat, ClassConnection connType, Form FormMain)
+        public bool CreateObjects(string ConnectionName, ClassLedCircle LedStatusRas, Label lblSts, LibCtrl.ClassLedCircle ledConnM5, ListBox listboxConnections, Control lblPhoneBook, Control lblError, LibCtrl.ClassLedCircle ledEventRas, usrM5Display DisplayM5, string NlineaLibra, ClassLedCircle ledBuff,  TextBox txtLogRas, ClassUpDownLoad upDownFile, Label lblDeviceIp, SPB.SmoothProgressBar pbarCmd, Label lblNumBytesRx, TextBox txtLinkStat, ClassConnection connType, Form FormMain)
         {
             try
             {
                 // Here log is always non-null, because the constructor creates it.
-                log.Print("ClassM5Dut.CreateOjects");
+                log.Print("ClassM5Dut.CreateObjects");
                 // The socket must exist first, since the RAS connection, ConnM5 and the buffer are
                 // all built on it.
                 M5TcpSocket = new ClassClientM5(pbarCmd, lblNumBytesRx, log);
@@ -100,7 +96,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 MsgErr(ex);
             }
 
@@ -111,11 +106,11 @@ namespace LibM5
         /// This overload takes the RAS status LED and the status label from the usrM5 control
         /// instead of taking them as separate arguments.
         /// </summary>
-        public bool CreateOjects(string ConnectionName, usrM5 UsrM51, ClassLedCircle ledConnM5, ListBox listboxConnections, Control lblPhoneBook, Control lblError, LibCtrl.ClassLedCircle ledEventRas, usrM5Display DisplayM5, string NlineaLibra, ClassLedCircle ledBuff,  TextBox txtLogRas, Label lblDeviceIp, SPB.SmoothProgressBar pbarCmd, Label lblNumBytesRx, TextBox txtLinkStat, bool startStateMachine, ClassConnection connType, Form FormMain)
+        public bool CreateObjects(string ConnectionName, usrM5 UsrM51, ClassLedCircle ledConnM5, ListBox listboxConnections, Control lblPhoneBook, Control lblError, LibCtrl.ClassLedCircle ledEventRas, usrM5Display DisplayM5, string NlineaLibra, ClassLedCircle ledBuff,  TextBox txtLogRas, Label lblDeviceIp, SPB.SmoothProgressBar pbarCmd, Label lblNumBytesRx, TextBox txtLinkStat, bool startStateMachine, ClassConnection connType, Form FormMain)
         {
             try
             {
-                log.Print("ClassM5Dut.CreateOjects");
+                log.Print("ClassM5Dut.CreateObjects");
                 M5TcpSocket = new ClassClientM5(pbarCmd, lblNumBytesRx, log);
                 ConnType = connType;
                 RasDut = new ClassConnRas(ConnectionName, UsrM51.LedStatusRas, lblPhoneBook, lblError, listboxConnections, UsrM51.lblSts, ledEventRas, log, NlineaLibra, txtLogRas, lblDeviceIp, txtLinkStat, connType, DisplayM5.RasLogEnabled, DisplayM5.RasLogPath, FormMain, M5TcpSocket);
@@ -131,7 +126,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 MsgErr(ex);
             }
 
@@ -151,7 +145,7 @@ namespace LibM5
                 connType.TipoCon = ClassConnection.enumTipoConn.USB;
                 if ((log != null))
                 {
-                    log.Print("ClassM5Dut.CreateOjects");
+                    log.Print("ClassM5Dut.CreateObjects");
                 }
 
                 M5TcpSocket = new ClassClientM5(null, null, log);
@@ -169,7 +163,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
@@ -188,7 +181,7 @@ namespace LibM5
                     log.Print("ClassM5Dut.SendAsyncWait: -> " + cmd + " .. ");
                 }
 
-                // ConnM5 must already be created by CreateOjects, otherwise the call throws and
+                // ConnM5 must already be created by CreateObjects, otherwise the call throws and
                 // false is returned.
                 ret = ConnM5.SendAsyncWait(cmd, ref rx, led, ref dtms);
                 if ((log != null))
@@ -201,7 +194,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 log.Print("ClassM5Dut.SendAsyncWait: " + ex.Message);
                 MsgErr(ex);
             }
@@ -227,7 +219,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 log.Print("ClassM5Dut.SendAsyncWaitNoLog: " + ex.Message);
                 MsgErr(ex);
             }
@@ -247,7 +238,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 log.Print("ClassM5Dut.SendAsync: " + ex.Message);
                 MsgErr(ex);
             }
@@ -267,7 +257,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 MsgErr(ex);
             }
 
@@ -285,7 +274,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 MsgErr(ex);
             }
 

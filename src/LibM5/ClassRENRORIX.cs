@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace LibM5
 {
@@ -41,7 +40,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return default;
@@ -72,7 +70,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return default;

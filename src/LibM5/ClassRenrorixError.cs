@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace LibM5
 {
@@ -56,7 +55,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 return Color.Black;
             }
         }
@@ -98,7 +96,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
             }
 
             return default;
@@ -157,7 +154,6 @@ namespace LibM5
 
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 // This also handles a ':' that comes before the ',', where Substring throws, so
                 // such replies count as finished.
                 return true;

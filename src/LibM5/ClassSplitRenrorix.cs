@@ -29,7 +29,7 @@ namespace LibM5
 		/// </summary>
 		public static List<ClassRenrorixData> Split(string cmd)
 		{
-			List<string> SplitSrtingList = new List<string>();
+			List<string> SplitStringList = new List<string>();
 			int FirstIndexInString = -1;// 1_Command/Parameter
 			int FirstIndexOfComment = -1;
 			int SecondIndexOfComment = -1;
@@ -40,18 +40,18 @@ namespace LibM5
 			{
 				//teh commad is splitted
 				 
-				SplitSrtingList = SplitCmd(cmd);
+				SplitStringList = SplitCmd(cmd);
 
 				//..for each command in splittedList
 				int i;
-				var loopTo = SplitSrtingList.Count - 1;
+				var loopTo = SplitStringList.Count - 1;
 				for (i = 0; i <= loopTo; i++)
 				{
 					ClassRenrorixData MyRenrorix = new ClassRenrorixData();
 
 					//the comment and the command/value are splitted
-					FirstIndexOfComment = SplitSrtingList[i].IndexOf(":'");
-					SecondIndexOfComment = FirstIndexOfComment >= 0 ? SplitSrtingList[i].IndexOf("'", FirstIndexOfComment + 2) : -1;
+					FirstIndexOfComment = SplitStringList[i].IndexOf(":'");
+					SecondIndexOfComment = FirstIndexOfComment >= 0 ? SplitStringList[i].IndexOf("'", FirstIndexOfComment + 2) : -1;
 
 					string StrCommand = "";
 
@@ -60,15 +60,15 @@ namespace LibM5
 					if (FirstIndexOfComment >= 0 && SecondIndexOfComment >= 0)
 					{
 						//There's a comment, it's added in a list and the item is deleted
-						MyRenrorix.Comment = SplitSrtingList[i].Substring(FirstIndexOfComment + 1, SecondIndexOfComment - FirstIndexOfComment);
+						MyRenrorix.Comment = SplitStringList[i].Substring(FirstIndexOfComment + 1, SecondIndexOfComment - FirstIndexOfComment);
 
 						//Each command is splitted in "Command" and in "Value"
-						StrCommand = SplitSrtingList[i].Substring(0, FirstIndexOfComment);
+						StrCommand = SplitStringList[i].Substring(0, FirstIndexOfComment);
 					}
 					else
 					{
 						//There's not a comment
-						StrCommand = SplitSrtingList[i];
+						StrCommand = SplitStringList[i];
 					}
 
 

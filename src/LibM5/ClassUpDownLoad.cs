@@ -277,24 +277,24 @@ namespace LibM5
 						}
 						Safe.Control.Text(cmdRenrorix + " : " + rx, CDDMulti.lblFtsta);
 						Safe.Control.Color(CDDMulti.lblFtsta, Color.Green, Color.White);
-						nBytes = GetBYtesToDownload(rx);
+						nBytes = GetBytesToDownload(rx);
 						if (nBytes > 0) {
-							ClassUpDownLoad.classDataUpDn classDataUpDnSiongle = new ClassUpDownLoad.classDataUpDn();
-							classDataUpDnSiongle.btn = btnStartDownload;
-							classDataUpDnSiongle.progBar = CDDMulti.progBar;
-							classDataUpDnSiongle.lblProgBar = CDDMulti.lblProgBar;
-							classDataUpDnSiongle.nBytesToDownload = nBytes;
+							ClassUpDownLoad.classDataUpDn classDataUpDnSingle = new ClassUpDownLoad.classDataUpDn();
+							classDataUpDnSingle.btn = btnStartDownload;
+							classDataUpDnSingle.progBar = CDDMulti.progBar;
+							classDataUpDnSingle.lblProgBar = CDDMulti.lblProgBar;
+							classDataUpDnSingle.nBytesToDownload = nBytes;
 							// The 'SRNUM' placeholder in the destination path is replaced with the
 							// serial number given for this run.
-							classDataUpDnSiongle.nomeFileDestPc = JobFile.listFilesDest[i].Replace("'SRNUM'", CDDMulti.srnum);
-							classDataUpDnSiongle.append = JobFile.AppendFile();
-							classDataUpDnSiongle.cmdRenrorix = cmdRenrorix;
-							classDataUpDnSiongle.ledCmdAsync = CDDMulti.ledCmdAsync;
-							classDataUpDnSiongle.tipo = ClassUpDownLoad.EnumType.Downloading;
+							classDataUpDnSingle.nomeFileDestPc = JobFile.listFilesDest[i].Replace("'SRNUM'", CDDMulti.srnum);
+							classDataUpDnSingle.append = JobFile.AppendFile();
+							classDataUpDnSingle.cmdRenrorix = cmdRenrorix;
+							classDataUpDnSingle.ledCmdAsync = CDDMulti.ledCmdAsync;
+							classDataUpDnSingle.tipo = ClassUpDownLoad.EnumType.Downloading;
 
 							// Files in a batch are never opened at the end, unlike the single
 							// download.
-							DownloadFile(classDataUpDnSiongle.progBar, classDataUpDnSiongle.lblProgBar, classDataUpDnSiongle.nBytesToDownload, classDataUpDnSiongle.nomeFileDestPc, classDataUpDnSiongle.append, false, classDataDownloadinMulti.lblNbyteAvalable);
+							DownloadFile(classDataUpDnSingle.progBar, classDataUpDnSingle.lblProgBar, classDataUpDnSingle.nBytesToDownload, classDataUpDnSingle.nomeFileDestPc, classDataUpDnSingle.append, false, classDataDownloadinMulti.lblNbyteAvalable);
 							nScaricati += 1;
 						} else {
 							if (CDDMulti.ledCmdAsync != null) {
@@ -352,7 +352,7 @@ namespace LibM5
 				sw.Start();
 				// Stops the monitor and then waits up to 2 s for it to clear its running flag
 				// before sending a final FTSTA, so the two do not poll at the same time.
-				while (_IsThMoniotorOn) {
+				while (_IsThMonitorOn) {
 					TimeSpan ts = sw.Elapsed;
 					if (ts.TotalMilliseconds >= 2000) {
 						break;
@@ -423,20 +423,20 @@ namespace LibM5
 					System.Threading.ThreadPool.QueueUserWorkItem(thmonitorMulti, classDataUpDn);
 					Safe.Control.Text(cmdRenrorix + " : " + rx, CDDMulti.lblFtsta);
 					Safe.Control.Color(CDDMulti.lblFtsta, Color.Green, Color.White);
-					nBytes = GetBYtesToDownload(rx);
+					nBytes = GetBytesToDownload(rx);
 					if (nBytes > 0) {
-						ClassUpDownLoad.classDataUpDn classDataUpDnSiongle = new ClassUpDownLoad.classDataUpDn();
-						classDataUpDnSiongle.btn = btnStartDownload;
-						classDataUpDnSiongle.progBar = CDDMulti.progBar;
-						classDataUpDnSiongle.lblProgBar = CDDMulti.lblProgBar;
-						classDataUpDnSiongle.nBytesToDownload = nBytes;
-						classDataUpDnSiongle.nomeFileDestPc = JobFile.CreaPathNomeFileDest(JobFile.CustomConvPath, JobFile.PathSavePc, JobFile.SN, JobFile.dateTo, classDataDownloadinMulti.ISevents2);
-						classDataUpDnSiongle.append = JobFile.AppendFile();
-						classDataUpDnSiongle.cmdRenrorix = cmdRenrorix;
-						classDataUpDnSiongle.ledCmdAsync = CDDMulti.ledCmdAsync;
-						classDataUpDnSiongle.tipo = ClassUpDownLoad.EnumType.Downloading;
+						ClassUpDownLoad.classDataUpDn classDataUpDnSingle = new ClassUpDownLoad.classDataUpDn();
+						classDataUpDnSingle.btn = btnStartDownload;
+						classDataUpDnSingle.progBar = CDDMulti.progBar;
+						classDataUpDnSingle.lblProgBar = CDDMulti.lblProgBar;
+						classDataUpDnSingle.nBytesToDownload = nBytes;
+						classDataUpDnSingle.nomeFileDestPc = JobFile.CreaPathNomeFileDest(JobFile.CustomConvPath, JobFile.PathSavePc, JobFile.SN, JobFile.dateTo, classDataDownloadinMulti.ISevents2);
+						classDataUpDnSingle.append = JobFile.AppendFile();
+						classDataUpDnSingle.cmdRenrorix = cmdRenrorix;
+						classDataUpDnSingle.ledCmdAsync = CDDMulti.ledCmdAsync;
+						classDataUpDnSingle.tipo = ClassUpDownLoad.EnumType.Downloading;
 
-						DownloadFile(classDataUpDnSiongle.progBar, classDataUpDnSiongle.lblProgBar, classDataUpDnSiongle.nBytesToDownload, classDataUpDnSiongle.nomeFileDestPc, classDataUpDnSiongle.append, true, classDataDownloadinMulti.lblNbyteAvalable);
+						DownloadFile(classDataUpDnSingle.progBar, classDataUpDnSingle.lblProgBar, classDataUpDnSingle.nBytesToDownload, classDataUpDnSingle.nomeFileDestPc, classDataUpDnSingle.append, true, classDataDownloadinMulti.lblNbyteAvalable);
 						nScaricati += 1;
 					} else {
 						if (CDDMulti.ledCmdAsync != null) {
@@ -574,7 +574,7 @@ namespace LibM5
 			return functionReturnValue;
 		}
 
-		private int GetBYtesToDownload(string rx)
+		private int GetBytesToDownload(string rx)
 		{
 			int functionReturnValue = 0;
 			try {
@@ -595,7 +595,7 @@ namespace LibM5
 					functionReturnValue = 0;
 				}
 			} catch (Exception ex) {
-				MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "ClassUpDownLoad.GetBYtesToDownload", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "ClassUpDownLoad.GetBytesToDownload", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			return functionReturnValue;
 		}
@@ -648,7 +648,7 @@ namespace LibM5
 		/// <summary>
 		/// Shared by both monitors; only one monitor is expected to run at a time.
 		/// </summary>
-		private bool _IsThMoniotorOn;
+		private bool _IsThMonitorOn;
 
 		/// <summary>
 		/// Polls FTSTA every 500 ms until the device reports the transfer finished or a stop is
@@ -658,7 +658,7 @@ namespace LibM5
 		{
 			try {
 				bool finishOk = false;
-				_IsThMoniotorOn = true;
+				_IsThMonitorOn = true;
 				classDataUpDn classDataUpDnCorrente = (classDataUpDn)o;
 				classDataUpDn CDU = classDataUpDnCorrente;
 				bool statoMcpiTx = false;
@@ -708,7 +708,7 @@ namespace LibM5
 				MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "ClassUpDownLoad.thmonitor", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
 			} finally {
-				_IsThMoniotorOn = false;
+				_IsThMonitorOn = false;
 			}
 		}
 
@@ -720,7 +720,7 @@ namespace LibM5
 		{
 			try {
 				bool finishOk = false;
-				_IsThMoniotorOn = true;
+				_IsThMonitorOn = true;
 				classDataUpDn classDataUpDnCorrente = (classDataUpDn)o;
 				classDataUpDn CDU = classDataUpDnCorrente;
 				bool statoMcpiTx = false;
@@ -772,7 +772,7 @@ namespace LibM5
 				MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "ClassUpDownLoad.thmonitor", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
 			} finally {
-				_IsThMoniotorOn = false;
+				_IsThMonitorOn = false;
 			}
 		}
 
@@ -853,7 +853,7 @@ namespace LibM5
 							contaBytesRx += bytesRx;
 							// Percentage of the expected size; e.g. 40960 of 81920 bytes gives 50.
 							// A count over the expected size gives more than 100.
-							percentuale = 100.0 * ((double)contaBytesRx / (double)nbytesToRead);
+							percentuale = 100.0 * ((double)contaBytesRx / nbytesToRead);
 							TimeSpan ts = default(TimeSpan);
 							ts = swv.Elapsed;
 							// Speed is refreshed about once a second from the bytes counted in
@@ -1346,7 +1346,7 @@ namespace LibM5
 			timeoutSocketms = 20000;
 			_exitTh = false;
 			_exitThMonitorMulti = false;
-			_IsThMoniotorOn = false;
+			_IsThMonitorOn = false;
 			this.M5Dut = M5Dut;
 			_formMain = formMain;
 			GetLastIp();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
@@ -16,7 +15,7 @@ namespace LibM5
             VisibleChanged += new EventHandler(DiagSearchFlist_VisibleChanged);
             // One lock object shared by both search workers, so only one of them clears and
             // refills the tree at a time.
-            lockobj = RuntimeHelpers.GetObjectValue(new object());
+            lockobj = new object();
             MySource = new AutoCompleteStringCollection();
             InitializeComponent();
         }
@@ -61,9 +60,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception e1 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -83,9 +79,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception e1 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -130,9 +123,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception e = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -150,9 +140,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception e = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -180,10 +167,7 @@ namespace LibM5
             }
             catch (Exception e)
             {
-                ProjectData.SetProjectError(e);
-                Exception ex = e;
-                Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical, "thSearchCommand");
-                ProjectData.ClearProjectError();
+                Interaction.MsgBox(e.Message, MsgBoxStyle.Critical, "thSearchCommand");
             }
 
             finally
@@ -221,10 +205,7 @@ namespace LibM5
             }
             catch (Exception e)
             {
-                ProjectData.SetProjectError(e);
-                Exception ex = e;
-                Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical, "thSearchCommand");
-                ProjectData.ClearProjectError();
+                Interaction.MsgBox(e.Message, MsgBoxStyle.Critical, "thSearchCommand");
             }
 
             finally
@@ -264,10 +245,7 @@ namespace LibM5
             }
             catch (Exception e)
             {
-                ProjectData.SetProjectError(e);
-                Exception ex = e;
-                Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical, "printSafeTree");
-                ProjectData.ClearProjectError();
+                Interaction.MsgBox(e.Message, MsgBoxStyle.Critical, "printSafeTree");
             }
         }
 
@@ -298,10 +276,7 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                Interaction.MsgBox(ex2.Message, MsgBoxStyle.Critical, "AggiornaAutocomplete");
-                ProjectData.ClearProjectError();
+                Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical, "AggiornaAutocomplete");
             }
         }
 
@@ -318,9 +293,6 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception e1 = ex;
-                ProjectData.ClearProjectError();
             }
         }
     }

@@ -1,6 +1,5 @@
 using LibM5.My;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.Diagnostics;
 using System.Net;
@@ -76,11 +75,8 @@ namespace LibM5
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
                 IsConnectionSuccessful = false;
-                socketexception = ex2;
-                ProjectData.ClearProjectError();
+                socketexception = ex;
             }
             finally
             {

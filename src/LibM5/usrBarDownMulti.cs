@@ -49,11 +49,10 @@ namespace LibM5
         {
             try
             {
-                double num = 0;
                 // i is zero-based: i=2 of n=8 gives 37.5%, rounded to 38. With n=0 the cast
                 // overflows and the catch skips both updates.
-                num = (double)checked(100 * (i + 1)) / (double)n;
-                pbarDownloadUpload.Value = checked((int)Math.Round(num));
+                double percent = (double)checked(100 * (i + 1)) / n;
+                pbarDownloadUpload.Value = checked((int)Math.Round(percent));
                 Safe.Control.Text("Downloading " + checked(i + 1).ToString() + "/" + n.ToString(), lblProgBarDownUpload);
             }
             catch (Exception)

@@ -25,7 +25,7 @@ namespace LibM5Display
         public const byte REQ_REPLY = 1;
         private const int POLL_MS = 100;
 
-        public delegate void TimeoutUdpDisplayEventHandler(double TelspsedSec, bool ReconnectPPPseTimeoutUdp);
+        public delegate void TimeoutUdpDisplayEventHandler(double elapsedSec, bool ReconnectPPPseTimeoutUdp);
         public event TimeoutUdpDisplayEventHandler TimeoutUdpDisplay;
         public delegate void DisplayLogRasEventHandler(string desc);
         public event DisplayLogRasEventHandler DisplayLogRas;

@@ -349,7 +349,7 @@ namespace LibRenrorix
         {
             try
             {
-                if (M5Dut.CreateOjects(entryName, LedStatusRas, lblRasStat, null, listboxConnRas, txtPhoneBook, lblErrorRas, null, DisplayM5 ?? new usrM5Display(), "", null, txtLogRas, null, lblDeviceIp, null, lblNumBytesRx, null, new ClassConnection(), formMain))
+                if (M5Dut.CreateObjects(entryName, LedStatusRas, lblRasStat, null, listboxConnRas, txtPhoneBook, lblErrorRas, null, DisplayM5 ?? new usrM5Display(), "", null, txtLogRas, null, lblDeviceIp, null, lblNumBytesRx, null, new ClassConnection(), formMain))
                 {
                     M5Dut.RasDut.LogRasToConsole = this.LogRasToConsole;
 

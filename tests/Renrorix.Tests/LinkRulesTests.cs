@@ -70,7 +70,7 @@ namespace Renrorix.Tests
         {
             ClassM5Dut dut = new ClassM5Dut(null);
             ClassConnection connType = new ClassConnection();
-            Assert.True(dut.CreateOjects("M5_COM3", new usrM5(), null, new ListBox(), new Label(), new Label(), null, new usrM5Display(), "", null, new TextBox(), new Label(), null, new Label(), new TextBox(), false, connType, null));
+            Assert.True(dut.CreateObjects("M5_COM3", new usrM5(), null, new ListBox(), new Label(), new Label(), null, new usrM5Display(), "", null, new TextBox(), new Label(), null, new Label(), new TextBox(), false, connType, null));
             Assert.Same(connType, dut.ConnType);
             dut.RasDut.AbilitaConnessione = false;
 
