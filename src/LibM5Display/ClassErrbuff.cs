@@ -1,5 +1,4 @@
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -58,9 +57,7 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 var e = ex;
-                ProjectData.ClearProjectError();
             }
         }
     }

@@ -1,4 +1,3 @@
-using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.Collections.Generic;
 
@@ -52,9 +51,7 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 var e = ex;
-                ProjectData.ClearProjectError();
             }
 
             // Reached only if an exception was swallowed; the caller then gets null rather than a
@@ -83,9 +80,7 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 var e = ex;
-                ProjectData.ClearProjectError();
             }
         }
     }

@@ -31,9 +31,6 @@ namespace LibM5Display
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				ProjectData.ClearProjectError();
 			}
 			// Returns null if the folder or path can't be built.
 			return result;
@@ -43,18 +40,13 @@ namespace LibM5Display
 		{
 			try
 			{
-				string text = "";
-				string text2 = "";
-				text2 = CreaNomeFileIniColors();
-				text = LibM5Display.My.MyProject.Computer.FileSystem.GetParentPath(text2);
-				iniObj = new IniFile(text2);
+				string nomeFileIni = CreaNomeFileIniColors();
+				string cartella = LibM5Display.My.MyProject.Computer.FileSystem.GetParentPath(nomeFileIni);
+				iniObj = new IniFile(nomeFileIni);
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				MessageBox.Show(ex2.Message, "ClassImpostazioni", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-				ProjectData.ClearProjectError();
+				MessageBox.Show(ex.Message, "ClassImpostazioni", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 		}
 
@@ -74,9 +66,6 @@ namespace LibM5Display
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				ProjectData.ClearProjectError();
 			}
 			return result;
 		}
@@ -89,7 +78,7 @@ namespace LibM5Display
 				string value = "";
 				// The section is the upper-cased enum name, such as "FOREGROUND". The key is the
 				// index padded to two digits, so 3 becomes "03" and 100 stays "100".
-				if (read(((Enum)tipo).ToString().ToUpper(), Strings.Format(indice, "00"), ref value))
+				if (read(tipo.ToString().ToUpper(), Strings.Format(indice, "00"), ref value))
 				{
 					value = value.Trim();
 					if (value.IndexOf(',') >= 0)
@@ -105,37 +94,30 @@ namespace LibM5Display
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				ProjectData.ClearProjectError();
 			}
 			return result;
 		}
 
 		public bool SaveColor(int indice, enumSections tipo, Color c)
 		{
-			int num = 0;
+			int argb = 0;
 			bool result = default(bool);
 			try
 			{
 				// An empty colour writes nothing, yet the method still reports success.
 				if (!c.IsEmpty)
 				{
-					IniFile iniFile = iniObj;
-					string iniSection = ((Enum)tipo).ToString().ToUpper();
+					string iniSection = tipo.ToString().ToUpper();
 					string iniKey = Strings.Format(indice, "00");
-					num = c.ToArgb();
+					argb = c.ToArgb();
 					// Writes the signed ARGB integer followed by the colour name. Color.Red is
 					// stored as "-65536,Red".
-					iniFile.IniWriteValue(iniSection, iniKey, num.ToString().ToUpper() + "," + c.Name);
+					iniObj.IniWriteValue(iniSection, iniKey, argb.ToString().ToUpper() + "," + c.Name);
 				}
 				result = true;
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				ProjectData.ClearProjectError();
 			}
 			return result;
 		}
@@ -158,9 +140,6 @@ namespace LibM5Display
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				ProjectData.ClearProjectError();
 			}
 			return result;
 		}
@@ -182,9 +161,6 @@ namespace LibM5Display
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				ProjectData.ClearProjectError();
 			}
 			return result;
 		}
@@ -204,9 +180,6 @@ namespace LibM5Display
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				ProjectData.ClearProjectError();
 			}
 			return result;
 		}

@@ -67,9 +67,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return default;
@@ -108,9 +105,6 @@ namespace LibM5Display
                 }
                 catch (Exception ex)
                 {
-                    ProjectData.SetProjectError(ex);
-                    Exception ex2 = ex;
-                    ProjectData.ClearProjectError();
                 }
             }
 
@@ -123,9 +117,6 @@ namespace LibM5Display
                 }
                 catch (Exception ex)
                 {
-                    ProjectData.SetProjectError(ex);
-                    Exception ex2 = ex;
-                    ProjectData.ClearProjectError();
                 }
 
                 return default;
@@ -138,9 +129,6 @@ namespace LibM5Display
                 }
                 catch (Exception ex)
                 {
-                    ProjectData.SetProjectError(ex);
-                    Exception ex2 = ex;
-                    ProjectData.ClearProjectError();
                 }
             }
         }
@@ -152,10 +140,7 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                MessageBox.Show(ex2.Message + "\r\n" + ex2.StackTrace, "ClassLogBuffer.Add", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                ProjectData.ClearProjectError();
+                MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "ClassLogBuffer.Add", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -179,9 +164,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -205,9 +187,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -236,9 +215,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -268,9 +244,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return default;
@@ -315,7 +288,7 @@ namespace LibM5Display
                     }
                     else
                     {
-                        l.Add((int)p.listUdp_frame[idx].frame_num);
+                        l.Add(p.listUdp_frame[idx].frame_num);
                         sb.Append(Strings.Format(p.listUdp_frame[idx].frame_num, "00"));
                         sb.Append(':');
                         sb.Append(p.listUdp_frame[idx].req_type.ToString());
@@ -364,10 +337,7 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                MessageBox.Show(ex2.Message + "\r\n" + ex2.StackTrace, "ClassLogBuffer.PrintFD", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                ProjectData.ClearProjectError();
+                MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "ClassLogBuffer.PrintFD", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             return default;
@@ -383,9 +353,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return default;
@@ -411,9 +378,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
 
             return default;
@@ -431,10 +395,7 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                MessageBox.Show(ex2.Message, "Create new file log UDP", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                ProjectData.ClearProjectError();
+                MessageBox.Show(ex.Message, "Create new file log UDP", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             return default;
@@ -450,9 +411,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -463,9 +421,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -478,9 +433,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
     }

@@ -1,5 +1,4 @@
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.Threading;
 using System.Windows.Forms;
@@ -42,9 +41,7 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 var e = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -59,9 +56,7 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
                 var e = ex;
-                ProjectData.ClearProjectError();
             }
         }
     }

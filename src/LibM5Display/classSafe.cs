@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Microsoft.VisualBasic.CompilerServices;
 using System.Windows.Forms;
 
 using System.Drawing;
@@ -30,9 +29,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -51,9 +47,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -78,9 +71,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -99,32 +89,26 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
 
 
 
-        private delegate void ChekboxChekedDel(bool OnOff, CheckBox c);
-        public static void ChekboxCheked(bool OnOff, CheckBox c)
+        private delegate void CheckboxCheckedDel(bool OnOff, CheckBox c);
+        public static void CheckboxChecked(bool OnOff, CheckBox c)
         {
             try
             {
                 if (c is null)
                     return;
                 if (c.InvokeRequired == true)
-                    c.Invoke(new ChekboxChekedDel(ChekboxCheked), OnOff, c);
+                    c.Invoke(new CheckboxCheckedDel(CheckboxChecked), OnOff, c);
                 else
                     c.Checked = OnOff;
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -145,9 +129,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -169,32 +150,26 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
 
 
 
 
-        private delegate void ProgressBarMaxmumDel(int max, ProgressBar c);
-        public static void ProgressBarMaxmum(int max, ProgressBar c)
+        private delegate void ProgressBarMaximumDel(int max, ProgressBar c);
+        public static void ProgressBarMaximum(int max, ProgressBar c)
         {
             try
             {
                 if (c is null)
                     return;
                 if (c.InvokeRequired == true)
-                    c.Invoke(new ProgressBarValueDel(ProgressBarMaxmum), max, c);
+                    c.Invoke(new ProgressBarValueDel(ProgressBarMaximum), max, c);
                 else
                     c.Maximum = max;
             }
             catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                ProjectData.ClearProjectError();
             }
         }
     }

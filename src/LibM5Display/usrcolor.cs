@@ -186,8 +186,6 @@ namespace LibM5Display {
                 }
             }
             catch (System.Exception ex) {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -271,8 +269,6 @@ namespace LibM5Display {
                 this.WriteDesc();
             }
             catch (System.Exception ex) {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
         
@@ -292,8 +288,6 @@ namespace LibM5Display {
                 }
             }
             catch (System.Exception ex) {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
     }
