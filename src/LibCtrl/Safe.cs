@@ -138,9 +138,9 @@ namespace LibCtrl
 
             public static void ExpandAll(WinForms.TreeView tree) { Run(tree, () => tree.ExpandAll()); }
 
-            public static void SuspedLayaout(WinForms.TreeView tree) { Run(tree, () => tree.BeginUpdate()); }
+            public static void SuspendLayout(WinForms.TreeView tree) { Run(tree, () => tree.BeginUpdate()); }
 
-            public static void ResumeLayaout(WinForms.TreeView tree) { Run(tree, () => tree.EndUpdate()); }
+            public static void ResumeLayout(WinForms.TreeView tree) { Run(tree, () => tree.EndUpdate()); }
         }
     }
 }

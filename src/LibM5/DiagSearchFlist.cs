@@ -153,7 +153,7 @@ namespace LibM5
                 lock (lockobj)
                 {
                     Safe.Control.Enabled(false, d.btn);
-                    Safe.TreeView.SuspedLayaout(TreeView1);
+                    Safe.TreeView.SuspendLayout(TreeView1);
                     Safe.TreeView.NodesClear(TreeView1);
                     // When Flist is null, the tree is only cleared and nothing is shown.
                     if (Flist is object)
@@ -174,7 +174,7 @@ namespace LibM5
             {
                 // Runs even after an exception, so layout always resumes and the button is
                 // re-enabled.
-                Safe.TreeView.ResumeLayaout(TreeView1);
+                Safe.TreeView.ResumeLayout(TreeView1);
                 Safe.Control.Enabled(true, d.btn);
             }
         }
@@ -187,7 +187,7 @@ namespace LibM5
                 lock (lockobj)
                 {
                     Safe.Control.Enabled(false, d.btn);
-                    Safe.TreeView.SuspedLayaout(TreeView1);
+                    Safe.TreeView.SuspendLayout(TreeView1);
                     Safe.TreeView.NodesClear(TreeView1);
                     if (Flist is object)
                     {
@@ -210,7 +210,7 @@ namespace LibM5
 
             finally
             {
-                Safe.TreeView.ResumeLayaout(TreeView1);
+                Safe.TreeView.ResumeLayout(TreeView1);
                 Safe.Control.Enabled(true, d.btn);
             }
         }
