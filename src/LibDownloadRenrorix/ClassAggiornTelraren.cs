@@ -17,7 +17,7 @@ namespace LibDownloadRenrorix
             public string nomefile;
             public string data;
             public string ora;
-            public string lenghtBytes;
+            public string lengthBytes;
             public string fileProductVersion;
             public string fileNameVersion;
             public classDataFileManifest()
@@ -25,7 +25,7 @@ namespace LibDownloadRenrorix
                 nomefile = "";
                 data = "";
                 ora = "";
-                lenghtBytes = "";
+                lengthBytes = "";
                 fileProductVersion = "";
                 fileNameVersion = "";
             }
@@ -73,7 +73,7 @@ namespace LibDownloadRenrorix
                                         // kept.
                                         item.ora = Info[1].Split('_')[1];
                                     }
-                                    item.lenghtBytes = Info[2];
+                                    item.lengthBytes = Info[2];
                                     item.fileProductVersion = Info[3];
                                     // Updater components and the info file are dropped here, so
                                     // they never reach the update list and their versions are
@@ -168,7 +168,7 @@ namespace LibDownloadRenrorix
                                         item.data = Info[1].Split('_')[0];
                                         item.ora = Info[1].Split('_')[1];
                                     }
-                                    item.lenghtBytes = Info[2];
+                                    item.lengthBytes = Info[2];
                                     item.fileProductVersion = Info[3];
                                     // The FTDI version is taken from the file name, because
                                     // drivers are compared by name rather than by product version.
@@ -495,8 +495,8 @@ namespace LibDownloadRenrorix
         {
             try
             {
-                int temp = 0;
-                List<int> temp2 = new List<int>();
+                int numero = 0;
+                List<int> numeri = new List<int>();
                 if (ver != null)
                 {
                     if (ver.IndexOf('.') >= 0)
@@ -510,14 +510,14 @@ namespace LibDownloadRenrorix
                             int loopTo = token.Length - 1;
                             for (int i = 0; i <= loopTo; i++)
                             {
-                                temp = Conversions.ToInteger(token[i]);
-                                temp2.Add(temp);
+                                numero = Conversions.ToInteger(token[i]);
+                                numeri.Add(numero);
                             }
                         }
                     }
                 }
 
-                return temp2;
+                return numeri;
             }
             catch (Exception)
             {

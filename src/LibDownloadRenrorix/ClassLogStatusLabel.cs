@@ -94,9 +94,6 @@ namespace LibDownloadRenrorix
             }
             catch (Exception ex)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                var ex2 = ex;
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
             return functionReturnValue;
         }
@@ -110,9 +107,6 @@ namespace LibDownloadRenrorix
             }
             catch (Exception ex)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                var ex2 = ex;
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
             return functionReturnValue;
         }
@@ -139,10 +133,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "MsgErr", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -155,23 +147,21 @@ namespace LibDownloadRenrorix
         {
             try
             {
-                string aa;
-                bool IsInsertOveride = false;
+                string testo;
+                bool IsInsertOverride = false;
                 DateTime dataRef = default;
                 while (true)
                 {
-                    var tt = _lockListaPrintObj;
                     int n;
-                    System.Threading.Monitor.Enter(tt);
-                    try
+                    lock (_lockListaPrintObj)
                     {
                         // n is the count before this item is removed. With printBuffLinescount
                         // set, three queued items show "{k/3}" on the first one.
                         n = _listaPrint.Count;
                         if (n > 0)
                         {
-                            aa = _listaPrint[0].toprint;
-                            IsInsertOveride = _listaPrint[0].IsPrintAccodaAllaRiga;
+                            testo = _listaPrint[0].toprint;
+                            IsInsertOverride = _listaPrint[0].IsPrintAccodaAllaRiga;
                             dataRef = _listaPrint[0].dataInsertToList;
                             _listaPrint.RemoveAt(0);
                         }
@@ -179,29 +169,25 @@ namespace LibDownloadRenrorix
                         {
                             // An empty string means "nothing taken". A queued empty text is
                             // therefore removed but never printed.
-                            aa = "";
+                            testo = "";
                         }
                     }
-                    finally
-                    {
-                        System.Threading.Monitor.Exit(tt);
-                    }
 
-                    if (aa != "")
+                    if (testo != "")
                     {
                         // Appended fragments take neither a timestamp nor a line number. They are
                         // glued onto the last visible line.
-                        if (IsInsertOveride)
+                        if (IsInsertOverride)
                         {
-                            printTH_(aa);
+                            printTH_(testo);
                         }
                         else
                         {
                             linecount += 1;
                             if (printBuffLinescount == true)
-                                printTH(GetTimeStr(dataRef), "{" + linecount.ToString() + "/" + n.ToString() + "} " + aa);
+                                printTH(GetTimeStr(dataRef), "{" + linecount.ToString() + "/" + n.ToString() + "} " + testo);
                             else
-                                printTH(GetTimeStr(dataRef), aa);
+                                printTH(GetTimeStr(dataRef), testo);
                         }
                         // Lets the message loop run so the label repaints between lines.
                         Application.DoEvents();
@@ -215,10 +201,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception ex)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                var ex2 = ex;
-                MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
+                MsgErr(ex);
             }
         }
 
@@ -247,9 +230,7 @@ namespace LibDownloadRenrorix
             string functionReturnValue = default;
             try
             {
-                var tt = lockObj;
-                System.Threading.Monitor.Enter(tt);
-                try
+                lock (lockObj)
                 {
                     int cn = _list.Count;
                     int x;
@@ -268,19 +249,12 @@ namespace LibDownloadRenrorix
                     for (i = t1; i <= loopTo; i++)
                         _str += "[" + Microsoft.VisualBasic.Strings.Format(i + 1, "00") + "]" + _list[i] + sepearator;
                 }
-                finally
-                {
-                    System.Threading.Monitor.Exit(tt);
-                }
 
                 functionReturnValue = _str;
             }
             catch (Exception ex)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                var ex2 = ex;
-                MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
+                MsgErr(ex);
             }
             return functionReturnValue;
         }
@@ -326,10 +300,8 @@ namespace LibDownloadRenrorix
                         }
                         catch (Exception exx)
                         {
-                            Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                             var ex2 = exx;
                             MessageBox.Show(ex2.Message, "LogOgniRigaInitFile", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
                         }
                     }
 
@@ -343,12 +315,10 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 ex = ex2;
                 MsgErr(ex);
                 functionReturnValue = false;
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
             return functionReturnValue;
         }
@@ -378,10 +348,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -433,10 +401,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MessageBox.Show("Nomefile: " + nomefile + "\r\n" + ex2.Message + "\r\n" + ex2.StackTrace, "ClassLogStatusLabel: CreaFileData");
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -467,10 +433,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MessageBox.Show("Nomefile: " + _NomeFileData + "\r\n" + ex2.Message + "\r\n" + ex2.StackTrace, "ClassLogStatusLabel: SaveFileData");
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -494,9 +458,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -552,10 +514,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MessageBox.Show("Nomefile: " + _NomeFileData + "\r\n" + ex2.Message + "\r\n" + ex2.StackTrace, "ClassLogStatusLabel: SaveFileData");
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -582,52 +542,32 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
         private void RemoveAt(int i)
         {
-            var tt = lockObj;
-            System.Threading.Monitor.Enter(tt);
-            try
+            lock (lockObj)
             {
                 _list.RemoveAt(i);
-            }
-            finally
-            {
-                System.Threading.Monitor.Exit(tt);
             }
         }
 
         private void Add(string s)
         {
-            var tt = lockObj;
-            System.Threading.Monitor.Enter(tt);
-            try
+            lock (lockObj)
             {
                 _list.Add(s);
-            }
-            finally
-            {
-                System.Threading.Monitor.Exit(tt);
             }
         }
 
         private void AddAll(string s)
         {
-            var tt = lockObj;
-            System.Threading.Monitor.Enter(tt);
-            try
+            lock (lockObj)
             {
                 _listAll.Add(s);
-            }
-            finally
-            {
-                System.Threading.Monitor.Exit(tt);
             }
         }
 
@@ -639,17 +579,12 @@ namespace LibDownloadRenrorix
             string functionReturnValue = default;
             try
             {
-                string aa = "";
-                aa = "[" + Microsoft.VisualBasic.Strings.Format(d, "dd") + "/" + Microsoft.VisualBasic.Strings.Format(d, "MM") + "/" + Microsoft.VisualBasic.Strings.Format(d, "yy") + " " + Microsoft.VisualBasic.Strings.Format(d, "HH") + ":" + Microsoft.VisualBasic.Strings.Format(d, "mm") + ":" + Microsoft.VisualBasic.Strings.Format(d, "ss.fff") + "] ";
-                functionReturnValue = aa;
+                functionReturnValue = "[" + Microsoft.VisualBasic.Strings.Format(d, "dd") + "/" + Microsoft.VisualBasic.Strings.Format(d, "MM") + "/" + Microsoft.VisualBasic.Strings.Format(d, "yy") + " " + Microsoft.VisualBasic.Strings.Format(d, "HH") + ":" + Microsoft.VisualBasic.Strings.Format(d, "mm") + ":" + Microsoft.VisualBasic.Strings.Format(d, "ss.fff") + "] ";
             }
             catch (Exception ex)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                var ex2 = ex;
-                MsgErr(ex2);
+                MsgErr(ex);
                 functionReturnValue = "";
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
             return functionReturnValue;
 
@@ -665,11 +600,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception ex)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                var ex2 = ex;
-                MsgErr(ex2);
+                MsgErr(ex);
                 functionReturnValue = "";
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
             return functionReturnValue;
 
@@ -685,18 +617,13 @@ namespace LibDownloadRenrorix
             string functionReturnValue = default;
             try
             {
-                string aa = "";
                 DateTime d = Microsoft.VisualBasic.DateAndTime.Now;
-                aa = "[" + Microsoft.VisualBasic.Strings.Format(d, "dd") + "-" + Microsoft.VisualBasic.Strings.Format(d, "MM") + "-" + Microsoft.VisualBasic.Strings.Format(d, "yy") + "]";
-                functionReturnValue = aa;
+                functionReturnValue = "[" + Microsoft.VisualBasic.Strings.Format(d, "dd") + "-" + Microsoft.VisualBasic.Strings.Format(d, "MM") + "-" + Microsoft.VisualBasic.Strings.Format(d, "yy") + "]";
             }
             catch (Exception ex)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                var ex2 = ex;
-                MsgErr(ex2);
+                MsgErr(ex);
                 functionReturnValue = "";
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
             return functionReturnValue;
 
@@ -716,10 +643,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -741,10 +666,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -768,10 +691,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
 
             }
         }
@@ -810,10 +731,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -822,26 +741,18 @@ namespace LibDownloadRenrorix
             try
             {
                 classprintObj p = (classprintObj)texto;
-                var tt = _lockListaPrintObj;
-                System.Threading.Monitor.Enter(tt);
-                try
+                lock (_lockListaPrintObj)
                 {
                     // The time of entry into the queue, set while holding the lock. This is the
                     // time printed, not the call time.
                     p.dataInsertToList = Microsoft.VisualBasic.DateAndTime.Now;
                     _addordinatoNoLock(p);
                 }
-                finally
-                {
-                    System.Threading.Monitor.Exit(tt);
-                }
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -850,24 +761,16 @@ namespace LibDownloadRenrorix
             try
             {
                 classprintObj p = (classprintObj)texto;
-                var tt = _lockListaPrintObj;
-                System.Threading.Monitor.Enter(tt);
-                try
+                lock (_lockListaPrintObj)
                 {
                     p.dataInsertToList = Microsoft.VisualBasic.DateAndTime.Now;
                     _addordinatoNoLock(p);
                 }
-                finally
-                {
-                    System.Threading.Monitor.Exit(tt);
-                }
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -923,10 +826,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -972,10 +873,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -1026,10 +925,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -1044,15 +941,9 @@ namespace LibDownloadRenrorix
                 {
                     if (_list != null)
                     {
-                        var tt = lockObj;
-                        System.Threading.Monitor.Enter(tt);
-                        try
+                        lock (lockObj)
                         {
                             _list.Clear();
-                        }
-                        finally
-                        {
-                            System.Threading.Monitor.Exit(tt);
                         }
                     }
                     _label.Text = "";
@@ -1061,10 +952,8 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
 
@@ -1077,24 +966,16 @@ namespace LibDownloadRenrorix
             {
                 if (_listAll != null)
                 {
-                    var tt = lockObj;
-                    System.Threading.Monitor.Enter(tt);
-                    try
+                    lock (lockObj)
                     {
                         _listAll.Clear();
-                    }
-                    finally
-                    {
-                        System.Threading.Monitor.Exit(tt);
                     }
                 }
             }
             catch (Exception exx)
             {
-                Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exx);
                 var ex2 = exx;
                 MsgErr(ex2);
-                Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
     }

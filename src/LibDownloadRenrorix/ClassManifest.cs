@@ -74,8 +74,6 @@ namespace LibDownloadRenrorix
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
-				ProjectData.ClearProjectError();
 			}
 			return result;
 		}
@@ -111,13 +109,12 @@ namespace LibDownloadRenrorix
 					}
 					return false;
 				}
-				string text = "";
-				string text2 = "";
-				string text3 = "";
-				int num = checked(list.Count - 1);
-				for (int i = 0; i <= num; i = checked(i + 1))
+				string dataOra = "";
+				string contenuto = "";
+				string dimensione = "";
+				for (int i = 0; i < list.Count; i = checked(i + 1))
 				{
-					text = ClassManifest.GetTimeStr(list[i]);
+					dataOra = ClassManifest.GetTimeStr(list[i]);
 					string fileVersion = FileVersionInfo.GetVersionInfo(list[i]).FileVersion;
 					string productVersion = FileVersionInfo.GetVersionInfo(list[i]).ProductVersion;
 					if (fileVersion == null)
@@ -128,35 +125,32 @@ namespace LibDownloadRenrorix
 					{
 						productVersion = "";
 					}
-					text3 = Strings.Format(LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetFileInfo(list[i]).Length, "0") + " bytes";
+					dimensione = Strings.Format(LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetFileInfo(list[i]).Length, "0") + " bytes";
 					if (lstBox != null)
 					{
-						lstBox.Items.Add(LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetName(list[i]) + " " + text + " [" + text3 + "] " + productVersion);
+						lstBox.Items.Add(LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetName(list[i]) + " " + dataOra + " [" + dimensione + "] " + productVersion);
 					}
-					text2 = text2 + LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetName(list[i]) + ";" + text + ";" + text3 + "; " + productVersion + "\r\n";
+					contenuto = contenuto + LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetName(list[i]) + ";" + dataOra + ";" + dimensione + "; " + productVersion + "\r\n";
 				}
-				string text4 = LibDownloadRenrorix.My.MyProject.Computer.FileSystem.CombinePath(PathSourceServer, "ManifestRenrorix.ini");
-				ClassManifest.enumTipo enumTipo = tipo;
-				if (enumTipo != ClassManifest.enumTipo.Renrorix)
+				string fileManifest = LibDownloadRenrorix.My.MyProject.Computer.FileSystem.CombinePath(PathSourceServer, "ManifestRenrorix.ini");
+				if (tipo != ClassManifest.enumTipo.Renrorix)
 				{
-					if (enumTipo == ClassManifest.enumTipo.Ftdi)
+					if (tipo == ClassManifest.enumTipo.Ftdi)
 					{
-						text4 = LibDownloadRenrorix.My.MyProject.Computer.FileSystem.CombinePath(PathSourceServer, "ManifestFtdi.ini");
+						fileManifest = LibDownloadRenrorix.My.MyProject.Computer.FileSystem.CombinePath(PathSourceServer, "ManifestFtdi.ini");
 					}
 				}
 				else
 				{
-					text4 = LibDownloadRenrorix.My.MyProject.Computer.FileSystem.CombinePath(PathSourceServer, "ManifestRenrorix.ini");
+					fileManifest = LibDownloadRenrorix.My.MyProject.Computer.FileSystem.CombinePath(PathSourceServer, "ManifestRenrorix.ini");
 				}
 				// The false argument overwrites any earlier manifest rather than appending to it.
-				LibDownloadRenrorix.My.MyProject.Computer.FileSystem.WriteAllText(text4, text2, false);
+				LibDownloadRenrorix.My.MyProject.Computer.FileSystem.WriteAllText(fileManifest, contenuto, false);
 				return true;
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
 				MessageBox.Show(ex.Message, "CreaManifest", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				ProjectData.ClearProjectError();
 			}
 			return false;
 		}
@@ -177,9 +171,7 @@ namespace LibDownloadRenrorix
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
 				MessageBox.Show(ex.Message, "GetTimeStr", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				ProjectData.ClearProjectError();
 			}
 			return result;
 		}
@@ -194,7 +186,7 @@ namespace LibDownloadRenrorix
 			bool result;
 			try
 			{
-				string text = "";
+				string riga = "";
 				if (List == null)
 				{
 					List = new List<ClassManifest.classDataManifest>();
@@ -209,33 +201,33 @@ namespace LibDownloadRenrorix
 						{
 							while (!streamReader.EndOfStream)
 							{
-								text = streamReader.ReadLine();
-								if (text != null)
+								riga = streamReader.ReadLine();
+								if (riga != null)
 								{
-									text = text.Trim();
-									if (Operators.CompareString(text, "", false) != 0 && text.IndexOf(";") >= 0)
+									riga = riga.Trim();
+									if (Operators.CompareString(riga, "", false) != 0 && riga.IndexOf(";") >= 0)
 									{
-										string[] array = text.Split(new char[]
+										string[] campi = riga.Split(new char[]
 										{
 											';'
 										});
 										// Lines with fewer than four fields are skipped. Since
 										// this check passes only with at least four fields, the
 										// length checks below are always true.
-										if (array != null && array.Length > 3)
+										if (campi != null && campi.Length > 3)
 										{
 											ClassManifest.classDataManifest classDataManifest = new ClassManifest.classDataManifest();
-											if (array.Length > 0)
+											if (campi.Length > 0)
 											{
-												classDataManifest.nomefileSource = array[0].Trim();
+												classDataManifest.nomefileSource = campi[0].Trim();
 											}
-											if (array.Length > 1)
+											if (campi.Length > 1)
 											{
-												classDataManifest.data_ora = array[1].Trim();
+												classDataManifest.data_ora = campi[1].Trim();
 											}
-											if (array.Length > 2)
+											if (campi.Length > 2)
 											{
-												classDataManifest.size = array[2].Trim();
+												classDataManifest.size = campi[2].Trim();
 												// Only the number before the first space is kept,
 												// e.g. "1024 bytes" gives 1024. A value that is not
 												// a number, or is too large for an int, throws and
@@ -245,9 +237,9 @@ namespace LibDownloadRenrorix
 													' '
 												})[0]);
 											}
-											if (array.Length > 3)
+											if (campi.Length > 3)
 											{
-												classDataManifest.productVersion = array[3].Trim();
+												classDataManifest.productVersion = campi[3].Trim();
 											}
 											classDataManifest.pathSource = ClassHTTP.ConnParams.FtpPath_Renrorix;
 											classDataManifest.pathDest = pathdest;
@@ -271,10 +263,8 @@ namespace LibDownloadRenrorix
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
 				ClassLog.Addtext("LoadManifest: \"" + ex.Message + "\"\r\n");
 				MessageBox.Show(ex.Message, "LoadManifest", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				ProjectData.ClearProjectError();
 			}
 			result = false;
 			return result;
@@ -289,7 +279,7 @@ namespace LibDownloadRenrorix
 			bool result;
 			try
 			{
-				string text = "";
+				string riga = "";
 				if (List == null)
 				{
 					List = new List<ClassManifest.classDataManifest>();
@@ -302,52 +292,51 @@ namespace LibDownloadRenrorix
 						{
 							while (!streamReader.EndOfStream)
 							{
-								text = streamReader.ReadLine();
-								if (text != null)
+								riga = streamReader.ReadLine();
+								if (riga != null)
 								{
-									text = text.Trim();
-									if (Operators.CompareString(text, "", false) != 0 && text.IndexOf(";") >= 0)
+									riga = riga.Trim();
+									if (Operators.CompareString(riga, "", false) != 0 && riga.IndexOf(";") >= 0)
 									{
-										string[] array = text.Split(new char[]
+										string[] campi = riga.Split(new char[]
 										{
 											';'
 										});
-										if (array != null && array.Length > 3)
+										if (campi != null && campi.Length > 3)
 										{
 											ClassManifest.classDataManifest classDataManifest = new ClassManifest.classDataManifest();
-											if (array.Length > 0)
+											if (campi.Length > 0)
 											{
-												classDataManifest.nomefileSource = array[0].Trim();
+												classDataManifest.nomefileSource = campi[0].Trim();
 												// The version is the text after the first "_v" in
 												// the name without its extension, e.g.
 												// "drv_v2.1.exe" gives "2.1".
-												if (array[0].IndexOf("_v") >= 0)
+												if (campi[0].IndexOf("_v") >= 0)
 												{
-													string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(array[0]);
-													int num = -1;
-													num = fileNameWithoutExtension.IndexOf("_v");
-													if (num >= 0)
+													string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(campi[0]);
+													int idxVers = fileNameWithoutExtension.IndexOf("_v");
+													if (idxVers >= 0)
 													{
-														string text2 = fileNameWithoutExtension.Substring(num + 2);
-														classDataManifest.sourceNomeFileVers = text2;
+														string versione = fileNameWithoutExtension.Substring(idxVers + 2);
+														classDataManifest.sourceNomeFileVers = versione;
 													}
 												}
 											}
-											if (array.Length > 1)
+											if (campi.Length > 1)
 											{
-												classDataManifest.data_ora = array[1].Trim();
+												classDataManifest.data_ora = campi[1].Trim();
 											}
-											if (array.Length > 2)
+											if (campi.Length > 2)
 											{
-												classDataManifest.size = array[2].Trim();
+												classDataManifest.size = campi[2].Trim();
 												classDataManifest.sizeByte = Conversions.ToInteger(classDataManifest.size.Split(new char[]
 												{
 													' '
 												})[0]);
 											}
-											if (array.Length > 3)
+											if (campi.Length > 3)
 											{
-												classDataManifest.productVersion = array[3].Trim();
+												classDataManifest.productVersion = campi[3].Trim();
 											}
 											classDataManifest.pathSource = ClassHTTP.ConnParams.FtpPath_FTDI;
 											classDataManifest.pathDest = pathdest;
@@ -361,8 +350,8 @@ namespace LibDownloadRenrorix
 												// The check looks only at whether the file exists. A
 												// local file of a different size or date still
 												// counts as present.
-												string text3 = LibDownloadRenrorix.My.MyProject.Computer.FileSystem.CombinePath(classDataManifest.pathDest, classDataManifest.nomefileSource);
-												if (!LibDownloadRenrorix.My.MyProject.Computer.FileSystem.FileExists(text3))
+												string fileDest = LibDownloadRenrorix.My.MyProject.Computer.FileSystem.CombinePath(classDataManifest.pathDest, classDataManifest.nomefileSource);
+												if (!LibDownloadRenrorix.My.MyProject.Computer.FileSystem.FileExists(fileDest))
 												{
 													List.Add(classDataManifest);
 												}
@@ -383,10 +372,8 @@ namespace LibDownloadRenrorix
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
 				ClassLog.Addtext("LoadManifestFtdi: \"" + ex.Message + "\"\r\n");
 				MessageBox.Show(ex.Message, "LoadManifestFtdi", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				ProjectData.ClearProjectError();
 			}
 			result = false;
 			return result;
@@ -403,40 +390,38 @@ namespace LibDownloadRenrorix
 		/// </summary>
 		public static DateTime StringToDate(string str)
 		{
-			DateTime now = default(DateTime);
+			DateTime data = default(DateTime);
 			try
 			{
-				string[] array = str.Split(new char[]
+				string[] parti = str.Split(new char[]
 				{
 					'_'
 				});
-				if (array != null && array.Length >= 2)
+				if (parti != null && parti.Length >= 2)
 				{
-					string[] array2 = array[0].Split(new char[]
+					string[] campiData = parti[0].Split(new char[]
 					{
 						'/'
 					});
-					string[] array3 = array[1].Split(new char[]
+					string[] campiOra = parti[1].Split(new char[]
 					{
 						':'
 					});
 					// Fields are day/month/year, so "05/03/2021_14:07:09" becomes 5 March 2021
 					// 14:07:09. The result has an unspecified Kind even though GetTimeStr wrote
 					// the time in UTC.
-					now = new DateTime(Conversions.ToInteger(array2[2]), Conversions.ToInteger(array2[1]), Conversions.ToInteger(array2[0]), Conversions.ToInteger(array3[0]), Conversions.ToInteger(array3[1]), Conversions.ToInteger(array3[2]));
+					data = new DateTime(Conversions.ToInteger(campiData[2]), Conversions.ToInteger(campiData[1]), Conversions.ToInteger(campiData[0]), Conversions.ToInteger(campiOra[0]), Conversions.ToInteger(campiOra[1]), Conversions.ToInteger(campiOra[2]));
 				}
 				else
 				{
-					now = DateAndTime.Now;
+					data = DateAndTime.Now;
 				}
 			}
 			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex);
 				MessageBox.Show(ex.Message, "StringToDate", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				ProjectData.ClearProjectError();
 			}
-			return now;
+			return data;
 		}
 	}
 }

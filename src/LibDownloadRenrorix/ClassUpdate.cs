@@ -329,7 +329,7 @@ namespace LibDownloadRenrorix
 			public string lblDestPathLocalManifest = "";
 
 			public Label lblFileDownl;
-			public bool DownLoadUploder = false;
+			public bool DownLoadUploader = false;
 
 		}
 
@@ -337,7 +337,7 @@ namespace LibDownloadRenrorix
 		// ''' <summary>
 		// ''' Ftp Download del manifesto
 		// ''' </summary>
-		public bool StartDownLoadFilesInManifestList(bool DownloadManifestFile, bool DownLoadUploder, System.Windows.Forms.Label lblPerc, System.Windows.Forms.Label lblDesc, SPB.SmoothProgressBar pbar, System.Windows.Forms.Label lblDescDownload, SPB.SmoothProgressBar pbarDownload, System.Windows.Forms.Label lblFileDownl)
+		public bool StartDownLoadFilesInManifestList(bool DownloadManifestFile, bool DownLoadUploader, System.Windows.Forms.Label lblPerc, System.Windows.Forms.Label lblDesc, SPB.SmoothProgressBar pbar, System.Windows.Forms.Label lblDescDownload, SPB.SmoothProgressBar pbarDownload, System.Windows.Forms.Label lblFileDownl)
 		{
 			datactrl e;
 			try
@@ -353,7 +353,7 @@ namespace LibDownloadRenrorix
 				e.lblDescDownload = lblDescDownload;
 				e.pbarDownload = pbarDownload;
 				e.lblFileDownl = lblFileDownl;
-				e.DownLoadUploder = DownLoadUploder;
+				e.DownLoadUploader = DownLoadUploader;
 				ThreadPool.QueueUserWorkItem(_downLoadFilesInManifestList, e);
 
 			}
@@ -373,7 +373,7 @@ namespace LibDownloadRenrorix
 				if (pCtrl.DownloadManifestFile && !_exitCiclo)
 					DownloadManifestRenrorixFtdi();
 
-				if (pCtrl.DownLoadUploder && !_exitCiclo)
+				if (pCtrl.DownLoadUploader && !_exitCiclo)
 					DownloadUploader(null, pCtrl.lblDesc, pCtrl.pbarDownload);
 
 				ScaricalistaFilesManifest(pCtrl);
