@@ -105,7 +105,7 @@ namespace LibM5_AES
             //
             this.AutoScaleMode = AutoScaleMode.None;
             this.Controls.Add(this.FlowLayoutPanel1);
-            this.Font = new Font("Tahoma", 9F, FontStyle.Regular, GraphicsUnit.Point, Conversions.ToByte("0"));
+            this.Font = new Font("Tahoma", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
             this.Name = "usrHwset";
             this.Size = new Size(547, 173);
             this.FlowLayoutPanel1.ResumeLayout(false);
