@@ -51,7 +51,7 @@ namespace LibRenrorix
             }
         }
 
-        public string IpAdddress
+        public string IpAddress
         {
             get
             {
@@ -65,7 +65,7 @@ namespace LibRenrorix
         }
 
         /// <summary>
-        /// The stored name is used by _thSTart and by restarts. If SetEntry throws, the stored name
+        /// The stored name is used by _thStart and by restarts. If SetEntry throws, the stored name
         /// stays unchanged.
         /// </summary>
         public void SetEntryName(string entryName)
@@ -89,10 +89,10 @@ namespace LibRenrorix
             try
             {
                 // M5Dut is created before the worker is queued. RasDut stays unset until
-                // CreateObjects runs, and meanwhile IsConnected returns false and IpAdddress
+                // CreateObjects runs, and meanwhile IsConnected returns false and IpAddress
                 // returns "".
                 M5Dut = new ClassM5Dut(null);
-                ThreadPool.QueueUserWorkItem(_thSTart);
+                ThreadPool.QueueUserWorkItem(_thStart);
             }
             catch (Exception)
             {
@@ -225,8 +225,7 @@ namespace LibRenrorix
             try
             {
                 ClassRasBook _classRasbook = new ClassRasBook();
-                List<ClassRasBook.classEntry> _nomeEntry = new List<ClassRasBook.classEntry>();
-                _nomeEntry = _classRasbook.GetEntryList();
+                List<ClassRasBook.classEntry> _nomeEntry = _classRasbook.GetEntryList();
 
                 if (_nomeEntry.Count == 0)
                 {
@@ -234,8 +233,7 @@ namespace LibRenrorix
                     return "";
                 }
 
-                List<string> _listComActive = new List<string>();
-                _listComActive = GetListComActive();
+                List<string> _listComActive = GetListComActive();
                 if (_listComActive.Count > 0)
                 {
                     string comPort = _listComActive[0];
@@ -262,8 +260,7 @@ namespace LibRenrorix
                 if (_listComActive.Count == 0)
                 {
                     ClassMdmInstall _Install = new ClassMdmInstall(null);
-                    List<ClassMdmInstall.classPortPlugged> _plugged = new List<ClassMdmInstall.classPortPlugged>();
-                    _plugged = _Install.GetFTDI6015Plugged();
+                    List<ClassMdmInstall.classPortPlugged> _plugged = _Install.GetFTDI6015Plugged();
 
                     for (int i = 0; i <= _plugged.Count - 1; i++)
                     {
@@ -345,7 +342,7 @@ namespace LibRenrorix
             this.formMain = formMain;
         }
 
-        private void _thSTart(object o)
+        private void _thStart(object o)
         {
             try
             {
@@ -354,7 +351,7 @@ namespace LibRenrorix
                     M5Dut.RasDut.LogRasToConsole = this.LogRasToConsole;
 
                     M5Dut.RasDut.AbilitaConnessione = true;
-                    M5Dut.RasDut.CambiaStato(ClassConnRas.Stati.Start, "_thSTart", true);
+                    M5Dut.RasDut.CambiaStato(ClassConnRas.Stati.Start, "_thStart", true);
 
                     // Connected is hooked only when CreateObjects succeeds. Otherwise this class
                     // never raises Connected.
@@ -363,7 +360,7 @@ namespace LibRenrorix
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "_thSTart", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "_thStart", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -407,14 +404,7 @@ namespace LibRenrorix
                 string purge = "";
                 if (M5Dut.RasDut.IsConnected)
                 {
-                    if (M5Dut.SendAsyncWait(RenrorixCmd, ref Rx, null, ref purge))
-                    {
-                        return true;
-                    }
-                    else
-                    {
-                        return false;
-                    }
+                    return M5Dut.SendAsyncWait(RenrorixCmd, ref Rx, null, ref purge);
                 }
                 else
                 {

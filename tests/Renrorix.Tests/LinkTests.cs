@@ -44,7 +44,7 @@ namespace Renrorix.Tests
         public void StartDialsTheEntryAndReachesConnected()
         {
             Connect();
-            Assert.Equal("127.0.0.1", conv.IpAdddress);
+            Assert.Equal("127.0.0.1", conv.IpAddress);
             Assert.True(Ui.WaitUntil(() => led.Caption.Contains("CONNECTED")), led.Caption);
             Assert.Contains("127.0.0.1", lblIp.Text);
             Assert.Contains("M5_COM7", txtPhoneBook.Text);
