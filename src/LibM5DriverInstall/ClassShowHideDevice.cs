@@ -1,4 +1,3 @@
-using Microsoft.VisualBasic;
 using System;
 using System.Windows.Forms;
 
@@ -19,7 +18,7 @@ namespace LibM5DriverInstall
                 string xVariable = "DevMgr_Show_NonPresent_Devices";
                 // False writes "0" instead of clearing the variable.
                 string sValue = "0";
-                if (ShowHide == true)
+                if (ShowHide)
                 {
                     sValue = "1";
                 }
