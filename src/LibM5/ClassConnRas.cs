@@ -576,7 +576,7 @@ namespace LibM5
             try
             {
                 _usbPlugged = false;
-                PrintLog("USB_umplug: _IsConnected=False");
+                PrintLog("USB_unplug: _IsConnected=False");
             }
             catch (Exception ex)
             {
