@@ -32,13 +32,12 @@ namespace LibM5
 
 			try
 			{
-				if ((cmd.ToUpper().IndexOf("ACODE=") < 0) && (Pwd.Trim() ?? "") != ("") && ClassFlist.lastFlist != null)
+				if ((cmd.ToUpper().IndexOf("ACODE=") < 0) && Pwd.Trim() != "" && ClassFlist.lastFlist != null)
 				{
 					string ris = "";
 					bool findAcodeToInsert = false;
 
-					List<string> MyCmd = new List<string>();
-					MyCmd = ClassSplitRenrorix.SplitCmd(cmd);
+					List<string> MyCmd = ClassSplitRenrorix.SplitCmd(cmd);
 
 					//controllo se ogni comandopresente nella stringa necessita  dell'acode
 					int i;
@@ -84,11 +83,11 @@ namespace LibM5
 				for (i = 0; i <= t.Length - 1; i++)
 				{
 
-					i_index = t.ToUpper().IndexOf(("ACODE=").ToUpper(), i);
+					i_index = t.ToUpper().IndexOf("ACODE=", i);
 					if (i_index >= 0)
 					{
 
-						i = i_index + ("ACODE=").Length;
+						i = i_index + "ACODE=".Length;
 						while (i <= t.Length - 1 && char.IsDigit(t[i]))
 						{
 							t = t.Remove(i, 1);
@@ -139,7 +138,7 @@ namespace LibM5
 			try
 			{
 				// This check ignores access levels and the loaded list.
-				if ((cmd.ToUpper().IndexOf("ACODE=") < 0) && (Pwd.Trim() ?? "") != (""))
+				if ((cmd.ToUpper().IndexOf("ACODE=") < 0) && Pwd.Trim() != "")
 				{
 					cmd = "ACODE=" + Pwd + ";" + cmd;
 
@@ -164,15 +163,15 @@ namespace LibM5
 			 
 			 try
 				{
-					if (tx.Trim().ToUpper().IndexOf(("ACODE=").ToUpper()) >= 0 && rx != null && (rx.Trim() ?? "") != (""))
+					if (tx.Trim().ToUpper().IndexOf("ACODE=") >= 0 && rx != null && rx.Trim() != "")
 					{
 						rx = rx.Trim();
 
 						// Drops the reply to the leading ACODE command, so "1,0:OK;2,0:OK;"
 						// becomes "2,0:OK;".
-						if (rx.ToUpper().StartsWith(("1,0:OK;").ToUpper()))
+						if (rx.ToUpper().StartsWith("1,0:OK;"))
 						{
-							rx = rx.Substring(("1,0:OK;").Length);
+							rx = rx.Substring("1,0:OK;".Length);
 						}
 
 					}

@@ -289,7 +289,7 @@ namespace LibM5
                         	printNbytesRx(npack, byteRicevuti);
                             // CopyArray to a new array of byteRicevuti bytes keeps only the
                             // received prefix. 300 bytes received gives a 300-byte array.
-                            buffer = (byte[])Utils.CopyArray(buffer, new byte[byteRicevuti - 1 + 1]);
+                            buffer = (byte[])Utils.CopyArray(buffer, new byte[byteRicevuti]);
 
                         	bufftcp.AddRx(buffer);
                         }
@@ -896,7 +896,7 @@ namespace LibM5
 
                 if (byteRicevuti > 0)
                 {
-                    buffRx = (byte[])Utils.CopyArray(buffRx, new byte[byteRicevuti - 1 + 1]);
+                    buffRx = (byte[])Utils.CopyArray(buffRx, new byte[byteRicevuti]);
 
                     buffStrRx += "dt=" + Strings.Format(_swConnect.Elapsed.TotalMilliseconds, "0") + " ms\r\n";
 
@@ -915,7 +915,7 @@ namespace LibM5
             	}
 
             	//se il pacchetto ricevuto ha il prompt MCPI, rinvia il richiedimento
-            	totbuff = (byte[])Utils.CopyArray(totbuff, new byte[byteRicevuti - 1 + 1]);
+            	totbuff = (byte[])Utils.CopyArray(totbuff, new byte[byteRicevuti]);
             	Array.Copy(buffRx, totbuff, byteRicevuti);
 
             	CmdSocket.Send(buffTx);
@@ -928,11 +928,11 @@ namespace LibM5
 		        
             		bytesTotalRx = bytesTotalRx + countbytes;
 		        
-            		buffRx = (byte[])Utils.CopyArray(buffRx, new byte[countbytes - 1 + 1]);
+            		buffRx = (byte[])Utils.CopyArray(buffRx, new byte[countbytes]);
             		risposta = risposta + Encoding.ASCII.GetString(buffRx);
 
             		byteRicevuti = totbuff.Length;
-            		totbuff = (byte[])Utils.CopyArray(totbuff, new byte[byteRicevuti + countbytes - 1 + 1]);
+            		totbuff = (byte[])Utils.CopyArray(totbuff, new byte[byteRicevuti + countbytes]);
             		Array.Copy(buffRx, 0, totbuff, byteRicevuti, countbytes);
 
 

@@ -63,7 +63,7 @@ namespace LibM5
         private bool _RasIsConnected;
         private string _ipAddr;
         public ClassFlist Flist;
-        private ClassClientM5 M5Dut;
+        private ClassClientM5 M5TcpSocket;
         private ClassConnM5 _ConnM5;
         private ClassClientM5 _clientM5;
         private ClassLog log;
@@ -311,7 +311,7 @@ namespace LibM5
         /// </summary>
         public ClassConnRas(string ConnectionName, ClassLedCircle ledStatusRas, Control lblPhoneBook, Control lblError, ListBox lst,
             Label lblSts, ClassLedCircle ledEventRas, ClassLog log, string NlineaLibra, TextBox txtLogRas, Label lblDeviceIp,
-            TextBox txtLinkStat, ClassConnection connType, bool LogRasToFile, string PathLogFileRas, Form formmain, ClassClientM5 M5Dut)
+            TextBox txtLinkStat, ClassConnection connType, bool LogRasToFile, string PathLogFileRas, Form formmain, ClassClientM5 M5TcpSocket)
         {
 
             Disconnected += ClassConnRas_Disconnected;
@@ -345,7 +345,7 @@ namespace LibM5
 
                 this.log = log;   // log classe Debug
                 _connType = connType;
-                this.M5Dut = M5Dut;
+                this.M5TcpSocket = M5TcpSocket;
 
                 PrintLog("ClassConnRas:  new");
 
@@ -553,7 +553,7 @@ namespace LibM5
         /// Hangs up directly on the calling thread without going through the state machine, so the
         /// state is not changed here.
         /// </summary>
-        public void DisconnectSate()
+        public void DisconnectState()
         {
             try
             {
@@ -854,11 +854,11 @@ namespace LibM5
             }
         }
 
-        public void StartDisconnectRas(int timeoutMs, string form)
+        public void StartDisconnectRas(int timeoutMs, string from)
         {
             try
             {
-                PrintLog("Disconnect (" + form + ") ...");
+                PrintLog("Disconnect (" + from + ") ...");
                 ThreadPool.QueueUserWorkItem(new WaitCallback(_waitDisconnectThread), timeoutMs);
             }
             catch (Exception ex)
@@ -900,8 +900,6 @@ namespace LibM5
                 _swDispatch.Reset();
                 _swDispatch.Start();
 
-                datadisp d = new datadisp();
-                d.timeoutMs = timeoutms;
                 PrintLog("ClassConnRas.Dispose: wait " + timeoutms + " ms");
                 _displayM5.StopTh();
                 _ConnM5.StopTh("ClassConnRas.disposeTh", false, 0);
@@ -1423,9 +1421,9 @@ namespace LibM5
                                         _ConnM5.StopTh("ClassConnRas.stateMachineThread", true, 2000);
                                     }
 
-                                    if (M5Dut != null)
+                                    if (M5TcpSocket != null)
                                     {
-                                        M5Dut.CloseSocket("Ras state machine", "CONNECTED=False");
+                                        M5TcpSocket.CloseSocket("Ras state machine", "CONNECTED=False");
                                     }
 
                                     PrintIpOff();
@@ -1849,7 +1847,7 @@ namespace LibM5
                 if (!_dialer.IsBusy)
                 {
                     PrintLog("Connetti " + EntryName + " ...");
-                    handle = (RasHandle)_dialer.Dial();
+                    handle = _dialer.Dial();
                     if (handle is object)
                     {
                         // Every dialed handle is kept for ReleaseHandles and shown in
@@ -1959,7 +1957,7 @@ namespace LibM5
             return false;
         }
 
-        private string GetEtryProperties(string entryName)
+        private string GetEntryProperties(string entryName)
         {
             try
             {
@@ -1970,7 +1968,6 @@ namespace LibM5
                     {
                         if ((e.Name ?? "") == (entryName ?? ""))
                         {
-                            RasEntryOptions opt = new RasEntryOptions();
 
                             string s = "TcpWindowSize: " + e.TcpWindowSize + Constants.vbCrLf + "IdleDisconnectSeconds: " + e.IdleDisconnectSeconds + Constants.vbCrLf + "HangUpExtraPercent: " + e.HangUpExtraPercent + Constants.vbCrLf + "IPAddress: " + e.IPAddress.ToString();
                             MessageBox.Show(dialer.PhoneBookPath + Constants.vbCrLf + Constants.vbCrLf + s, entryName);
@@ -2052,7 +2049,6 @@ namespace LibM5
             {
                 string folder = ClassPATH.CreaDirAppdataRenrorix();
                 string fileName = My.MyProject.Computer.FileSystem.CombinePath(folder, "RasHandle.ini");
-                string handleStr = "";
                 My.MyProject.Computer.FileSystem.DeleteFile(fileName);
             }
             catch (Exception ex)
@@ -2296,7 +2292,6 @@ namespace LibM5
         {
             try
             {
-                Int32 ngest = _listHandles.Count;
                 string s = "";
                 for (Int32 i = 0, loopTo = _listHandles.Count - 1; i <= loopTo; i++)
                 {

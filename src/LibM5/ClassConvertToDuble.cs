@@ -160,7 +160,6 @@ namespace LibM5
 
             try
             {
-                string tmp = "";
                 string res = "";
                 var c = System.Threading.Thread.CurrentThread.CurrentCulture;
 

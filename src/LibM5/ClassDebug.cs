@@ -68,17 +68,15 @@ namespace LibM5
         {
             try
             {
-                object obj;
                 // Serialises writers so the delete-then-append below cannot interleave between
                 // threads.
-                Monitor.Enter(obj = lockObj);
-                try
+                lock (lockObj)
                 {
                     classdatadebug classdatadebug = (classdatadebug)o;
-                    string value = MyProject.Computer.FileSystem.CombinePath(ClassPATH.CreaDirAppdataRenrorix(), "TimeClose.txt");
-                    if (MyProject.Computer.FileSystem.FileExists(value))
+                    string fileTimeClose = MyProject.Computer.FileSystem.CombinePath(ClassPATH.CreaDirAppdataRenrorix(), "TimeClose.txt");
+                    if (MyProject.Computer.FileSystem.FileExists(fileTimeClose))
                     {
-                        FileInfo fileInfo = new FileInfo(value);
+                        FileInfo fileInfo = new FileInfo(fileTimeClose);
                         // Keeps only today's entries: a file created on another calendar day is
                         // deleted and started fresh.
                         if (fileInfo.CreationTime.Day != DateAndTime.Now.Day || fileInfo.CreationTime.Month != DateAndTime.Now.Month || fileInfo.CreationTime.Year != DateAndTime.Now.Year)
@@ -86,20 +84,16 @@ namespace LibM5
                             // A failed delete is ignored and the line is appended to the old file.
                             try
                             {
-                                MyProject.Computer.FileSystem.DeleteFile(value);
+                                MyProject.Computer.FileSystem.DeleteFile(fileTimeClose);
                             }
                             catch (Exception ex)
                             {
                             }
                         }
                     }
-                    string text = Strings.Format(DateAndTime.Now, "dd-MM-yyyy") + " " + Strings.Format(DateAndTime.Now, "HH:mm:ss");
+                    string dataOra = Strings.Format(DateAndTime.Now, "dd-MM-yyyy") + " " + Strings.Format(DateAndTime.Now, "HH:mm:ss");
                     // Tab-separated line, e.g. "05-03-2024 14:02:11\t1235 ms.\tdesc".
-                    MyProject.Computer.FileSystem.WriteAllText(value, text + "\t" + classdatadebug.dtms + " ms.\t" + classdatadebug.desc + "\r\n", append: true);
-                }
-                finally
-                {
-                    Monitor.Exit(obj);
+                    MyProject.Computer.FileSystem.WriteAllText(fileTimeClose, dataOra + "\t" + classdatadebug.dtms + " ms.\t" + classdatadebug.desc + "\r\n", append: true);
                 }
             }
             catch (Exception ex3)

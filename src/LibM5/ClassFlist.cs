@@ -137,8 +137,6 @@ namespace LibM5
                     string s = "";
                     if (d > 0)
                     {
-                        if (d == 6)
-                            d = 6;
                         for (int i = 0; i <= 15; i++)
                         {
                             if ((d & (int)Math.Round(Math.Pow(2, i))) > 0)
@@ -775,7 +773,7 @@ namespace LibM5
         //* READ AND SAVE THE FLIST *
         //***************************
 
-        public void SatusDesc(string desc, bool OnOff)
+        public void StatusDesc(string desc, bool OnOff)
         {
             try
             {
@@ -1358,8 +1356,7 @@ namespace LibM5
                         // Without the missing commands the list is incomplete, so it is not drawn.
                         if (!_leggeCmdMancanti(ref sortList, lcmdmancanti, ref rx2))
                             return false;
-                        List<DataRENRORIX> l_cmdmanc = new List<DataRENRORIX>();
-                        l_cmdmanc = this.StringToListRenrorix(ref rx2);
+                        List<DataRENRORIX> l_cmdmanc = this.StringToListRenrorix(ref rx2);
                         for(int i = 0; i <= l_cmdmanc.Count-1; i++)
                         {
                             sortList.Add(l_cmdmanc[i]);
@@ -1436,7 +1433,7 @@ namespace LibM5
                             break;
                         else
                         {
-                            string[] d = dti.Split(Conversions.ToChar(","));
+                            string[] d = dti.Split(',');
                             if (d != null)
                             {
                                 // INDEX[0],
@@ -1452,11 +1449,11 @@ namespace LibM5
                                 if (d.Length >= 10)
                                 {
                                     DataRENRORIX data = new DataRENRORIX();
-                                    data.NumeroFunzione = d[Conversions.ToInteger(0)];
-                                    data.CodiceMnemonicoConPar = d[Conversions.ToInteger(1)];
+                                    data.NumeroFunzione = d[0];
+                                    data.CodiceMnemonicoConPar = d[1];
                                     // The mnemonic without brackets is the key used for every
                                     // lookup and comparison in this class.
-                                    data.CodiceMnemonicoSenzaPar = d[Conversions.ToInteger(1)].Replace("[", "").Replace("]", "");
+                                    data.CodiceMnemonicoSenzaPar = d[1].Replace("[", "").Replace("]", "");
 
                                     data.LivelloAccessoHex = d[2];
                                     data.LivelloAccessoStr = data.DescLivAcc();
@@ -1500,8 +1497,8 @@ namespace LibM5
             try
             {
                 List<ClassFlist.DataRENRORIX> cloneList = new List<ClassFlist.DataRENRORIX>();
-                string[] Ordina = new string[listp.Count - 1 + 1];
-                int[] indexArray = new int[listp.Count - 1 + 1];
+                string[] Ordina = new string[listp.Count];
+                int[] indexArray = new int[listp.Count];
 
                 for (int q = 0; q <= listp.Count - 1; q++)
                 {
@@ -1527,8 +1524,7 @@ namespace LibM5
         {
             try
             {
-                List<ClassFlist.DataRENRORIX> q = new List<ClassFlist.DataRENRORIX>();
-                q = this.StringToListRenrorix(ref risposta);
+                List<ClassFlist.DataRENRORIX> q = this.StringToListRenrorix(ref risposta);
                 if(sort)
                     sortList = OrdinaListaRenrorix(q);
                 else
@@ -1775,8 +1771,8 @@ namespace LibM5
                     treeMenu.AfterExpand += TreeViewx_AfterSelect;
                     treeMenu.MouseClick += TreeViewx_MouseClick;
                     treeMenu.NodeMouseDoubleClick += TreeViewx_NodeMouseDoubleClick;
-                    treeMenu.PreviewKeyDown += TreeViewx_PreviewKeyDown; ;
-                    treeMenu.Name = "TreeMenu" + 1.ToString();
+                    treeMenu.PreviewKeyDown += TreeViewx_PreviewKeyDown;
+                    treeMenu.Name = "TreeMenu1";
                     treeMenu.Dock = DockStyle.Fill;
                     treeMenu.ImageList = drflst.Imagelist1;
                     treeMenu.ShowNodeToolTips = true;
@@ -1814,7 +1810,6 @@ namespace LibM5
                 treeMenuList.BeginUpdate();
                 for (int i = 0; i <= sortList.Count - 1; i++)
                 {
-                    string codMemon2 = sortList[i].CodiceMnemonicoConPar.Replace("[", "").Replace("]", "");
                     classCmdInfo uc = new classCmdInfo(sortList[i]);
                     // Root text is the description. The Tag carries the classCmdInfo that
                     // AfterExpand needs, and the first child holds the static help and details.
@@ -1836,7 +1831,7 @@ namespace LibM5
         private void TreeViewx_MouseClick(object sender, MouseEventArgs e)
         {
             if (this.MouseClickEvent != null)
-                this.MouseClickEvent();;
+                this.MouseClickEvent();
         }
         private void TreeViewx_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
@@ -1914,14 +1909,6 @@ namespace LibM5
                     // RicalcolaMenu builds the menu names.
                     if (string.Compare(sortList[i].nomeMenu, menuStr) == 0)
                     {
-                        Safe.TreeView.ClassTreeData s = new Safe.TreeView.ClassTreeData();
-                        Safe.TreeView.ClassTreeData l = new Safe.TreeView.ClassTreeData();
-                        Safe.TreeView.ClassTreeData r = new Safe.TreeView.ClassTreeData();
-                        Safe.TreeView.ClassTreeData h = new Safe.TreeView.ClassTreeData();
-                        Safe.TreeView.ClassTreeData e = new Safe.TreeView.ClassTreeData();
-                        Safe.TreeView.ClassTreeData p = new Safe.TreeView.ClassTreeData();
-                        Safe.TreeView.ClassTreeData w = new Safe.TreeView.ClassTreeData();
-                        Safe.TreeView.ClassTreeData q = new Safe.TreeView.ClassTreeData();
                         string codMemon2 = sortList[i].CodiceMnemonicoConPar.Replace("[", "").Replace("]", "");
                         classCmdInfo uc = new classCmdInfo(sortList[i]);
                         TreeNode nserv = treeMenu.Nodes.Add(codMemon2);
@@ -1951,7 +1938,7 @@ namespace LibM5
                     treeMenu.AfterExpand += TreeViewx_AfterSelect;
                     treeMenu.MouseClick += TreeViewx_MouseClick;
                     treeMenu.NodeMouseDoubleClick += TreeViewx_NodeMouseDoubleClick;
-                    treeMenu.PreviewKeyDown += TreeViewx_PreviewKeyDown; ;
+                    treeMenu.PreviewKeyDown += TreeViewx_PreviewKeyDown;
                     treeMenu.Name = "TreeMenu0";
                     treeMenu.Dock = DockStyle.Fill;
                     treeMenu.ImageList = drflst.Imagelist1;
@@ -2001,7 +1988,6 @@ namespace LibM5
                     {
                         if (string.Compare(sortList[l].nomeMenu, menuStrList[i]) == 0)
                         {
-                            string codMemon2 = sortList[l].CodiceMnemonicoConPar.Replace("[", "").Replace("]", "");
                             TreeNode nserv = listnode[i].Nodes.Add("", sortList[l].descrizioneCodiceMnemonico, 0, 0);
                             classCmdInfo uc = new classCmdInfo(sortList[l]);
                             nserv.Tag = uc;

@@ -5,7 +5,7 @@ namespace LibM5
         /// <summary>
         /// Values are 0, 1 and 2 in declaration order.
         /// </summary>
-        public enum enumType { SoloDisplay, DisplayEConsolRenrorix, All };        //zERO 0   UM 1    DOIS 2
+        public enum enumType { SoloDisplay, DisplayEConsolRenrorix, All };
 
         /// <summary>
         /// A static field shared by the whole process, with All as the default.

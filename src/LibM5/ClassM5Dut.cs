@@ -153,7 +153,6 @@ namespace LibM5
                 RasDut = new ClassConnRas(ConnectionName, null, null, null, null, null, null, log, "", null, null, null, connType, false, "", FormMain, M5TcpSocket);
                 M5TcpSocket.RasDut = RasDut;
                 ConnM5 = new ClassConnM5(null, M5TcpSocket, RasDut, log);
-                this.DisplayM5 = this.DisplayM5;
                 RasDut.SetConnM5(ConnM5);
                 RasDut.SetDisplayM5(this.DisplayM5);
                 RasDut.SetClientM5(M5TcpSocket);

@@ -53,8 +53,7 @@ namespace LibM5
         {
             try
             {
-                int iEnd = l.Count - 1;
-                var loopTo = iEnd;
+                var loopTo = l.Count - 1;
                 for (int i = 0; i <= loopTo; i++)
                 {
                     if (l[i].ToUpper().StartsWith(cmd.ToUpper()) && (l[i].IndexOf('=') >= 0))

@@ -25,8 +25,7 @@ namespace LibM5
                 var ss = testo.Split(';');
                 if ((ss != null))
                 {
-                    int iEnd = ss.Length - 1;
-                    var loopTo = iEnd;
+                    var loopTo = ss.Length - 1;
                     for (int i = 0; i <= loopTo; i++)
                     {
                         int ix = ss[i].IndexOf(':');

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace LibM5
 {
@@ -130,19 +129,19 @@ namespace LibM5
 					{
 						// The bounds check stops a ':' in the last position from reading past the
 						// end.
-						if (iTmp + 1 <= SBLen - 1 && Conversions.ToString(SBuilder[iTmp]) == ":" && Conversions.ToString(SBuilder[iTmp + 1]) == "'")
+						if (iTmp + 1 <= SBLen - 1 && SBuilder[iTmp] == ':' && SBuilder[iTmp + 1] == '\'')
 						{
 							foundCommentStart = true;
 							comStart.Add(iTmp);
 						}
 					}
-					else if (iTmp>0 && Conversions.ToString(SBuilder[iTmp - 1]) != ":" && Conversions.ToString(SBuilder[iTmp]) == "'" )
+					else if (iTmp>0 && SBuilder[iTmp - 1] != ':' && SBuilder[iTmp] == '\'' )
 					{
 						foundCommentStart = false;
 						comEnd.Add(iTmp);
 					}
 
-					if ((foundCommentStart == false) && Conversions.ToString(SBuilder[iTmp]) == ";")
+					if ((foundCommentStart == false) && SBuilder[iTmp] == ';')
 					{
 						i_sep.Add(iTmp);
 					}
@@ -157,7 +156,7 @@ namespace LibM5
 				{
 					taglio = i_sep[i_i_sep] - last_i_sep;
 					//the part from the last separator up to the current separator is copied
-					char[] ent = new char[((taglio - 1) + 1)];
+					char[] ent = new char[taglio];
 					SBuilder.CopyTo(last_i_sep, ent, 0, taglio);
 					StringBuilder ent_s = new StringBuilder(new string(ent));
 
@@ -169,7 +168,7 @@ namespace LibM5
 
 				//the last part after the last separator is cut
 				taglio = SBLen - last_i_sep;
-				char[] ent1 = new char[((taglio - 1) + 1)];
+				char[] ent1 = new char[taglio];
 				SBuilder.CopyTo(last_i_sep, ent1, 0, taglio);
 				StringBuilder ent_s1 = new StringBuilder(new string(ent1));
 

@@ -802,7 +802,7 @@ namespace LibM5
 				using (FileStream infile = new FileStream(TempFile(), FileMode.Create)) {
 					using (BinaryWriter w = new BinaryWriter(infile)) {
 						int MaxBufferSize = 81920;
-						byte[] recBuffer = new byte[MaxBufferSize - 1 + 1];
+						byte[] recBuffer = new byte[MaxBufferSize];
 						int bytesRx = 0;
 						int Read = 0;
 						double MB = 0;
@@ -836,7 +836,7 @@ namespace LibM5
 							// The buffer is sized to exactly what is available, so each Receive
 							// takes everything pending; e.g. 5000 available gives a 5000-byte
 							// read.
-							recBuffer = new byte[nAv - 1 + 1];
+							recBuffer = new byte[nAv];
 							bytesRx = DownloadSocket.Receive(recBuffer);
 							// Nothing received means the device closed the connection early.
 							if (bytesRx == 0) {
@@ -1076,7 +1076,7 @@ namespace LibM5
 				TimeOutSocket time = new TimeOutSocket();
 				time.SocketConnect(ref UploadSocket, serverEndPoint, timeoutSocketms);
 				int MaxBufferSize = 1460;
-				byte[] recBuffer = new byte[MaxBufferSize - 1 + 1];
+				byte[] recBuffer = new byte[MaxBufferSize];
 				int bytesRead = 0;
 				int nByteRead = 0;
 				double MB = 0;
@@ -1126,7 +1126,7 @@ namespace LibM5
 				TimeOutSocket time = new TimeOutSocket();
 				time.SocketConnect(ref UploadSocket, serverEndPoint, timeoutSocketms);
 				int MaxBufferSize = 1460;
-				byte[] recBuffer = new byte[MaxBufferSize - 1 + 1];
+				byte[] recBuffer = new byte[MaxBufferSize];
 				int bytesRead = 0;
 				int nByteRead = 0;
 				double MB = 0;
@@ -1148,7 +1148,7 @@ namespace LibM5
 						while (contaBytesTx < filelength) {
 							bytesRead += 1;
 							nByteRead = w.Read(recBuffer, 0, MaxBufferSize);
-							recBuffer = (byte[])Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(recBuffer, new byte[nByteRead - 1 + 1]);
+							recBuffer = (byte[])Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(recBuffer, new byte[nByteRead]);
 
 							UploadSocket.Send(recBuffer, nByteRead, System.Net.Sockets.SocketFlags.None);
 							contaBytesTx += nByteRead;
@@ -1229,7 +1229,7 @@ namespace LibM5
 				System.Net.Sockets.NetworkStream serverStream = clientSocket.GetStream();
 
 				int MaxBufferSize = 1460;
-				byte[] recBuffer = new byte[MaxBufferSize - 1 + 1];
+				byte[] recBuffer = new byte[MaxBufferSize];
 				int bytesRead = 0;
 				int nByteRead = 0;
 				double MB = 0;
@@ -1254,7 +1254,7 @@ namespace LibM5
 							nByteRead = w.Read(recBuffer, 0, MaxBufferSize);
 							// The buffer is trimmed to the bytes just read so the write sends no
 							// stale data from the previous chunk.
-							recBuffer = (byte[])Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(recBuffer, new byte[nByteRead - 1 + 1]);
+							recBuffer = (byte[])Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(recBuffer, new byte[nByteRead]);
 
 							// Each write must finish within 4 s or the stream throws and the
 							// upload is reported as failed.

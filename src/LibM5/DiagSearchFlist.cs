@@ -191,8 +191,7 @@ namespace LibM5
                     Safe.TreeView.NodesClear(TreeView1);
                     if (Flist is object)
                     {
-                        var list = new List<ClassFlist.DataRENRORIX>();
-                        list = Flist.SearchRenrorixDesc(d.strSearch);
+                        var list = Flist.SearchRenrorixDesc(d.strSearch);
                         int f = 0;
                         // With an empty result, t is -1 and the loop never runs, so the tree stays
                         // empty and no "Not Flound!" node is added.

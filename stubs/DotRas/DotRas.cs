@@ -97,10 +97,6 @@ namespace DotRas
         public RasConnection Connection { get; private set; }
     }
 
-    public class RasEntryOptions
-    {
-    }
-
     public class RasDevice
     {
         public string Name { get; internal set; }
