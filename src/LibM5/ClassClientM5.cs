@@ -562,7 +562,6 @@ namespace LibM5
                 // exchange.
                 npack = 0;
 				Stopwatch sw = new Stopwatch();
-                ASCIIEncoding enc = new ASCIIEncoding();
 				byte[] buffTx = new byte[2];
 				string errStr = "";
 
@@ -876,7 +875,6 @@ namespace LibM5
             	string buffStrRx = "";
             	byte[] buffRx = new byte[bytesRxmax];
 
-            	ASCIIEncoding encoding = new ASCIIEncoding();
 
             	int byteRicevuti = 0;
             	int countbytes = 0;
@@ -985,15 +983,9 @@ namespace LibM5
 
             try
             {
-        		int bytesTotalRx = 0;
-        		int byteRicevuti;
-        		string buffStrRx = "";
 
-                byte[] buffRx = new byte[bytesRxmax];
                 ASCIIEncoding encoding = new ASCIIEncoding();
         		byte[] buffTx = encoding.GetBytes(cmd + "\r");
-            	byte[] totbuff = new byte[0];
-            	int numerinterni = 0;
 
                 Stopwatch sw = new Stopwatch();
                 sw.Reset();

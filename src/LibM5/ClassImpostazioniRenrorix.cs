@@ -134,16 +134,15 @@ namespace LibM5
                 DateTime functionReturnValue = default;
                 try
                 {
-                    string s3 = dstr;
-                    string[] s3str = s3.Split('/');
+                    string[] parti = dstr.Split('/');
 
-                    if (s3str is object && s3str.Length >= 3)
+                    if (parti is object && parti.Length >= 3)
                     {
                         {
                             // The parts are taken in year, month, day order, the same order
                             // ToDateStr writes. For example, "2023/07/05" gives July 5, 2023.
                             // Parts past the third are ignored.
-                            DateTime d = new DateTime(Conversions.ToInteger(s3str[0]), Conversions.ToInteger(s3str[1]), Conversions.ToInteger(s3str[2]));
+                            DateTime d = new DateTime(Conversions.ToInteger(parti[0]), Conversions.ToInteger(parti[1]), Conversions.ToInteger(parti[2]));
                             return d;
                         }
                     }
@@ -772,14 +771,14 @@ namespace LibM5
                 try
                 {
                     {
-                        string use1, use2;
-                        use1 = iniObj.IniReadValue("FormSize", "Width");
-                        use2 = iniObj.IniReadValue("FormSize", "Height");
+                        string sWidth, sHeight;
+                        sWidth = iniObj.IniReadValue("FormSize", "Width");
+                        sHeight = iniObj.IniReadValue("FormSize", "Height");
 
-                        if (use1 is object && use2 is object && Operators.CompareString(use1.Trim(), "", false) != 0 && Operators.CompareString(use2.Trim(), "", false) != 0)
+                        if (sWidth is object && sHeight is object && Operators.CompareString(sWidth.Trim(), "", false) != 0 && Operators.CompareString(sHeight.Trim(), "", false) != 0)
                         {
-                            size.Width = Conversions.ToInteger(use1);
-                            size.Height = Conversions.ToInteger(use2);
+                            size.Width = Conversions.ToInteger(sWidth);
+                            size.Height = Conversions.ToInteger(sHeight);
                             return true;
                         }
                     }
@@ -799,14 +798,14 @@ namespace LibM5
                 try
                 {
                     {
-                        string use1, use2;
-                        use1 = iniObj.IniReadValue("FormLocation", "x");
-                        use2 = iniObj.IniReadValue("FormLocation", "y");
+                        string sX, sY;
+                        sX = iniObj.IniReadValue("FormLocation", "x");
+                        sY = iniObj.IniReadValue("FormLocation", "y");
 
-                        if (use1 is object && use2 is object && Operators.CompareString(use1.Trim(), "", false) != 0 && Operators.CompareString(use2.Trim(), "", false) != 0)
+                        if (sX is object && sY is object && Operators.CompareString(sX.Trim(), "", false) != 0 && Operators.CompareString(sY.Trim(), "", false) != 0)
                         {
-                            loc.X = Conversions.ToInteger(use1);
-                            loc.Y = Conversions.ToInteger(use2);
+                            loc.X = Conversions.ToInteger(sX);
+                            loc.Y = Conversions.ToInteger(sY);
                             return true;
                         }
                     }
@@ -912,14 +911,14 @@ namespace LibM5
                 try
                 {
                     {
-                        string use1, use2;
-                        use1 = iniObj.IniReadValue("Split", "Vertical");
-                        use2 = iniObj.IniReadValue("Split", "Horizontal");
+                        string sVertical, sHorizontal;
+                        sVertical = iniObj.IniReadValue("Split", "Vertical");
+                        sHorizontal = iniObj.IniReadValue("Split", "Horizontal");
 
-                        if (use1 is object && use2 is object && Operators.CompareString(use1.Trim(), "", false) != 0 && Operators.CompareString(use2.Trim(), "", false) != 0)
+                        if (sVertical is object && sHorizontal is object && Operators.CompareString(sVertical.Trim(), "", false) != 0 && Operators.CompareString(sHorizontal.Trim(), "", false) != 0)
                         {
-                            vertical = Conversions.ToInteger(use1);
-                            horizontal = Conversions.ToInteger(use2);
+                            vertical = Conversions.ToInteger(sVertical);
+                            horizontal = Conversions.ToInteger(sHorizontal);
                             return true;
                         }
                     }
@@ -936,12 +935,12 @@ namespace LibM5
                 try
                 {
                     {
-                        string use1;
-                        use1 = iniObj.IniReadValue("Split", "Renrorix");
+                        string sRenrorix;
+                        sRenrorix = iniObj.IniReadValue("Split", "Renrorix");
 
-                        if (use1 is object && Operators.CompareString(use1.Trim(), "", false) != 0)
+                        if (sRenrorix is object && Operators.CompareString(sRenrorix.Trim(), "", false) != 0)
                         {
-                            renrorix = Conversions.ToInteger(use1);
+                            renrorix = Conversions.ToInteger(sRenrorix);
                             return true;
                         }
                     }
@@ -954,12 +953,12 @@ namespace LibM5
             }
 
 
-            public bool SaveAspectRatio(enumDisplayAspectRatio tipoDislay)
+            public bool SaveAspectRatio(enumDisplayAspectRatio tipoDisplay)
             {
                 bool functionReturnValue = false;
                 try
                 {
-                    iniObj.IniWriteValue("Display", "AspectRatio", tipoDislay.ToString());
+                    iniObj.IniWriteValue("Display", "AspectRatio", tipoDisplay.ToString());
                     {
                         return true;
                     }
@@ -974,22 +973,22 @@ namespace LibM5
             /// Only "Zoom", case-insensitive, gives Zoom. Every other non-blank value, including
             /// misspellings, gives Strech and returns true.
             /// </summary>
-            public bool LoadAspectRatio(ref enumDisplayAspectRatio tipoDislay)
+            public bool LoadAspectRatio(ref enumDisplayAspectRatio tipoDisplay)
             {
                 bool functionReturnValue = false;
                 try
                 {
                     {
-                        string s3 = iniObj.IniReadValue("Display", "AspectRatio");
-                        if (s3 is object && Operators.CompareString(s3.Trim(), "", false) != 0)
+                        string fromString = iniObj.IniReadValue("Display", "AspectRatio");
+                        if (fromString is object && Operators.CompareString(fromString.Trim(), "", false) != 0)
                         {
-                            if (Operators.CompareString(s3.Trim().ToUpper(), enumDisplayAspectRatio.Zoom.ToString().ToUpper(), false) == 0)
+                            if (Operators.CompareString(fromString.Trim().ToUpper(), enumDisplayAspectRatio.Zoom.ToString().ToUpper(), false) == 0)
                             {
-                                tipoDislay = enumDisplayAspectRatio.Zoom;
+                                tipoDisplay = enumDisplayAspectRatio.Zoom;
                             }
                             else
                             {
-                                tipoDislay = enumDisplayAspectRatio.Strech;
+                                tipoDisplay = enumDisplayAspectRatio.Strech;
                             }
 
                             return true;

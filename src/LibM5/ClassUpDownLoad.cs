@@ -22,8 +22,7 @@ namespace LibM5
 		private System.Net.Sockets.Socket UploadSocket;
 		private System.Windows.Forms.Form _formMain;
 		private ClassM5Dut M5Dut;
-		private bool
-			_exitTh;
+		private bool _exitTh;
 		private bool _exitThMonitorMulti;
 		private const int dtMonitorms = 500;
 
@@ -226,7 +225,6 @@ namespace LibM5
 		/// </summary>
 		private void thDownloadMulti(object o)
 		{
-			classDataDownloadMulti classDataDownloadinMulti;
 			classDataDownloadMulti CDDMulti;
 			int nScaricati = 0;
 			string cmdRenrorix = "";
@@ -235,8 +233,7 @@ namespace LibM5
 			int nBytes = 0;
 
 			try {
-				classDataDownloadinMulti = (classDataDownloadMulti)o;
-				CDDMulti = classDataDownloadinMulti;
+				CDDMulti = (classDataDownloadMulti)o;
 				JobFile.SN = CDDMulti.srnum;
 				CDDMulti.progBar.Value = 0;
 				btnStartDownload = CDDMulti.btnStartDownload;
@@ -294,7 +291,7 @@ namespace LibM5
 
 							// Files in a batch are never opened at the end, unlike the single
 							// download.
-							DownloadFile(classDataUpDnSingle.progBar, classDataUpDnSingle.lblProgBar, classDataUpDnSingle.nBytesToDownload, classDataUpDnSingle.nomeFileDestPc, classDataUpDnSingle.append, false, classDataDownloadinMulti.lblNbyteAvalable);
+							DownloadFile(classDataUpDnSingle.progBar, classDataUpDnSingle.lblProgBar, classDataUpDnSingle.nBytesToDownload, classDataUpDnSingle.nomeFileDestPc, classDataUpDnSingle.append, false, CDDMulti.lblNbyteAvalable);
 							nScaricati += 1;
 						} else {
 							if (CDDMulti.ledCmdAsync != null) {
@@ -379,7 +376,6 @@ namespace LibM5
 		/// </summary>
 		private void thDownloadSingle(object o)
 		{
-			classDataDownloadMulti classDataDownloadinMulti;
 			classDataDownloadMulti CDDMulti;
 			int nScaricati = 0;
 			string cmdRenrorix = "";
@@ -388,8 +384,7 @@ namespace LibM5
 			int nBytes = 0;
 
 			try {
-				classDataDownloadinMulti = (classDataDownloadMulti)o;
-				CDDMulti = classDataDownloadinMulti;
+				CDDMulti = (classDataDownloadMulti)o;
 				JobFile.SN = CDDMulti.srnum;
 				CDDMulti.progBar.Value = 0;
 				btnStartDownload = CDDMulti.btnStartDownload;
@@ -416,7 +411,7 @@ namespace LibM5
 				classDataUpDn.ledCmdAsync.Caption = "";
 				classDataUpDn.ledCmdAsync.Stato = false;
 				_exitThMonitorMulti = false;
-				cmdRenrorix = JobFile.CreaCmdNomeFileDownload(0, classDataDownloadinMulti.ISevents2);
+				cmdRenrorix = JobFile.CreaCmdNomeFileDownload(0, CDDMulti.ISevents2);
 				Safe.Control.Text(cmdRenrorix + " ...", CDDMulti.lblFtsta);
 				CDDMulti.BarDownMulti.NextStep(0);
 				if (waitDownloadready(cmdRenrorix, CDDMulti.ledCmdAsync, ref rx)) {
@@ -430,13 +425,13 @@ namespace LibM5
 						classDataUpDnSingle.progBar = CDDMulti.progBar;
 						classDataUpDnSingle.lblProgBar = CDDMulti.lblProgBar;
 						classDataUpDnSingle.nBytesToDownload = nBytes;
-						classDataUpDnSingle.nomeFileDestPc = JobFile.CreaPathNomeFileDest(JobFile.CustomConvPath, JobFile.PathSavePc, JobFile.SN, JobFile.dateTo, classDataDownloadinMulti.ISevents2);
+						classDataUpDnSingle.nomeFileDestPc = JobFile.CreaPathNomeFileDest(JobFile.CustomConvPath, JobFile.PathSavePc, JobFile.SN, JobFile.dateTo, CDDMulti.ISevents2);
 						classDataUpDnSingle.append = JobFile.AppendFile();
 						classDataUpDnSingle.cmdRenrorix = cmdRenrorix;
 						classDataUpDnSingle.ledCmdAsync = CDDMulti.ledCmdAsync;
 						classDataUpDnSingle.tipo = ClassUpDownLoad.EnumType.Downloading;
 
-						DownloadFile(classDataUpDnSingle.progBar, classDataUpDnSingle.lblProgBar, classDataUpDnSingle.nBytesToDownload, classDataUpDnSingle.nomeFileDestPc, classDataUpDnSingle.append, true, classDataDownloadinMulti.lblNbyteAvalable);
+						DownloadFile(classDataUpDnSingle.progBar, classDataUpDnSingle.lblProgBar, classDataUpDnSingle.nBytesToDownload, classDataUpDnSingle.nomeFileDestPc, classDataUpDnSingle.append, true, CDDMulti.lblNbyteAvalable);
 						nScaricati += 1;
 					} else {
 						if (CDDMulti.ledCmdAsync != null) {
@@ -630,13 +625,10 @@ namespace LibM5
 
 		private void thUpload(object o)
 		{
-			classDataUpDn classDataUpDnCorrente;
 			classDataUpDn CDU;
 
 			try {
-				classDataUpDnCorrente = (classDataUpDn)o;
-
-				CDU = classDataUpDnCorrente;
+				CDU = (classDataUpDn)o;
 
 				System.Threading.ThreadPool.QueueUserWorkItem(thmonitorSingle, CDU);
 				UploadFile(CDU.progBar, CDU.lblProgBar, CDU.nomeFileDestPc);
@@ -659,8 +651,7 @@ namespace LibM5
 			try {
 				bool finishOk = false;
 				_IsThMonitorOn = true;
-				classDataUpDn classDataUpDnCorrente = (classDataUpDn)o;
-				classDataUpDn CDU = classDataUpDnCorrente;
+				classDataUpDn CDU = (classDataUpDn)o;
 				bool statoMcpiTx = false;
 				string cmdRenrorix = "FTSTA";
 				string answer = "";
@@ -668,7 +659,7 @@ namespace LibM5
 				string strFt = "";
 				string cmdMcpa = "";
 
-				switch (classDataUpDnCorrente.tipo) {
+				switch (CDU.tipo) {
 					case ClassUpDownLoad.EnumType.Downloading:
 						strFt = "FT DOWNLOADING";
 
@@ -721,8 +712,7 @@ namespace LibM5
 			try {
 				bool finishOk = false;
 				_IsThMonitorOn = true;
-				classDataUpDn classDataUpDnCorrente = (classDataUpDn)o;
-				classDataUpDn CDU = classDataUpDnCorrente;
+				classDataUpDn CDU = (classDataUpDn)o;
 				bool statoMcpiTx = false;
 				string cmdRenrorix = "FTSTA";
 				string answer = "";
@@ -730,7 +720,7 @@ namespace LibM5
 				string strFt = "";
 				string cmdMcpa = "";
 
-				switch (classDataUpDnCorrente.tipo) {
+				switch (CDU.tipo) {
 					case ClassUpDownLoad.EnumType.Downloading:
 						strFt = "FT DOWNLOADING";
 
