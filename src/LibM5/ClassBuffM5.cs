@@ -82,7 +82,7 @@ namespace LibM5
             catch (Exception ex)
             {
 
-                System.Windows.Forms.MessageBox.Show("Errore creazione cartella:\r\n" + nomecartella + "\r\n" + ex.Message + "", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                System.Windows.Forms.MessageBox.Show("Errore creazione cartella:\r\n" + nomecartella + "\r\n" + ex.Message, "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
 
             return risultato;
