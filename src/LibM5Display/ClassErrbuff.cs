@@ -57,7 +57,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                var e = ex;
             }
         }
     }

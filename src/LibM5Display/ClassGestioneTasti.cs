@@ -51,7 +51,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                var e = ex;
             }
 
             // Reached only if an exception was swallowed; the caller then gets null rather than a
@@ -80,7 +79,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                var e = ex;
             }
         }
     }

@@ -41,7 +41,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                var e = ex;
             }
         }
 
@@ -56,7 +55,6 @@ namespace LibM5Display
             }
             catch (Exception ex)
             {
-                var e = ex;
             }
         }
     }

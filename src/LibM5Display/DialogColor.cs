@@ -69,8 +69,8 @@ namespace LibM5Display {
 	      {
 		    // Resized to the display's own lengths, because the restore loops run over those
 		    // lengths.
-		    ColorForegroundIniz = new Color[display.afObjColorForeground.Length-1+1];
-		    ColorBackgroundIniz = new Color[display.afObjColorBackground.Length-1+1];
+		    ColorForegroundIniz = new Color[display.afObjColorForeground.Length];
+		    ColorBackgroundIniz = new Color[display.afObjColorBackground.Length];
 		    for (int i = 0; i <= display.afObjColorForeground.Length - 1; i++)
 		    {
                     ColorForegroundIniz[i] = display.afObjColorForeground[i];

@@ -164,7 +164,7 @@ namespace LibM5Display
                 if (c is null)
                     return;
                 if (c.InvokeRequired == true)
-                    c.Invoke(new ProgressBarValueDel(ProgressBarMaximum), max, c);
+                    c.Invoke(new ProgressBarMaximumDel(ProgressBarMaximum), max, c);
                 else
                     c.Maximum = max;
             }
