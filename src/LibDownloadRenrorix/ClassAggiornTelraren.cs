@@ -48,11 +48,11 @@ namespace LibDownloadRenrorix
                 Safe.Textbox.AppendText("Load file: " + manifest + "\r\n", log);
                 ListaFileSourceManifestRenrorix = new List<classDataFileManifest>();
                 
-                using (StreamReader sw = new StreamReader(manifest))
+                using (StreamReader sr = new StreamReader(manifest))
                 {
-                    while (!sw.EndOfStream)
+                    while (!sr.EndOfStream)
                     {
-                        lettura = sw.ReadLine();
+                        lettura = sr.ReadLine();
                         if (lettura != null && Operators.CompareString(lettura, "", false) != 0)
                         {
                             // Each manifest line is name;date_time;length;product version; lines
@@ -88,7 +88,7 @@ namespace LibDownloadRenrorix
                                         // Any entry whose name contains "renrorix.exe", ignoring case,
                                         // sets the reported server version; if several match, the
                                         // last one in the file wins.
-                                        if (item.nomefile.ToLower().IndexOf(("Renrorix" + ".exe").ToLower()) >= 0)
+                                        if (item.nomefile.ToLower().IndexOf("Renrorix.exe".ToLower()) >= 0)
                                         {
                                             ServerSoftwareVersion = item.fileProductVersion;
                                         }
@@ -149,11 +149,11 @@ namespace LibDownloadRenrorix
                 manifest = ClassManifest.GetPathManifest(ClassManifest.enumTipo.Ftdi);
                 Safe.Textbox.AppendText("Load file: " + manifest + "\r\n", log);
                 ListaFileSourceManifestFtdi = new List<classDataFileManifest>();
-                using (StreamReader sw = new StreamReader(manifest))
+                using (StreamReader sr = new StreamReader(manifest))
                 {
-                    while (!sw.EndOfStream)
+                    while (!sr.EndOfStream)
                     {
-                        lettura = sw.ReadLine();
+                        lettura = sr.ReadLine();
                         if (lettura != null && Operators.CompareString(lettura, "", false) != 0)
                         {
                             if (lettura.IndexOf(';') >= 0)
@@ -264,8 +264,8 @@ namespace LibDownloadRenrorix
                 string NomeFileToUpload = "";
                 string FileDestinazione = "";
                 bool AlmenoUnFileDaAggiornare = false;
-                string expected = "";
-                string manifest = "";
+                string versioneDest = "";
+                string versioneManifest = "";
                 List<classDataFileManifest> ListaTemp = new List<classDataFileManifest>();
                 int i3 = 0;
 
@@ -281,8 +281,8 @@ namespace LibDownloadRenrorix
                         // Both values come from the same file name, because the destination path
                         // is built from NomeFileToUpload, so they compare equal whenever the FTDI
                         // copy exists.
-                        manifest = NomeFileToVer(NomeFileToUpload);
-                        expected = NomeFileToVer(FileDestinazione);
+                        versioneManifest = NomeFileToVer(NomeFileToUpload);
+                        versioneDest = NomeFileToVer(FileDestinazione);
 
                         // The existence check looks in the FTDI subfolder of the download folder,
                         // not in the install folder.
@@ -291,15 +291,15 @@ namespace LibDownloadRenrorix
                             // Drivers are matched only by the version text after "_v" in their
                             // file names, ignoring case; any difference, newer or older, queues
                             // the file.
-                            if (Operators.CompareString(manifest.ToUpper(), expected.ToUpper(), false) != 0)
+                            if (Operators.CompareString(versioneManifest.ToUpper(), versioneDest.ToUpper(), false) != 0)
                             {
                                 i3 += 1;
                                 ListaTemp.Add(ListaFileSourceManifestFtdi[i]);
-                                Safe.Textbox.AppendText("(" + i3 + ")" + ListaFileSourceManifestFtdi[i].nomefile + " " + ListaFileSourceManifestFtdi[i].fileNameVersion + ". ver. file manifest=" + manifest + " <> ver. file dest. =" + expected + "\r\n", log);
+                                Safe.Textbox.AppendText("(" + i3 + ")" + ListaFileSourceManifestFtdi[i].nomefile + " " + ListaFileSourceManifestFtdi[i].fileNameVersion + ". ver. file versioneManifest=" + versioneManifest + " <> ver. file dest. =" + versioneDest + "\r\n", log);
                             }
                             else
                             {
-                                Safe.Textbox.AppendText("  FTDi file with version =, then esclude " + ListaFileSourceManifestFtdi[i].nomefile + " " + ListaFileSourceManifestFtdi[i].fileProductVersion + ". ver. file manifest=" + manifest + " = ver. file dest. =" + expected + "\r\n", log);
+                                Safe.Textbox.AppendText("  FTDi file with version =, then esclude " + ListaFileSourceManifestFtdi[i].nomefile + " " + ListaFileSourceManifestFtdi[i].fileProductVersion + ". ver. file versioneManifest=" + versioneManifest + " = ver. file dest. =" + versioneDest + "\r\n", log);
                             }
                         }
                         else
@@ -439,12 +439,9 @@ namespace LibDownloadRenrorix
         {
             try
             {
-                List<int> Manifest = new List<int>();
-                List<int> Dest = new List<int>();
-
                 // A file without a version resource has a null ProductVersion, read as no version.
-                Manifest = GetArrayVersion((ProductVersionManifestFile ?? "").Trim());
-                Dest = GetArrayVersion((ProductVersionDestFile ?? "").Trim());
+                List<int> Manifest = GetArrayVersion((ProductVersionManifestFile ?? "").Trim());
+                List<int> Dest = GetArrayVersion((ProductVersionDestFile ?? "").Trim());
                 // Only a pair of parsed four-part versions is compared; a four-part manifest
                 // version is newer than a destination file without one. Any other shape, including
                 // a null list from a bad token, counts as not newer, so the file is left alone.

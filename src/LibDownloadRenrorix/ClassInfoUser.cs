@@ -29,11 +29,11 @@ namespace LibDownloadRenrorix
 
 				if (ClassUser.IsAdministrator() == true)
 				{
-					Info += ClassUser.GetName() + "" + " (Administrator)\r\n";
+					Info += ClassUser.GetName() + " (Administrator)\r\n";
 				}
 				else
 				{
-					Info += ClassUser.GetName() + "" + " (not Administrator)\r\n";
+					Info += ClassUser.GetName() + " (not Administrator)\r\n";
 				}
 				Info += "Ip local: " + LocalIPAddress() + "\r\n";
 				ext_ip = getExternalIp();
@@ -42,7 +42,7 @@ namespace LibDownloadRenrorix
 				Info += "Ip external: " + ext_ip + "\r\n";
 				Info += "Pc: " + My.MyProject.Computer.Name + "\r\n";
 
-				Info += "Os: " + My.MyProject.Computer.Info.OSFullName + "" + " " + Get32or64bit() + ", " + My.MyProject.Computer.Info.OSPlatform + "\r\n";
+				Info += "Os: " + My.MyProject.Computer.Info.OSFullName + " " + Get32or64bit() + ", " + My.MyProject.Computer.Info.OSPlatform + "\r\n";
 				Info += "Ver.: " + My.MyProject.Computer.Info.OSVersion + ", " + My.MyProject.Computer.Info.InstalledUICulture.EnglishName + "\r\n";
 				if (ext_ip == "")
 				{

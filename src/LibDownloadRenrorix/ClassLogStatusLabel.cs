@@ -90,7 +90,7 @@ namespace LibDownloadRenrorix
             {
                 // Bytes to MB with one decimal, e.g. 1,572,864 / 1024 / 1024 = 1.5 gives "1.5".
                 // Returns null if the counter read throws.
-                functionReturnValue = Microsoft.VisualBasic.Strings.Format(pcCommittedBytes.RawValue / (double)1024 / (double)1024, "0.0");
+                functionReturnValue = Microsoft.VisualBasic.Strings.Format(pcCommittedBytes.RawValue / 1024.0 / 1024.0, "0.0");
             }
             catch (Exception ex)
             {
@@ -103,7 +103,7 @@ namespace LibDownloadRenrorix
             string functionReturnValue = default;
             try
             {
-                functionReturnValue = Microsoft.VisualBasic.Strings.Format(pcBytesInAllHeaps.RawValue / (double)1024 / (double)1024, "0.0");
+                functionReturnValue = Microsoft.VisualBasic.Strings.Format(pcBytesInAllHeaps.RawValue / 1024.0 / 1024.0, "0.0");
             }
             catch (Exception ex)
             {
@@ -115,7 +115,7 @@ namespace LibDownloadRenrorix
         {
             // Unlike the two methods above it has no catch, so a failing counter read throws to
             // the caller. From printTH that ends in MsgErr.
-            return Microsoft.VisualBasic.Strings.Format(pcWorkingSet.RawValue / (double)1024 / (double)1024, "0.0");
+            return Microsoft.VisualBasic.Strings.Format(pcWorkingSet.RawValue / 1024.0 / 1024.0, "0.0");
         }
 
         private void MsgErr(Exception ex)

@@ -264,15 +264,12 @@ namespace LibDownloadRenrorix
 		public bool DownloadUploader(Label lblDestPath, Label lblDescDownload, SPB.SmoothProgressBar pbarDownload)
 		{
 			string ftpFileRemoto;
-			string login;
-			string psw;
 			string dir;
 			int n;
 			bool bret;
 			try
 			{
 				// ftp su domino http
-				ftpFileRemoto = "";
 				ftpFileRemoto = ClassHTTP.ConnParams.FtpPath_Renrorix + "UpdateRenrorix.exe";
 				Safe.Control.Text("UpdateRenrorix.exe", lblDestPath);
 				if (statuslog != null)
@@ -288,8 +285,6 @@ namespace LibDownloadRenrorix
 				}
 
 				//download
-				login = "";
-				psw = "";
                 n = ClassNet.DownloadFile(ftpFileRemoto, nomeFileUploaderLocal(), lblDescDownload, pbarDownload, 0, true);
 				ClassLog.Addtext(" (" + n.ToString() + " bytes) ok\r\n");
 				ClassLog.Addtext("DownloadUploader: file local: " + nomeFileUploaderLocal() + "\r\n");
