@@ -11,34 +11,34 @@ namespace LibDownloadRenrorix
 			}
 
 			public const string user = "<UPDATE_USER>";
-			public string FtpPath_RenrorixLogAnnoMese(string anno, string mese)
+			public string HttpPath_RenrorixLogAnnoMese(string anno, string mese)
 			{
-				return FtpPath_RenrorixLogAnno(anno) + mese + "/";
+				return HttpPath_RenrorixLogAnno(anno) + mese + "/";
 			}
-			public string FtpPath_RenrorixLogAnno(string anno)
+			public string HttpPath_RenrorixLogAnno(string anno)
 			{
-				return FtpPath_RenrorixLog + anno + "/";
+				return HttpPath_RenrorixLog + anno + "/";
 			}
-			public string FtpPath_RenrorixLog
+			public string HttpPath_RenrorixLog
 			{
 				get
 				{
-					return FtpPath_Renrorix + "Log/";
+					return HttpPath_Renrorix + "Log/";
 				}
 			}
 
-			public static string FtpPath_Renrorix
+			public static string HttpPath_Renrorix
 			{
 				get
 				{
                     return "http://updates.example/sw_update/Renrorix/";
 				}
 			}
-			public static string FtpPath_FTDI
+			public static string HttpPath_FTDI
 			{
 				get
 				{
-					return FtpPath_Renrorix + "FTDI/";
+					return HttpPath_Renrorix + "FTDI/";
 				}
 			}
 			public const string pwd = "<UPDATE_PASSWORD>";
@@ -51,11 +51,11 @@ namespace LibDownloadRenrorix
 					switch (_tipo)
 					{
 						case enumTipo.Renrorix:
-							ret = FtpPath_Renrorix + LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetName(_fileLocaleToUpload);
+							ret = HttpPath_Renrorix + LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetName(_fileLocaleToUpload);
 							return ret;
 
 						case enumTipo.Ftdi:
-							ret = FtpPath_FTDI + LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetName(_fileLocaleToUpload);
+							ret = HttpPath_FTDI + LibDownloadRenrorix.My.MyProject.Computer.FileSystem.GetName(_fileLocaleToUpload);
 							return ret;
 
 					}

@@ -241,7 +241,7 @@ namespace LibDownloadRenrorix
 											{
 												classDataManifest.productVersion = campi[3].Trim();
 											}
-											classDataManifest.pathSource = ClassHTTP.ConnParams.FtpPath_Renrorix;
+											classDataManifest.pathSource = ClassHTTP.ConnParams.HttpPath_Renrorix;
 											classDataManifest.pathDest = pathdest;
 											// Names that are empty, ".", "..", or that contain
 											// characters invalid in a file name (path separators
@@ -338,7 +338,7 @@ namespace LibDownloadRenrorix
 											{
 												classDataManifest.productVersion = campi[3].Trim();
 											}
-											classDataManifest.pathSource = ClassHTTP.ConnParams.FtpPath_FTDI;
+											classDataManifest.pathSource = ClassHTTP.ConnParams.HttpPath_FTDI;
 											classDataManifest.pathDest = pathdest;
 											// Names that fail the check are dropped, the same as
 											// in LoadManifestRenrorix.

@@ -203,19 +203,19 @@ namespace LibDownloadRenrorix
 
 		public bool DownloadManifest(ClassManifest.enumTipo tipo, Label lblDestPath, Label lblDescDownload, SPB.SmoothProgressBar pbarDownload)
 		{
-			string ftpFileRemoto;
+			string urlFileRemoto;
 			bool bret;
 			try
 			{
 				// ftp su domino http
-				ftpFileRemoto = "";
+				urlFileRemoto = "";
 				switch (tipo)
 				{
 					case ClassManifest.enumTipo.Renrorix:
-						ftpFileRemoto = ClassHTTP.ConnParams.FtpPath_Renrorix + NomeFileManifestRenrorix;
+						urlFileRemoto = ClassHTTP.ConnParams.HttpPath_Renrorix + NomeFileManifestRenrorix;
                         break;
 					case ClassManifest.enumTipo.Ftdi:
-						ftpFileRemoto = ClassHTTP.ConnParams.FtpPath_FTDI + NomeFileManifestFtdi;
+						urlFileRemoto = ClassHTTP.ConnParams.HttpPath_FTDI + NomeFileManifestFtdi;
 						break;
 					default:
 						bret = false;
@@ -225,8 +225,8 @@ namespace LibDownloadRenrorix
 
 				Safe.Control.Text(nomeFileManifestLocal(tipo), lblDestPath);
 				if (statuslog != null)
-					statuslog.print("ClassUpdate.DownloadManifest: " + ftpFileRemoto);
-				ClassLog.Addtext("DownloadManifest: " + ftpFileRemoto);
+					statuslog.print("ClassUpdate.DownloadManifest: " + urlFileRemoto);
+				ClassLog.Addtext("DownloadManifest: " + urlFileRemoto);
 				// crea la directory di destinazione
 				string dir = My.MyProject.Computer.FileSystem.GetParentPath(nomeFileManifestLocal(tipo));
 				if (!(My.MyProject.Computer.FileSystem.DirectoryExists(dir)))
@@ -235,7 +235,7 @@ namespace LibDownloadRenrorix
 				}
 				//download
 				int n = 0;
-                n = ClassNet.DownloadFile(ftpFileRemoto, nomeFileManifestLocal(tipo), lblDescDownload, pbarDownload, 0, true);
+                n = ClassNet.DownloadFile(urlFileRemoto, nomeFileManifestLocal(tipo), lblDescDownload, pbarDownload, 0, true);
 				ClassLog.Addtext(" (" + n.ToString() + " bytes) ok\r\n");
 				ClassLog.Addtext("DownloadManifest: file local: " + nomeFileManifestLocal(tipo) + "\r\n");
 				if (statuslog != null)
@@ -263,18 +263,18 @@ namespace LibDownloadRenrorix
 		// ''' <param name="pbarDownload">Progress bar avanzamento scaricamento</param>
 		public bool DownloadUploader(Label lblDestPath, Label lblDescDownload, SPB.SmoothProgressBar pbarDownload)
 		{
-			string ftpFileRemoto;
+			string urlFileRemoto;
 			string dir;
 			int n;
 			bool bret;
 			try
 			{
 				// ftp su domino http
-				ftpFileRemoto = ClassHTTP.ConnParams.FtpPath_Renrorix + "UpdateRenrorix.exe";
+				urlFileRemoto = ClassHTTP.ConnParams.HttpPath_Renrorix + "UpdateRenrorix.exe";
 				Safe.Control.Text("UpdateRenrorix.exe", lblDestPath);
 				if (statuslog != null)
-					statuslog.print("ClassUpdate.DownloadUploader: " + ftpFileRemoto);
-				ClassLog.Addtext("DownloadUploader: " + ftpFileRemoto);
+					statuslog.print("ClassUpdate.DownloadUploader: " + urlFileRemoto);
+				ClassLog.Addtext("DownloadUploader: " + urlFileRemoto);
 
 				// crea la directory di destinazione
 				dir = My.MyProject.Computer.FileSystem.GetParentPath(nomeFileUploaderLocal());
@@ -285,7 +285,7 @@ namespace LibDownloadRenrorix
 				}
 
 				//download
-                n = ClassNet.DownloadFile(ftpFileRemoto, nomeFileUploaderLocal(), lblDescDownload, pbarDownload, 0, true);
+                n = ClassNet.DownloadFile(urlFileRemoto, nomeFileUploaderLocal(), lblDescDownload, pbarDownload, 0, true);
 				ClassLog.Addtext(" (" + n.ToString() + " bytes) ok\r\n");
 				ClassLog.Addtext("DownloadUploader: file local: " + nomeFileUploaderLocal() + "\r\n");
 				if (statuslog != null)
@@ -478,7 +478,7 @@ namespace LibDownloadRenrorix
 			string size;
 
 
-			string ftpFileRemoto;
+			string urlFileRemoto;
 			string flocale;
 			double perc;
 			nomefile = "";
@@ -487,7 +487,7 @@ namespace LibDownloadRenrorix
 			try
 			{
 				// istanzia
-				ftpFileRemoto = "";
+				urlFileRemoto = "";
 				flocale = "";
 				perc = 0;
 
@@ -519,7 +519,7 @@ namespace LibDownloadRenrorix
                     nomefile = listDataManifest[i].nomefileSource;
                     size = listDataManifest[i].size;
                     //' ftp su domino http
-                    ftpFileRemoto = listDataManifest[i].pathSource + listDataManifest[i].nomefileSource;
+                    urlFileRemoto = listDataManifest[i].pathSource + listDataManifest[i].nomefileSource;
                     flocale = My.MyProject.Computer.FileSystem.CombinePath(listDataManifest[i].pathDest, listDataManifest[i].nomefileSource);
                     Safe.Control.Text("Downloading: [" + (i + 1).ToString() + "/" + nFiles.ToString() + "] (" + size + "): " + nomefile + "...", lblDesc);
                     Safe.Control.Text(Path.GetFileNameWithoutExtension(nomefile), lblFileDownl);
@@ -531,7 +531,7 @@ namespace LibDownloadRenrorix
 
                     //' download
                     int sizeByte = listDataManifest[i].sizeByte;
-                    int nBytes = ClassNet.DownloadFile(ftpFileRemoto, flocale, lblDescDownload, pbarDownload, sizeByte, true);
+                    int nBytes = ClassNet.DownloadFile(urlFileRemoto, flocale, lblDescDownload, pbarDownload, sizeByte, true);
 
                     if (statuslog != null)
                         statuslog.print("ClassUpdate._downLoadFilesList: Scaricati " + nBytes.ToString() + " bytes");

@@ -79,7 +79,7 @@ namespace Renrorix.Tests
             ClassManifest.classDataManifest notes = list.Single(d => d.nomefileSource == "notes.txt");
             Assert.Equal(5, notes.sizeByte);
             Assert.Equal("/dest", notes.pathDest);
-            Assert.Equal(ClassHTTP.ConnParams.FtpPath_Renrorix, notes.pathSource);
+            Assert.Equal(ClassHTTP.ConnParams.HttpPath_Renrorix, notes.pathSource);
         }
 
         [Fact]
