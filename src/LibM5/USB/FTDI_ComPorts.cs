@@ -40,7 +40,7 @@ namespace LibM5.USB
         /// Returns false both when no FTDIBUS key exists and when the Enum key cannot be read; the
         /// name check ignores case.
         /// </summary>
-        static bool FtdiBusExit()
+        static bool FtdiBusExists()
         {
             bool r;
             try
@@ -81,7 +81,7 @@ namespace LibM5.USB
                 Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine;
 
                 indice = 0;
-                if (FtdiBusExit())
+                if (FtdiBusExists())
                 {
                     string[] subKeys = registryKey.OpenSubKey(keyFtdibus).GetSubKeyNames();
 
@@ -137,7 +137,7 @@ namespace LibM5.USB
                 string[] subKeys = rk1.GetSubKeyNames();
                 foreach (var vidpid in subKeys)
                 {
-                    // This comparison is case sensitive, unlike the check in FtdiBusExit.
+                    // This comparison is case sensitive, unlike the check in FtdiBusExists.
                     if (vidpid == "FTDIBUS")
                     {
                         Microsoft.Win32.RegistryKey rk2 = rk1.OpenSubKey(vidpid);
