@@ -371,12 +371,18 @@ namespace LibM5
                     _IsSocketConnected = false;
                     if (TcpSocket != null)
                     {
-                        // Closed and released below in the catch too, when shutting down throws.
-                        TcpSocket.Shutdown(SocketShutdown.Send);
-                        TcpSocket.Shutdown(SocketShutdown.Receive);
-                        TcpSocket.Disconnect(true);
-                        TcpSocket.Close();
-                        TcpSocket = null;
+                        // Closed and released even when shutting down throws.
+                        try
+                        {
+                            TcpSocket.Shutdown(SocketShutdown.Send);
+                            TcpSocket.Shutdown(SocketShutdown.Receive);
+                            TcpSocket.Disconnect(true);
+                        }
+                        finally
+                        {
+                            TcpSocket.Close();
+                            TcpSocket = null;
+                        }
                     }
 
                 }
@@ -393,14 +399,6 @@ namespace LibM5
                 MsgErr(ex);
                 try
                 {
-                    lock (lockobj)
-                    {
-                        if (TcpSocket != null)
-                        {
-                            TcpSocket.Close();
-                            TcpSocket = null;
-                        }
-                    }
                     if (RasDut != null)
                     {
                         RasDut.PrintLog("Error in close socket Tcp: " + ex.Message);
