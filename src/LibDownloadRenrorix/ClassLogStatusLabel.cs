@@ -133,7 +133,6 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
                 MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "MsgErr", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -300,8 +299,7 @@ namespace LibDownloadRenrorix
                         }
                         catch (Exception exx)
                         {
-                            var ex2 = exx;
-                            MessageBox.Show(ex2.Message, "LogOgniRigaInitFile", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            MessageBox.Show(exx.Message, "LogOgniRigaInitFile", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         }
                     }
 
@@ -315,8 +313,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                ex = ex2;
+                ex = exx;
                 MsgErr(ex);
                 functionReturnValue = false;
             }
@@ -348,8 +345,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -401,8 +397,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MessageBox.Show("Nomefile: " + nomefile + "\r\n" + ex2.Message + "\r\n" + ex2.StackTrace, "ClassLogStatusLabel: CreaFileData");
+                MessageBox.Show("Nomefile: " + nomefile + "\r\n" + exx.Message + "\r\n" + exx.StackTrace, "ClassLogStatusLabel: CreaFileData");
             }
         }
 
@@ -433,8 +428,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MessageBox.Show("Nomefile: " + _NomeFileData + "\r\n" + ex2.Message + "\r\n" + ex2.StackTrace, "ClassLogStatusLabel: SaveFileData");
+                MessageBox.Show("Nomefile: " + _NomeFileData + "\r\n" + exx.Message + "\r\n" + exx.StackTrace, "ClassLogStatusLabel: SaveFileData");
             }
         }
 
@@ -458,7 +452,6 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
             }
         }
 
@@ -514,8 +507,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MessageBox.Show("Nomefile: " + _NomeFileData + "\r\n" + ex2.Message + "\r\n" + ex2.StackTrace, "ClassLogStatusLabel: SaveFileData");
+                MessageBox.Show("Nomefile: " + _NomeFileData + "\r\n" + exx.Message + "\r\n" + exx.StackTrace, "ClassLogStatusLabel: SaveFileData");
             }
         }
 
@@ -542,8 +534,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -643,8 +634,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -666,8 +656,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -691,8 +680,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
 
             }
         }
@@ -731,8 +719,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -751,8 +738,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -769,8 +755,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -826,8 +811,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -873,8 +857,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -925,8 +908,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -952,8 +934,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
 
@@ -974,8 +955,7 @@ namespace LibDownloadRenrorix
             }
             catch (Exception exx)
             {
-                var ex2 = exx;
-                MsgErr(ex2);
+                MsgErr(exx);
             }
         }
     }
